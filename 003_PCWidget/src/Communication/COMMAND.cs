@@ -1,0 +1,12 @@
+namespace PCWidget.Communication;
+
+/// <summary>
+/// These bytes form the low byte of KEYBOARD_COMMAND values. GET (0xA0) differs from SET (0x20)
+/// only in bit 0x80.
+/// </summary>
+public enum COMMAND : byte
+{
+    GET = 0xA0,
+    SET = 0x20,
+    NOTIFY = 0x99,
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace PCWidget.View
+{
+    /// <summary>
+    /// HRTFDownloading.xaml の相互作用ロジック
+    /// </summary>
+    public partial class HRTFDownloading : UserControl
+    {
+        public HRTFDownloading()
+        {
+            // Loads the XAML layout; no code-behind logic here.
+            InitializeComponent();
+        }
+    }
+}

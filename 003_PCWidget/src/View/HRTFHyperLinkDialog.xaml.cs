@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace PCWidget.View
+{
+    /// <summary>
+    /// HRTFHyperLinkDialog.xaml の相互作用ロジック
+    /// </summary>
+    public partial class HRTFHyperLinkDialog : UserControl
+    {
+        public HRTFHyperLinkDialog()
+        {
+            // Loads the XAML layout; this dialog has no code-behind logic.
+            InitializeComponent();
+        }
+    }
+}

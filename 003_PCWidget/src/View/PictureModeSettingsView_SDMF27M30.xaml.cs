@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using PCWidget.Message;
+
+namespace PCWidget.View;
+
+/// <summary>
+/// PictureModeSettingsView_SDMF27M30.xaml に対するインタラクション ロジック
+/// </summary>
+public partial class PictureModeSettingsView_SDMF27M30 : UserControl
+{
+    /// <summary>
+    /// Builds the picture mode screen for this model; the data context is inherited from the
+    /// parent.
+    /// </summary>
+    public PictureModeSettingsView_SDMF27M30()
+    {
+        InitializeComponent();
+    }
+}

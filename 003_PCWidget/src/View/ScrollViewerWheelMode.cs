@@ -1,0 +1,14 @@
+namespace PCWidget.View
+{
+    public enum ScrollViewerWheelMode
+    {
+        // Behaves the same as the default ScrollViewer.
+        Normal,
+
+        // SelectionChanged events that occur outside the visible range of the ScrollViewer will not propagate
+        OnlyVisible,
+
+        // Customized ScrollViewer wheel behavior.
+        Auto,
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using ManagedCommon;
+using PCWidget.Message;
+using PCWidget.Model;
+using PCWidget.Utility;
+
+namespace PCWidget.View;
+
+/// <summary>
+/// SoundQualitySettingsView.xaml に対するインタラクション ロジック
+/// </summary>
+public partial class SoundQualitySettingsView : UserControl
+{
+    /// <summary>
+    /// Builds the sound quality screen from the XAML; the data context comes from the parent.
+    /// </summary>
+    public SoundQualitySettingsView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using FwUpdateSharedLib;
+
+namespace EarbudsFwUpdate
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    internal class RacePackets
+    {
+    }
+}

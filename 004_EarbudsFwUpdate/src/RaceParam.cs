@@ -1,0 +1,9 @@
+namespace EarbudsFwUpdate
+{
+    internal class RaceParam
+    {
+        public RaceParam()
+        {
+        }
+    }
+}

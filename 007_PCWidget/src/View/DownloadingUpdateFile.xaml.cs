@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PCWidget.View
+{
+    /// <summary>
+    /// DownloadingUpdateFile.xaml の相互作用ロジック
+    /// </summary>
+    public partial class DownloadingUpdateFile : UserControl
+    {
+        /// <summary>
+        /// ダイアログを閉じる
+        /// </summary>
+        public void CloseThisDialog()
+        {
+            // Collapsed hides the control and frees its layout space, but the control stays
+            // loaded.
+            this.Visibility = Visibility.Collapsed;
+        }
+
+    }
+}

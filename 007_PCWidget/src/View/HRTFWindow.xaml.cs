@@ -1,0 +1,17 @@
+using Microsoft.Web.WebView2.Core;
+using PCWidget.Common;
+using PCWidget.Models;
+using PCWidget.ViewModel;
+using System.Runtime.CompilerServices;
+using System.Security.Policy;
+using System.Windows;
+
+namespace PCWidget.View
+{
+    /// <summary>
+    /// HRTFWindow.xaml の相互作用ロジック
+    /// </summary>
+    public partial class HRTFWindow : Window
+    {
+    }
+}

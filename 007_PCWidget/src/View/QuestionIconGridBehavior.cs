@@ -1,0 +1,26 @@
+using Microsoft.Xaml.Behaviors;
+using PCWidget.Common;
+using PCWidget.Models.Communication;
+using PCWidget.Models.Communication.Google;
+using PCWidget.Resource;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PCWidget.View
+{
+    /// <summary>
+    /// Attaches to a Grid and adds nothing beyond the base attach and detach.
+    /// </summary>
+    public class QuestionIconGridBehavior : Behavior<Grid>
+    {
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+        }
+
+        protected override void OnDetaching()
+        {
+            base.OnDetaching();
+        }
+    }
+}

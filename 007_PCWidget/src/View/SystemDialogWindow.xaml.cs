@@ -1,0 +1,12 @@
+using PCWidget.Common;
+using System.Windows;
+
+namespace PCWidget.View
+{
+    /// <summary>
+    /// SystemDialogWindow.xaml の相互作用ロジック
+    /// </summary>
+    public partial class SystemDialogWindow : Window
+    {
+    }
+}

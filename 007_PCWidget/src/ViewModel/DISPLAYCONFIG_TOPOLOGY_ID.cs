@@ -1,0 +1,14 @@
+namespace PCWidget.ViewModel
+{
+    /// <summary>
+    /// Mirrors the Win32 DISPLAYCONFIG_TOPOLOGY_ID. FORCE_UINT32 only pins the size to 32 bits.
+    /// </summary>
+    public enum DISPLAYCONFIG_TOPOLOGY_ID : uint
+    {
+        DISPLAYCONFIG_TOPOLOGY_INTERNAL = 0x00000001,
+        DISPLAYCONFIG_TOPOLOGY_CLONE = 0x00000002,
+        DISPLAYCONFIG_TOPOLOGY_EXTEND = 0x00000004,
+        DISPLAYCONFIG_TOPOLOGY_EXTERNAL = 0x00000008,
+        DISPLAYCONFIG_TOPOLOGY_FORCE_UINT32 = 0xFFFFFFFF
+    }
+}

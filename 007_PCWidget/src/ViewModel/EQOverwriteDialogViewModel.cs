@@ -1,0 +1,36 @@
+using LOG = PCWidget.Utility.LogWrapper;
+
+using System.Windows;
+
+namespace PCWidget.ViewModel
+{
+    /// <summary>
+    /// ViewModel class for overwrite dialog
+    /// </summary>
+    public class EQOverwriteDialogViewModel : DialogViewModelBase
+    {
+        private bool _isDialogCheckBoxChecked = false;
+
+        public Utility.RelayCommand OKButtonCommand { get; }
+        public Utility.RelayCommand CancelButtonCommand { get; }
+
+        /// <summary>
+        /// State of the dialog's check box, logged on each change.
+        /// </summary>
+        public bool IsDialogCheckBoxChecked
+        {
+            get { return _isDialogCheckBoxChecked; }
+            set
+            {
+                LOG.Info();
+
+                SetProperty(ref _isDialogCheckBoxChecked, value);
+            }
+        }
+
+        public EQOverwriteDialogViewModel():base()
+        {
+            LOG.Info();
+        }
+    }
+}

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
+using PCWidget.ViewModel;
 using static PCWidget.ViewModel.Win32API;
 using PCWidget.Model;
 using Microsoft.Toolkit.Uwp.Notifications;

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using PCWidget.Model;
-using PCWidget.View.Ctrl;
 using PCWidget.ViewModel;
 using System;
 using System.Collections.Generic;

@@ -6,9 +6,7 @@ using System.Windows.Media.Imaging;
 using PCWidget.Model;
 using PCWidget.View;
 using PCWidget.ViewModel;
-using PCWidget.ViewModel.Communication;
 using PCWidget.Properties;
-using static PCWidget.ViewModel.GlobalStatus;
 
 namespace PCWidget.Communication
 {

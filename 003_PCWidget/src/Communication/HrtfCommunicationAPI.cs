@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Windows.Media.Streaming.Adaptive;
-using static PCWidget.Const;
 
 namespace PCWidget.Communication
 {

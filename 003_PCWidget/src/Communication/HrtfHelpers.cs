@@ -1,4 +1,3 @@
-using PCWidget.Helpers;
 using PCWidget.Model;
 using System;
 using System.IO;

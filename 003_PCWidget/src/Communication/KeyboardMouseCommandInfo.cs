@@ -1,5 +1,3 @@
-using HidApi;
-using HidC;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using HidApi;
 using PCWidget.ViewModel;
 using System;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PCWidget.Plugin.Keyboard;
 using PCWidget.Utility;
 
 namespace PCWidget.Communication

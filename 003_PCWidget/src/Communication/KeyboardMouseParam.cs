@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel;
-using PCWidget.Plugin.Keyboard;
-using PCWidget.Plugin.Mouse;
 using PCWidget.Utility;
 
 namespace PCWidget.Communication

@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using System.Text.Json.Serialization;
-using static PCWidget.Communication.Common;
 
 namespace PCWidget.Communication
 {

@@ -15,4 +15,7 @@ public enum MccsCommandType
 {
     GET = 0x01,
     SET = 0x03,
+    // MCCS names of the same opcodes, used by the capability tables
+    GetVcpCodeValue = GET,
+    NonContinuousSetVcpCodeValue = SET,
 }

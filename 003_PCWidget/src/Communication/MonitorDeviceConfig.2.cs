@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 
 namespace PCWidget.Communication {
     internal static partial class MonitorDeviceConfig {
-        public static readonly int MAX_MONITORS = 4;
-        public static readonly string IGNORE_VERSION_STRING = "----";
         static MonitorDeviceConfig () {
             Dictionary<string, byte> tmpReadOnlyDic = new Dictionary<string, byte>()
             {
@@ -84,98 +82,98 @@ namespace PCWidget.Communication {
             presetModeTextForProfile = new Dictionary<byte, Dictionary<CAPABILITY_STRING_MODEL, string>>()
             {
                 {System.Convert.ToByte(PRESET_MODES.STANDARD), new Dictionary<CAPABILITY_STRING_MODEL, string>(){
-                    {CAPABILITY_STRING_MODEL.SDM_270B, "STANDARD"},
-                    {CAPABILITY_STRING_MODEL.SDM_28S100A, "STANDARD"},
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "STANDARD"},
+                    {CAPABILITY_STRING_MODEL.SDM_U27M90, "STANDARD"},
+                    {CAPABILITY_STRING_MODEL.SDM_F27M30, "STANDARD"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "STANDARD"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "STANDARD"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "STANDARD"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "STANDARD"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "STANDARD"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.FPS_GAME), new Dictionary<CAPABILITY_STRING_MODEL, string>(){
-                    {CAPABILITY_STRING_MODEL.SDM_270B, "FPS_GAME"},
-                    {CAPABILITY_STRING_MODEL.SDM_28S100A, "FPS_GAME"},
-                    {CAPABILITY_STRING_MODEL.SDM_27U9M2, "FPS_PRO"},
+                    {CAPABILITY_STRING_MODEL.SDM_U27M90, "FPS_GAME"},
+                    {CAPABILITY_STRING_MODEL.SDM_F27M30, "FPS_GAME"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "FPS_PRO"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "FPS_PRO"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "FPS_PRO"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "FPS_PRO"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.CINEMA), new Dictionary<CAPABILITY_STRING_MODEL, string>(){
-                    {CAPABILITY_STRING_MODEL.SDM_270B, "CINEMA"},
-                    {CAPABILITY_STRING_MODEL.SDM_28S100A, "CINEMA"},
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "CINEMA"},
+                    {CAPABILITY_STRING_MODEL.SDM_U27M90, "CINEMA"},
+                    {CAPABILITY_STRING_MODEL.SDM_F27M30, "CINEMA"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "CINEMA"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "CINEMA"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "CINEMA"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "CINEMA"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "CINEMA"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.CUSTOM1), new Dictionary<CAPABILITY_STRING_MODEL, string>(){
-                    {CAPABILITY_STRING_MODEL.SDM_270B, "CUSTOM1"},
-                    {CAPABILITY_STRING_MODEL.SDM_28S100A, "CUSTOM1"},
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "GAME"},
+                    {CAPABILITY_STRING_MODEL.SDM_U27M90, "CUSTOM1"},
+                    {CAPABILITY_STRING_MODEL.SDM_F27M30, "CUSTOM1"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "GAME"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "GAME"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "GAME"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "GAME"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "GAME"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.CUSTOM2), new Dictionary<CAPABILITY_STRING_MODEL, string>(){
-                    {CAPABILITY_STRING_MODEL.SDM_270B, "CUSTOM2"},
-                    {CAPABILITY_STRING_MODEL.SDM_28S100A, "CUSTOM2"},
+                    {CAPABILITY_STRING_MODEL.SDM_U27M90, "CUSTOM2"},
+                    {CAPABILITY_STRING_MODEL.SDM_F27M30, "CUSTOM2"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.MOBA_RTS), new Dictionary<CAPABILITY_STRING_MODEL, string>(){
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "MOBA_RTS"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "MOBA_RTS"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "MOBA_RTS"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "MOBA_RTS"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "MOBA_RTS"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "MOBA_RTS"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.FPS_PLUS), new Dictionary<CAPABILITY_STRING_MODEL, string>(){
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "FPS"},
-                    {CAPABILITY_STRING_MODEL.SDM_27U9M2, "FPS_PRO_PLUS"},
+                    {CAPABILITY_STRING_MODEL.SDM_27U9M2, "FPS"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "FPS_PRO_PLUS"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "FPS_PRO_PLUS"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "FPS_PRO_PLUS"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "FPS_PRO_PLUS"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.RPG), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "RPG"},
+                    {CAPABILITY_STRING_MODEL.SDM_27U9M2, "RPG"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.SRGB), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "SRGB"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "SRGB"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "SRGB"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "SRGB"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "SRGB"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "SRGB"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.CUSTOM3), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "CUSTOM"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q102, "CUSTOM"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.CINEMA_HDR), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "CINEMA_HDR"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "CINEMA_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "CINEMA_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "CINEMA_HDR"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "CINEMA_HDR"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "CINEMA_HDR"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.GAME_HDR), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "GAME_HDR"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "GAME_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "GAME_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "GAME_HDR"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "GAME_HDR"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "GAME_HDR"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.DISPLAY_HDR), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "DISPLAY_HDR"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "DISPLAY_HDR"},
-                    {CAPABILITY_STRING_MODEL.SDM_27Q102, "DISPLAY_HDR"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "STANDARD_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "DISPLAY_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "DISPLAY_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q102, "STANDARD_HDR"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.RPG_HDR), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, "RPG_HDR"},
                     {CAPABILITY_STRING_MODEL.SDM_27U9M2, "RPG_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10S, "RPG_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q10L, "RPG_HDR"},
                     {CAPABILITY_STRING_MODEL.SDM_27Q102, "RPG_HDR"},
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "RPG_HDR"},
                 }},
                 {System.Convert.ToByte(PRESET_MODES.CUSTOM_HDR), new Dictionary<CAPABILITY_STRING_MODEL, string>()
                 {
-                    {CAPABILITY_STRING_MODEL.SDM_25U19M, "CUSTOM_HDR"},
+                    {CAPABILITY_STRING_MODEL.SDM_27Q102, "CUSTOM_HDR"},
                 }},
             };
 
@@ -1183,13 +1181,12 @@ VCPInfo[] capabilityStringOtherMonitorInfo = {
 
 
         SupportedModelVCPInfoDictionary = new Dictionary<CAPABILITY_STRING_MODEL, VCPInfo[]> {
-            {CAPABILITY_STRING_MODEL.SDM_270B, SDM_U27M90Info},
-            {CAPABILITY_STRING_MODEL.SDM_28S100A, SDM_F27M30Info},
-            {CAPABILITY_STRING_MODEL.SDM_27Q10S_27Q10L, SDM_27U9M2Info},
-            {CAPABILITY_STRING_MODEL.SDM_27U9M2, SDM_27Q10S_27Q10L_Info},
-            {CAPABILITY_STRING_MODEL.SDM_27Q102, SDM_27Q10S_27Q10L_Info},
-            {CAPABILITY_STRING_MODEL.SDM_25U19M, SDM_27Q102Info},
-            {CAPABILITY_STRING_MODEL.OTHER_MONITOR, OtherMonitorInfo}
+            {CAPABILITY_STRING_MODEL.SDM_U27M90, SDM_U27M90Info},
+            {CAPABILITY_STRING_MODEL.SDM_F27M30, SDM_F27M30Info},
+            {CAPABILITY_STRING_MODEL.SDM_27U9M2, SDM_27U9M2Info},
+            {CAPABILITY_STRING_MODEL.SDM_27Q10S, SDM_27Q10S_27Q10L_Info},
+            {CAPABILITY_STRING_MODEL.SDM_27Q10L, SDM_27Q10S_27Q10L_Info},
+            {CAPABILITY_STRING_MODEL.SDM_27Q102, SDM_27Q102Info},
         };
 
         }

@@ -4,7 +4,6 @@ using System.CodeDom;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
-using static PCWidget.Utility.ConstAssert;
 
 namespace PCWidget.Communication
 {
@@ -92,6 +91,27 @@ namespace PCWidget.Communication
             #endregion
         }
 
+        /// <summary>
+        /// Range of a table-valued VCP code: the values the table holds, from the lowest to the highest.
+        /// </summary>
+        private class LookUpTable : SupportedParamInfo
+        {
+            public LookUpTable(int count, byte[] getValues, byte[] setValues)
+                : base(getValues.Take(count).Min(), getValues.Take(count).Max())
+            {
+            }
+        }
+
+        /// <summary>
+        /// Range of a continuous VCP code: min to max in steps.
+        /// </summary>
+        private class Continuous : SupportedParamInfo
+        {
+            public Continuous(byte min, byte max, int step) : base(min, max, step)
+            {
+            }
+        }
+
         //各VCPコードが受け付けるバイト値の範囲
         private class VCPInfo
         {
@@ -110,6 +130,11 @@ namespace PCWidget.Communication
                 VcpCode = vcp;
                 SupportedCommandType = supportedType;
                 ParamInfo = paramInfo;
+            }
+
+            public VCPInfo(string vcp, MccsCommandType[] supportedType, SupportedParamInfo paramInfo = null)
+                : this(vcp, supportedType.ToList(), paramInfo)
+            {
             }
 
             #region override-1

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using PCWidget.Common;
 using PCWidget.Model;
 using PCWidget.ViewModel;
 using System.Windows.Threading;

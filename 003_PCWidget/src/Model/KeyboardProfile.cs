@@ -1,6 +1,6 @@
 using System.Linq;
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 
 namespace PCWidget.Model;
 

@@ -3,7 +3,6 @@ using System.Windows.Threading;
 using System.Windows;
 using Microsoft.Toolkit.Uwp.Notifications;
 using PCWidget.Model;
-using PCWidget.Exceptions;
 using PCWidget.Properties;
 
 namespace PCWidget.Utility

@@ -539,7 +539,7 @@ namespace PCWidget.Communication
         /// </summary>
         /// <param name="commandIndex"></param>
         /// <param name="packetLowByte"></param>
-        protected void StartGetCommand(ushort commandIndex, PROFILE profile = PROFILE.CURRENT, byte packetLowByte = 0)
+        protected void StartGetCommand(ushort commandIndex, PROFILE profile = 0, byte packetLowByte = 0)
         {
             this.Send(commandIndex, (byte)profile, packetLowByte, 0, null);
         }

@@ -1,21 +1,9 @@
-using Microsoft.Win32;
-using NAudio.CoreAudioApi;
-using NAudio.Wave;
-using PCWidget.ViewModel;
+using PCWidget.Model;
 using System;
 using System.IO;
-using System.Net.NetworkInformation;
 using System.Threading.Tasks;
-using System.Windows.Media.Animation;
-using PCWidget.Innzone.Communication;
-using PCWidget.Innzone.Features.Record;
-using static PCWidget.Innzone.Communication.JsonResponses;
-using System.Text.Json;
 using System.Net.Http;
-using System.Timers;
-using System.Windows;
 using System.Net.Http.Headers;
-using PCWidget.Properties;
 
 namespace PCWidget.Communication
 {
@@ -29,6 +17,7 @@ namespace PCWidget.Communication
         public enum ECIA_RET_CODE
         {
             OK = 0,                     // 正常終了
+            SUCCESS = OK,
             NG,                         // エラー
             TIMEOUT_ERR,                // タイムアウトエラー
             SYNTAX_ERR,                 // JSONパースエラー
@@ -128,7 +117,7 @@ namespace PCWidget.Communication
             {
                 // Catches everything, including cancellation and file-access errors, so callers
                 // see only the return code.
-                EseLogger.Current.AddLineWithTimeStamp(e.ToString());
+                Logger.Current.Exception(e);
             }
             return retCode;
         }
@@ -161,7 +150,9 @@ namespace PCWidget.Communication
         /// <returns></returns>
         public async Task<ECIA_RET_CODE> SendLogData(string loadPathName, string configBaseUrl, string signature, long dateTime)
         {
-            return ECIA_RET_CODE.OK;
+            var info = new PostSendInfo { logSignature = signature, logDateTime = dateTime };
+            string url = $"{configBaseUrl}?logSignature={Uri.EscapeDataString(info.logSignature)}&logDateTime={info.logDateTime}";
+            return await PostFile(url, loadPathName);
         }
 
         #endregion
@@ -194,7 +185,36 @@ namespace PCWidget.Communication
         /// <returns></returns>
         public async Task<ECIA_RET_CODE> SendOptingData(string loadPathName, string configBaseUrl, string unique, string agreement)
         {
-            return ECIA_RET_CODE.OK;
+            var info = new PostMakeUrlInfo { uniqueId = unique, agreementId = agreement };
+            string url = $"{configBaseUrl}?uniqueId={Uri.EscapeDataString(info.uniqueId)}&agreementId={Uri.EscapeDataString(info.agreementId)}";
+            return await PostFile(url, loadPathName);
+        }
+
+        /// <summary>
+        /// ファイルの内容 (JSON) を POST する。2xx の応答なら OK、それ以外と例外は NG
+        /// </summary>
+        private async Task<ECIA_RET_CODE> PostFile(string url, string loadPathName)
+        {
+            ECIA_RET_CODE retCode = ECIA_RET_CODE.NG;
+            try
+            {
+                using (var content = new ByteArrayContent(File.ReadAllBytes(loadPathName)))
+                {
+                    content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                    using (HttpResponseMessage response = await httpClient.PostAsync(url, content))
+                    {
+                        if (response.IsSuccessStatusCode)
+                        {
+                            retCode = ECIA_RET_CODE.OK;
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.Current.Exception(e);
+            }
+            return retCode;
         }
         #endregion
 

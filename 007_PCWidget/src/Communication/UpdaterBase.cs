@@ -5,7 +5,9 @@ using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 
 namespace PCWidget.Communication
 {
@@ -40,14 +42,16 @@ namespace PCWidget.Communication
 			"any"
 		};
 
-		protected string decryptedInformation = "";
-		protected int applyConditionIndex;
+		// 情報ファイル名ごとの復号済み情報と、適用するアップデートのインデックス
+		protected Dictionary<string, string> informationDict = new Dictionary<string, string>();
+		protected Dictionary<string, int> applyConditionIndex = new Dictionary<string, int>();
 		protected CancellationTokenSource cancelTokenSource = new CancellationTokenSource();
 		protected bool IsCanceled;
 
 		public enum DOWNLOAD_STATUS_TYPE
 		{
 			DOWNLOAD_COMPLETE = 0,
+			DOWNLOAD_SUCCESS = DOWNLOAD_COMPLETE,
 			DOWNLOAD_CANCELED = 1,
 			DOWNLOAD_FAILED = 2
 		}
@@ -77,6 +81,7 @@ namespace PCWidget.Communication
 
 			DOWNLOAD_STATUS_TYPE ret = DOWNLOAD_STATUS_TYPE.DOWNLOAD_COMPLETE;
 			var response = await hClient.GetAsync(url);
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
 
 			if (!response.IsSuccessStatusCode) {
 				return DOWNLOAD_STATUS_TYPE.DOWNLOAD_FAILED;
@@ -109,7 +114,7 @@ namespace PCWidget.Communication
 					// ストリームから読み取るデータ量が0の場合（終端に達した）ダウンロード終了
 					if (bytesRead == 0) {
 						isMoreToRead = false;
-						ProgressChanged?.Invoke(totalBytes.Value, totalBytes.Value, 1); // Forced to finish 
+						ProgressChanged?.Invoke(totalBytes.Value, totalBytesRead, 100); // Forced to finish 
 						continue;
 					}
 
@@ -121,8 +126,8 @@ namespace PCWidget.Communication
 
 					if (readCount % 50 == 0 || totalBytes == totalBytesRead) {
 						double? progressPercentage = null;
-						progressPercentage = (double)totalBytesRead / totalBytes.Value;
-						ProgressChanged?.Invoke(totalBytes.Value, totalBytes.Value, progressPercentage);
+						progressPercentage = (double)totalBytesRead * 100 / totalBytes.Value;
+						ProgressChanged?.Invoke(totalBytes.Value, totalBytesRead, progressPercentage);
 					}
 				} while (isMoreToRead);
 				cancelTokenSource.Dispose();
@@ -134,33 +139,33 @@ namespace PCWidget.Communication
 			return ret;
 		}
 
-		// 指定されたパスからファイルをダウンロードする
-		async public Task<DOWNLOAD_STATUS_TYPE> StartDownloadUpdater(string updaterFileName)
+		// 情報ファイルが示すアップデータを指定されたパスへダウンロードする
+		async public Task<DOWNLOAD_STATUS_TYPE> StartDownloadUpdater(string updaterFileName, string informationFileName)
 		{
-			string url = System.IO.Path.GetDirectoryName(updaterFileName) + "/" + System.IO.Path.GetFileNameWithoutExtension(updaterFileName) + ".xml";
-			url = url.Replace(@"\", "/");
-			return await GetUrlFile(url, System.IO.Path.GetTempPath() + Path.GetRandomFileName());
+			if (!informationDict.TryGetValue(informationFileName, out string info) ||
+				!applyConditionIndex.TryGetValue(informationFileName, out int index)) {
+				return DOWNLOAD_STATUS_TYPE.DOWNLOAD_FAILED;
+			}
+			string urlpath = GetUrlFromInformation(info, index);
+			if (urlpath == "") {
+				return DOWNLOAD_STATUS_TYPE.DOWNLOAD_FAILED;
+			}
+			return await GetUrlFile(urlpath, updaterFileName);
 		}
 
 		// アップデーターが存在するか調べる
+		// 情報ファイルを fileName へダウンロードして復号し、informationDict と applyConditionIndex に fileName で保存する。
+		// getOnly が true のとき、または現在のバージョンがないときは情報の取得だけを行い、最新のアップデートを適用対象とする。
 		async protected Task<VERSION_COMPARE_RESULT> _getUpdaterAvailable(
 			string url,
 			string fileName,
 			string currentVersion1,
 			string currentVersion2 = null,
+			string currentVersion3 = null,
 			string discFileName = null,
 			bool getOnly = false)
 		{
-			// url作成
-			url = System.IO.Path.GetDirectoryName(url) + "/" + System.IO.Path.GetFileNameWithoutExtension(url) + ".xml";
-			url = url.Replace(@"\", "/");
-
-			DOWNLOAD_STATUS_TYPE ret = DOWNLOAD_STATUS_TYPE.DOWNLOAD_COMPLETE;
-
-			// ダウンロード先パス
-			string updateInfoPath = System.IO.Path.GetTempPath() + Path.GetRandomFileName() + ".xml";
-
-			ret = await GetUrlFile(url, updateInfoPath);
+			DOWNLOAD_STATUS_TYPE ret = await GetUrlFile(url, fileName);
 
 			// download status failed
 			if (ret != DOWNLOAD_STATUS_TYPE.DOWNLOAD_COMPLETE) {
@@ -168,62 +173,43 @@ namespace PCWidget.Communication
 			}
 
 			// EAID,DAID取得
-			decryptedInformation = DecryptUpdateInfo(updateInfoPath);
-			if (!CheckInfoUpdateCondition(decryptedInformation, currentVersion1, out applyConditionIndex)) {
-				if (applyConditionIndex < 0) {
-					return VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED;
-				}
-				if (!CheckInfoUpdateCondition(decryptedInformation, currentVersion2, out applyConditionIndex)) {
-					return VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED;
-				}
+			string filter_info = DecryptUpdateInfo(fileName);
+			informationDict[fileName] = filter_info;
+			applyConditionIndex[fileName] = GetLatestUpdaterIndex(filter_info);
+			if (filter_info == "" || currentVersion1 == null) {
+				return VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED;
 			}
 
-			string filter_info = decryptedInformation;
+			int index = -1;
+			string currentVersion = null;
+			foreach (string version in new[] { currentVersion1, currentVersion2, currentVersion3 }) {
+				if (CheckInfoUpdateCondition(filter_info, version, out index)) {
+					currentVersion = version;
+					break;
+				}
+			}
+			if (currentVersion == null) {
+				return VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED;
+			}
+			applyConditionIndex[fileName] = index;
 
 			// バージョン取得
-			string verstr = GetVersionFromInformation(filter_info, applyConditionIndex);
+			string verstr = GetVersionFromInformation(filter_info, index);
 			if (verstr == "") {
 				return VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED;
 			}
 
-
-			var compareRet = VersionComparer.Version.Compare(verstr, currentVersion1);
-			// まだアプリのバージョンが同じ場合はサイレントインストールに
-			if (compareRet <= 0) {
-				currentVersion2 = App.CustomProperties.GetProductVersion(App.ErHubProductID.PC_WIDGET);
-				compareRet = VersionComparer.Version.Compare(verstr, currentVersion2);
-			}
+			var compareRet = CompareVersion(verstr, currentVersion);
 			if (getOnly == false) {
 				// さらに最書き換えを残す場合は更新
 				if (compareRet >= 0 && discFileName != null) {
-					string dispDisclaimer = GetDisclaimerFromInformation(filter_info, applyConditionIndex);
+					string dispDisclaimer = GetDisclaimerFromInformation(filter_info, index);
+					Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(discFileName)));
 					File.WriteAllText(discFileName, dispDisclaimer, Encoding.Unicode);
 				}
 			}
 			// バージョンチェック
 			if (compareRet > 0) {
-				if (getOnly == false) {
-					// 言語チェック
-					bool isExist = System.IO.File.Exists(System.IO.Path.GetTempPath() + InzoneHub.AppShared.AppConsts.DATA_FOLDERNAME + @"\Language");
-					var lng = App.Dependency.Locator.UserSetting.Model.Language;
-					if (isExist == true) {
-						// キャッシュがあるので外部指定で
-						lng = System.IO.File.ReadAllText(System.IO.Path.GetTempPath() + InzoneHub.AppShared.AppConsts.DATA_FOLDERNAME + @"\Language");
-					}
-					// アップデータ取得
-					string urlpath = GetUrlFromInformation(filter_info, applyConditionIndex);
-					if (lng == "ja") {
-						urlpath += @"_ja.exe";
-					}
-					else {
-						urlpath += @"_en.exe";
-					}
-
-					ret = await GetUrlFile(urlpath, fileName);
-					if (ret != DOWNLOAD_STATUS_TYPE.DOWNLOAD_COMPLETE) {
-						return VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED;
-					}
-				}
 				return VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE;
 			}
 			else if (compareRet == 0) {
@@ -232,6 +218,56 @@ namespace PCWidget.Communication
 			else {
 				return VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED;
 			}
+		}
+
+		// バージョン文字列 ("1.0.2.0" など) を数値の組として比べる。a が新しければ 1、同じなら 0、古ければ -1
+		protected static int CompareVersion(string a, string b)
+		{
+			string[] pa = a.Trim().Split('.');
+			string[] pb = b.Trim().Split('.');
+			for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++) {
+				long va = i < pa.Length && long.TryParse(pa[i], out long x) ? x : 0;
+				long vb = i < pb.Length && long.TryParse(pb[i], out long y) ? y : 0;
+				if (va != vb) {
+					return va > vb ? 1 : -1;
+				}
+			}
+			return 0;
+		}
+
+		// 情報を [update] ごとの区切りに分け、各区切りの <tag>value</tag> を順に取り出す
+		protected static List<List<KeyValuePair<string, string>>> GetUpdateSections(string info)
+		{
+			var sections = new List<List<KeyValuePair<string, string>>>();
+			foreach (string line in info.Split('\n')) {
+				string text = line.Trim();
+				if (text.StartsWith("[update]")) {
+					sections.Add(new List<KeyValuePair<string, string>>());
+					text = text.Substring("[update]".Length);
+				}
+				if (sections.Count == 0) {
+					continue;
+				}
+				foreach (Match match in Regex.Matches(text, @"<(\w+)>(.*?)</\1>")) {
+					sections[sections.Count - 1].Add(new KeyValuePair<string, string>(match.Groups[1].Value, WebUtility.HtmlDecode(match.Groups[2].Value)));
+				}
+			}
+			return sections;
+		}
+
+		// 指定したインデックスの区切りで、指定したタグの値をすべて取得する
+		protected static List<string> GetSectionValues(string info, int index, string tag)
+		{
+			var sections = GetUpdateSections(info);
+			var result = new List<string>();
+			if (0 <= index && index < sections.Count) {
+				foreach (var item in sections[index]) {
+					if (item.Key == tag) {
+						result.Add(item.Value);
+					}
+				}
+			}
+			return result;
 		}
 
 		// アップデート処理のキャンセル
@@ -454,90 +490,26 @@ namespace PCWidget.Communication
 		// 情報ファイルから指定したインデックスのバージョンを取得する
 		protected string GetVersionFromInformation(string info, int index)
 		{
-			String[] sources = info.Split('\n');
-			int update_index = 0;
-			int count = 1;
-			string result = "";
-			foreach (string source in sources) {
-				if (source.IndexOf("[update]") == 0) {
-					if (index == update_index) {
-						XmlDocument doc = new XmlDocument();
-						doc.LoadXml(source);
-
-
-						XmlNode itemNode = doc.ChildNodes[count];
-						XmlNodeList childNodes = itemNode.ChildNodes;
-						foreach (XmlNode childNode in childNodes) {
-							string val = childNode.Name;
-							if (val == "version") {
-								result = childNode.InnerText;
-							}
-						}
-						break;
-					}
-					update_index++;
-				}
-				count++;
-			}
-
-			return result;
-
+			return GetSectionValues(info, index, "version").LastOrDefault() ?? "";
 		}
 
 		// 情報ファイルから指定したインデックスの情報URLを取得する
 		protected string GetUrlFromInformation(string info, int index)
 		{
-			String[] sources = info.Split('\n');
-			int update_index = 0;
-			int count = 1;
-			string result = "";
-
-			foreach (string source in sources) {
-				if (source.IndexOf("[update]") == 0) {
-					if (index == update_index) {
-
-						XmlDocument doc = new XmlDocument();
-						doc.LoadXml(source);
-						result = "";
-						XmlNode itemNode = doc.ChildNodes[count];
-						XmlNodeList childNodes = itemNode.ChildNodes;
-						foreach (XmlNode childNode in childNodes) {
-							string val = childNode.Name;
-							if (val == "updateurl") {
-								result = childNode.InnerText;
-							}
-						}
-						break;
-					}
-					update_index++;
-				}
-				count++;
-			}
-			return result;
+			return GetSectionValues(info, index, "updateurl").LastOrDefault() ?? "";
 		}
 
 		// 情報ファイルから最新のアップデータのインデックスを取得する
 		protected int GetLatestUpdaterIndex(string info)
 		{
-			String[] sources = info.Split('\n');
+			var sections = GetUpdateSections(info);
 			string latest = "";
-			int index = 0;
-			int result_index = 0;
-
-			foreach (string source in sources) {
-				if (source.IndexOf("[update]") == 0) {
-					XmlDocument doc = new XmlDocument();
-					doc.LoadXml(source);
-
-					XmlNode itemNode = doc.ChildNodes[1];
-					XmlNodeList childNodes = itemNode.ChildNodes;
-					foreach (XmlNode childNode in childNodes) {
-						string val = childNode.Name;
-						if (val == "version") {
-							latest = childNode.InnerText;
-							result_index = index;
-						}
-						index++;
+			int result_index = -1;
+			for (int index = 0; index < sections.Count; index++) {
+				foreach (var item in sections[index]) {
+					if (item.Key == "version" && (result_index < 0 || CompareVersion(item.Value, latest) > 0)) {
+						latest = item.Value;
+						result_index = index;
 					}
 				}
 			}
@@ -547,96 +519,48 @@ namespace PCWidget.Communication
 		// 情報ファイルから現在のバージョンと適応する条件を持つアップデータのインデックスを取得する
 		protected bool CheckInfoUpdateCondition(string info, string current, out int index)
 		{
+			index = -1;
 			if (current == null) {
-				index = -1;
 				return false;
 			}
 
-			index = -1;
-			String[] sources = info.Split('\n');
-			int update_index = 0;
-			bool ret = false;
-			foreach (string source in sources) {
-				if (source.IndexOf("[update]") == 0) {
-					string updateCondition = "";
-					string version = "";
-					index = update_index;
-
-					XmlDocument doc = new XmlDocument();
-					doc.LoadXml(source);
-
-					int count = 0;
-					XmlNode itemNode = doc.ChildNodes[1];
-					XmlNodeList childNodes = itemNode.ChildNodes;
-					foreach (XmlNode childNode in childNodes) {
-						string val = childNode.Name;
-						if (val == "updatecondition") {
-							updateCondition = childNode.InnerText;
-						}
-						else if (val == "version") {
-							version = childNode.InnerText;
-						}
-
-						count++;
+			var sections = GetUpdateSections(info);
+			for (int update_index = 0; update_index < sections.Count; update_index++) {
+				string updateCondition = "";
+				string version = "";
+				foreach (var item in sections[update_index]) {
+					if (item.Key == "updatecondition") {
+						updateCondition = item.Value;
 					}
-					// 1.0.1.0[update]
-					if (-1 != VersionComparer.Version.Compare(version, current)) {
-						break;
-					}
-
-					// 1.0.0.0以下
-					if (updateCondition == "less" || updateCondition == "") {
-						ret = true;
-						break;
-					}
-					// 現在の1.0.0.0以下
-					if (updateCondition == "or_less") {
-						if (VersionComparer.Version.Compare(current, version) >= 0) {
-							ret = true;
-						}
-						break;
+					else if (item.Key == "version") {
+						version = item.Value;
 					}
 				}
-				update_index++;
+				index = update_index;
+				// 現在のバージョンがアップデートのバージョン未満 (less) / 以下 (or_less) なら適用する
+				if ((updateCondition == "less" || updateCondition == "") && CompareVersion(current, version) < 0) {
+					return true;
+				}
+				if (updateCondition == "or_less" && CompareVersion(current, version) <= 0) {
+					return true;
+				}
 			}
-
-			if (update_index == 0) {
-				index = -1;
-				return false;
-			}
-			return ret;
+			index = -1;
+			return false;
 		}
 
 		// 情報ファイルから指定したインデックスの免責事項部分を取得する
 		protected string GetDisclaimerFromInformation(string info, int index)
 		{
-			string[] sources = info.Split('\n');
-			int update_index = 0;
-			int count = 1;
 			string result = "";
-			foreach (string source in sources) {
-				if (source.IndexOf("[update]") == 0) {
-					if (index == update_index) {
-
-						XmlDocument doc = new XmlDocument();
-						doc.LoadXml(source);
-						XmlNode itemNode = doc.ChildNodes[count];
-						XmlNodeList childNodes = itemNode.ChildNodes;
-						foreach (XmlNode childNode in childNodes) {
-							string val = childNode.Name;
-							if (val == "updatelog") {
-								result += childNode.InnerText;
-								result += "\r\n";
-							}
-							if (val == "releasenote_url") {
-								result += childNode.InnerText;
-							}
-						}
-						break;
-					}
-					update_index++;
+			foreach (var item in GetUpdateSections(info).ElementAtOrDefault(index) ?? new List<KeyValuePair<string, string>>()) {
+				if (item.Key == "updatelog") {
+					result += item.Value;
+					result += "\r\n";
 				}
-				count++;
+				if (item.Key == "releasenote_url") {
+					result += item.Value;
+				}
 			}
 			return result;
 		}

@@ -6,6 +6,10 @@ namespace PCWidget.Communication;
 /// </summary>
 public enum COMMAND : byte
 {
+    /// <summary>
+    /// Result flag of a SET: a SET's result comes back with the SET byte unchanged.
+    /// </summary>
+    OPTION_RESULT = 0x00,
     GET = 0xA0,
     SET = 0x20,
     NOTIFY = 0x99,

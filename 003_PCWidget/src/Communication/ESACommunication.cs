@@ -137,10 +137,10 @@ namespace PCWidget.Communication
         {
             get
             {
-                // Unlike GetImpressDataExistence, only Yes counts here; TEST data exists but is
-                // not treated as good.
-                if (impressInfoDictionary[SIDE.LEFT].DataAvailability == (byte)(DataAvailability.Yes) &&
-                    impressInfoDictionary[SIDE.RIGHT].DataAvailability == (byte)(DataAvailability.Yes))
+                // Unlike GetImpressDataExistence, only GOOD_DATA counts here; POOR_DATA exists but
+                // is not treated as good.
+                if (impressInfoDictionary[SIDE.LEFT].DataAvailability == (byte)(DATA_AVAILABILITY.GOOD_DATA) &&
+                    impressInfoDictionary[SIDE.RIGHT].DataAvailability == (byte)(DATA_AVAILABILITY.GOOD_DATA))
                 {
                     return true;
                 }
@@ -920,10 +920,10 @@ namespace PCWidget.Communication
         /// <returns></returns>
         private async Task<bool> GetImpressData(SIDE side)
         {
-            // Sides whose availability is neither Yes nor TEST are skipped and still count as
-            // success.
-            if (impressInfoDictionary[side].DataAvailability == (byte)DataAvailability.Yes
-                || impressInfoDictionary[side].DataAvailability == (byte)DataAvailability.TEST)
+            // Sides whose availability is neither GOOD_DATA nor POOR_DATA are skipped and still
+            // count as success.
+            if (impressInfoDictionary[side].DataAvailability == (byte)DATA_AVAILABILITY.GOOD_DATA
+                || impressInfoDictionary[side].DataAvailability == (byte)DATA_AVAILABILITY.POOR_DATA)
             {
                 // Cleared first so that the count check below sees only the bytes from this
                 // response.
@@ -964,8 +964,8 @@ namespace PCWidget.Communication
 
         private bool GetImpressDataExistence(SIDE side)
         {
-            return impressInfoDictionary[side].DataAvailability == (byte)DataAvailability.Yes ||
-                impressInfoDictionary[side].DataAvailability == (byte)DataAvailability.TEST;
+            return impressInfoDictionary[side].DataAvailability == (byte)DATA_AVAILABILITY.GOOD_DATA ||
+                impressInfoDictionary[side].DataAvailability == (byte)DATA_AVAILABILITY.POOR_DATA;
         }
         #endregion
         /// <summary>

@@ -301,22 +301,20 @@ namespace PCWidget.Communication
                     case UPDATE_FW_TYPES.MOUSE_MOUSE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991MouseUpdateInformationFileUrl;
                         }
                         return null;
                     case UPDATE_FW_TYPES.MOUSE_DONGLE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991DongleUpdateInformationFileUrl;
                         }
                         return null;
@@ -382,22 +380,20 @@ namespace PCWidget.Communication
                     case UPDATE_FW_TYPES.MOUSE_MOUSE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991MouseFwUpdateInformationFileName;
                         }
                         break;
                     case UPDATE_FW_TYPES.MOUSE_DONGLE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991DongleFwUpdateInformationFileName;
                         }
                         break;
@@ -463,22 +459,20 @@ namespace PCWidget.Communication
                     case UPDATE_FW_TYPES.MOUSE_MOUSE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991MouseFwUpdateDisclaimerFileName;
                         }
                         break;
                     case UPDATE_FW_TYPES.MOUSE_DONGLE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991DongleFwUpdateDisclaimerFileName;
                         }
                         break;
@@ -545,22 +539,20 @@ namespace PCWidget.Communication
                     case UPDATE_FW_TYPES.MOUSE_MOUSE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991MouseFwUpdaterFileName;
                         }
                         break;
                     case UPDATE_FW_TYPES.MOUSE_DONGLE:
                         switch (keyboardMouseModel)
                         {
-                            case PCWidget.Communication.PID.YY2991_WIRED_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                            case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                            case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                            case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                                 return YY2991DongleFwUpdaterFileName;
                         }
                         break;
@@ -1660,8 +1652,8 @@ namespace PCWidget.Communication
         }
 
         /// <summary>
-        /// Only the wireless PIDs set ServiceID. Any other PID, including WIRED_A, leaves the
-        /// previous ServiceID in place while the model is still changed.
+        /// Only the HDX_2991 PIDs set ServiceID. Any other PID leaves the previous ServiceID in
+        /// place while the model is still changed.
         /// </summary>
         public void SetMouseServiceID(PID pid)
         {
@@ -1671,10 +1663,10 @@ namespace PCWidget.Communication
                 case UPDATE_FW_TYPES.MOUSE_MOUSE:
                     switch (pid)
                     {
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                        case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                        case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                        case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                        case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                             ServiceID = yy2991MouseServiceId;
                             break;
                     }
@@ -1682,10 +1674,10 @@ namespace PCWidget.Communication
                 case UPDATE_FW_TYPES.MOUSE_DONGLE:
                     switch (pid)
                     {
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_F:
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_F_BL:
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_A:
-                        case PCWidget.Communication.PID.YY2991_WIRELESS_A_BL:
+                        case PCWidget.Communication.PID.HDX_2991_MOUSE:
+                        case PCWidget.Communication.PID.HDX_2991_DONGLE:
+                        case PCWidget.Communication.PID.HDX_2991_MOUSE_BOOTLOADER:
+                        case PCWidget.Communication.PID.HDX_2991_DONGLE_BOOTLOADER:
                             ServiceID = yy2991DongleServiceId;
                             break;
                     }

@@ -336,8 +336,8 @@ namespace PCWidget.Communication
                     // array exactly as long as frequencyData, so every frequency gets one line of
                     // "freq,left,right".
                     foreach (var a in frequencyData.Zip(
-                        this.esaCommunication.ImpressData[SIDE.Left],
-                        this.esaCommunication.ImpressData[SIDE.Right]))
+                        this.esaCommunication.ImpressData[SIDE.LEFT],
+                        this.esaCommunication.ImpressData[SIDE.RIGHT]))
                     {
                         writer.WriteLine(FormattableString.Invariant($"{a.Item1},{ConvertMeasuredData(a.Item2)},{ConvertMeasuredData(a.Item3)}"));
                     }

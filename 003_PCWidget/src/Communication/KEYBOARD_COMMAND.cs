@@ -40,6 +40,7 @@ public enum KEYBOARD_COMMAND : ushort
     /// Default variants add 0x30 to the index of the current setting. For example, trigger point
     /// 0x06 becomes 0x36, up to 0x3A for palette 2.
     /// </summary>
+    GET_DEFAULT_PROFILE_NAME                                = 0x31A0,   // 0xA0 + (0x31 << 8)
     GET_DEFAULT_LIGHTING_EFFECT_INFORMATION                 = 0x32A0,   // 0xA0 + (0x32 << 8)
     GET_DEFAULT_PALETTE_CUSTOM_COLOR_SETTING1               = 0x33A0,   // 0xA0 + (0x33 << 8)
     GET_DEFAULT_GAME_FUNCTION_ENABLE_DISABLE                = 0x34A0,   // 0xA0 + (0x34 << 8)
@@ -106,4 +107,5 @@ public enum KEYBOARD_COMMAND : ushort
     NOTIFY_ILLUMINATION_MODE_SAVE                           = 0x399,    // 0x99 + (0x03 << 8)
     NOTIFY_ILLUMINATION_MODE_CANCEL                         = 0x499,    // 0x99 + (0x04 << 8)
     NOTIFY_PROFESSIONAL_MODE_CHANGED                        = 0x599,    // 0x99 + (0x05 << 8)
+    NOTIFY_PROFILE_NAME                                     = 0x699,    // 0x99 + (0x06 << 8) (index not fixed by the code)
 }

@@ -14,4 +14,9 @@ public enum KEYCODE_TYPE : byte
     MOUSE = 0x00,
     KEYBOARD = 0x01,
     CONSUMER = 0x02,
+
+    // Names of the same types used by the button records
+    SYSTEM = MOUSE,
+    KEYBOARD_EXTENDED = KEYBOARD,
+    CONSUMER_PAGE = CONSUMER,
 }

@@ -196,7 +196,7 @@ namespace PCWidget.Communication
         public override void StartAllGetCommand() => StartGetCommand(KEYBOARD_COMMAND.GET_DEVICE_INFORMATION);
 
         /// <inheritdoc/>
-        public override void StartGetProfile(PROFILE profile, bool isCurrentRead)
+        public override void StartGetProfile(PROFILE profile, bool isCurrentRead = true)
         {
             base.StartGetProfile(profile, isCurrentRead);
             StartGetCommand(KEYBOARD_COMMAND.GET_LIGHTING_EFFECT_INFORMATION, profile);

@@ -447,7 +447,7 @@ namespace PCWidget.Communication
             isSaving = false;
         }
 
-        public virtual void StartGetProfile(PROFILE profile, bool isCurrentRead)
+        public virtual void StartGetProfile(PROFILE profile, bool isCurrentRead = true)
         {
             // When isCurrentRead is false, the profile argument is ignored and the active profile
             // is recorded instead.
@@ -1018,7 +1018,7 @@ namespace PCWidget.Communication
                 case (byte)(COMMAND.SET | COMMAND.OPTION_RESULT):
                     // In a SET result, byte 3 holds either a status or a data length. An OK or NG
                     // value marks a status reply. Anything else is read as a SET packet with data.
-                    if (data[3] == (byte)RECEIVE_STATUS.OK || data[3] == (byte)RECEIVE_STATUS.NG)
+                    if (data[3] == unchecked((byte)RECEIVE_STATUS.OK) || data[3] == unchecked((byte)RECEIVE_STATUS.NG))
                     {
                         // Set応答
                         packet = new KeyboardMouseSetResponsePacket(data);

@@ -70,7 +70,7 @@ namespace PCWidget.Communication
         /// </summary>
         public bool AllGetProfile { get; }
 
-        public HidGetProfileCompletedArgs(KeyboardMousePacket packet, bool all) : base(packet)
+        public HidGetProfileCompletedArgs(KeyboardMousePacket packet, bool all = false) : base(packet)
         {
             this.AllGetProfile = all;
         }

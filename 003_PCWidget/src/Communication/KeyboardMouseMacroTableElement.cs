@@ -13,6 +13,7 @@ namespace PCWidget.Communication
         public const int MaxPacketDataLength = 60;
         public const int MaxElementCount = 100;
         public const int ElementSize = 5;
+        public const int MACRO_BYTE_SIZE = ElementSize;
 
         private int StartIndex;
         private int EndIndex;

@@ -1083,7 +1083,7 @@ namespace PCWidget.Communication
             /// This is the reverse of GetLightEffectFromCommandIndex. isDefault matters only for
             /// GET, because there is no default SET command.
             /// </summary>
-            public static KEYBOARD_COMMAND GetCommandIndexFromLightEffect(LIGHT_EFFECT effect, COMMAND command, bool isDefault)
+            public static KEYBOARD_COMMAND GetCommandIndexFromLightEffect(LIGHT_EFFECT effect, COMMAND command = COMMAND.SET, bool isDefault = false)
             {
                 switch (effect)
                 {

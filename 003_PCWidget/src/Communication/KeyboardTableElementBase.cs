@@ -14,8 +14,8 @@ namespace PCWidget.Communication
         {
             // Pre-creates the entries that volume slots are shifted onto when volume keys are
             // skipped.
-            this.Add((USB_KEY_LOCATION_TABLE)((byte)USB_KEY_LOCATION_TABLE.VOL_UP + VOLUME_KEY_COUNT), new T());
-            this.Add((USB_KEY_LOCATION_TABLE)((byte)USB_KEY_LOCATION_TABLE.VOL_UP + VOLUME_KEY_COUNT + 1), new T());
+            this.Add((USB_KEY_LOCATION_TABLE)((byte)USB_KEY_LOCATION_TABLE.MUTE + VOLUME_KEY_COUNT), new T());
+            this.Add((USB_KEY_LOCATION_TABLE)((byte)USB_KEY_LOCATION_TABLE.MUTE + VOLUME_KEY_COUNT + 1), new T());
         }
 
         private const int VOLUME_KEY_COUNT = 3;
@@ -26,9 +26,9 @@ namespace PCWidget.Communication
         {
             // Change the index if skip volume key.
             USB_KEY_LOCATION_TABLE key = (USB_KEY_LOCATION_TABLE)(byte)(loopCount);
-            // When volume keys are skipped, indexes in the VOL_UP..VOL_DOWN range move up by three
+            // When volume keys are skipped, indexes in the MUTE..VOLUME_DOWN range move up by three
             // to the keys after them.
-            if (this.IsSkipVolumeKey && (byte)USB_KEY_LOCATION_TABLE.VOL_UP <= (byte)key && (byte)key <= (byte)USB_KEY_LOCATION_TABLE.VOL_DOWN)
+            if (this.IsSkipVolumeKey && (byte)USB_KEY_LOCATION_TABLE.MUTE <= (byte)key && (byte)key <= (byte)USB_KEY_LOCATION_TABLE.VOLUME_DOWN)
             {
                 key = (USB_KEY_LOCATION_TABLE)((byte)key + VOLUME_KEY_COUNT);
             }
@@ -41,7 +41,7 @@ namespace PCWidget.Communication
         {
             // Change the index if skip volume key.
             var key = (USB_KEY_LOCATION_TABLE)(byte)(loopCount);
-            if (this.IsSkipVolumeKey && (byte)USB_KEY_LOCATION_TABLE.VOL_UP <= (byte)key && (byte)key <= (byte)USB_KEY_LOCATION_TABLE.VOL_DOWN)
+            if (this.IsSkipVolumeKey && (byte)USB_KEY_LOCATION_TABLE.MUTE <= (byte)key && (byte)key <= (byte)USB_KEY_LOCATION_TABLE.VOLUME_DOWN)
             {
                 key = (USB_KEY_LOCATION_TABLE)((byte)key + VOLUME_KEY_COUNT);
             }

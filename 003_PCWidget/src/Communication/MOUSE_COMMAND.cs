@@ -102,4 +102,7 @@ public enum MOUSE_COMMAND : ushort
     NOTIFY_WIRELESS_MOUSE_STATUS = 0x199,					// 無線マウス接続状態をの通知コマンド
     NOTIFY_FOR_CHARGE_STATUS = 0x299,						// 充電状態の通知コマンド
     NOTIFY_FOR_CURRENT_BATTERY = 0x399,					// 現在のバッテリー情報の通知コマンド
+    NOTIFY_FOR_DEVICE_INFOMATION = 0x499,				// 製品情報の通知コマンド (index not fixed by the code)
+    NOTIFY_FOR_WIRELESS_FIRMWARE_STATUS = NOTIFY_WIRELESS_MOUSE_STATUS,	// 無線状態の通知 (same command)
+    NOTIFY_RF_STATUS_CHANGED = NOTIFY_WIRELESS_MOUSE_STATUS,			// 無線状態の通知 (same command)
 }

@@ -241,7 +241,7 @@ namespace PCWidget.Communication
         /// </summary>
         /// <param name="profile">プロファイル</param>
         /// <param name="isCurrentRead">カレント読み出し</param>
-        public override void StartGetProfile(PROFILE profile, bool isCurrentRead)
+        public override void StartGetProfile(PROFILE profile, bool isCurrentRead = true)
         {
             // マウスはプロファイル切替時、情報クリアのため元に切り戻す
             base.StartGetProfile(profile, isCurrentRead);

@@ -670,23 +670,23 @@ namespace PCWidget.Communication
             }
             public void SetParam(ByteReader reader, ushort commandIndex, KeyboardMousePacketValue packet)
             {
-                // Reads one record per button from LEFT_BUTTON to MIDDLE_TILT_RIGHT in enum order.
+                // Reads one record per button from LEFT_BUTTON to the last button in enum order.
                 // The stream must hold exactly that many records in this order.
-                for (var button = BUTTONS.LEFT_BUTTON; button <= BUTTONS.MIDDLE_TILT_RIGHT; button++)
+                for (var button = BUTTONS.LEFT_BUTTON; button <= Enum.GetValues<BUTTONS>().Last(); button++)
                 {
                     this.GetValueOrNewValue(button).SetParam(reader, commandIndex, packet);
                 }
             }
             public void SetParam(KeyInformations source)
             {
-                for (var button = BUTTONS.LEFT_BUTTON; button <= BUTTONS.MIDDLE_TILT_RIGHT; button++)
+                for (var button = BUTTONS.LEFT_BUTTON; button <= Enum.GetValues<BUTTONS>().Last(); button++)
                 {
                     this.GetValueOrNewValue(button).SetParam(source.GetValueOrNewValue(button));
                 }
             }
             public void SetParam(KeyInformations source, KeyboardMousePacket packet)
             {
-                for (var button = BUTTONS.LEFT_BUTTON; button <= BUTTONS.MIDDLE_TILT_RIGHT; button++)
+                for (var button = BUTTONS.LEFT_BUTTON; button <= Enum.GetValues<BUTTONS>().Last(); button++)
                 {
                     // The packet's low byte selects which half to copy: 1 copies only the type
                     // definitions, 2 copies only the key type and codes, and any other value

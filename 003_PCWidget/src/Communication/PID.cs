@@ -3,6 +3,10 @@ namespace PCWidget.Communication;
 public enum PID : ushort
 {
     /// <summary>
+    /// No device: the updater starts with it until a device is detected.
+    /// </summary>
+    INVALID = 0,
+    /// <summary>
     /// Bootloader variants have their own IDs, separate from the running device.
     /// </summary>
     HDX_2991_DONGLE = 0xFAF,

@@ -159,7 +159,7 @@ namespace PCWidget.Communication
         /// the method is called. A failure in a query or lookup logs the error and yields false for
         /// that path, or yields nothing at all if the path query fails.
         /// </summary>
-        public static IEnumerable<(string DisplayCoreLogicalName, bool Status)> EnumerateHDRStatus()
+        public static IEnumerable<(string DeviceName, bool IsHDR)> EnumerateHDRStatus()
         {
             uint nFlags = QDC_DATABASE_CURRENT;
             int numPathArrayElements = 0;

@@ -43,15 +43,21 @@ public enum RESULT
     START_GET_PROFILE = 34,
     MOUSE_IMPORT_ERROR = 35,
     /// <summary>
-    /// Codes run 0 to 36 with no gaps.
+    /// Codes run 0 to 38 with no gaps.
     /// </summary>
     UNDEFINED_KEYBOARD_LANGUAGE = 36,
+    SET_RETRY_FAILED = 37,
+    GET_RECIEVE_TIMEOUT = 38,
 }
 
 public enum RF_STATUS : byte
 {
     DISCONNECT = 0xDD,
     CONNECT = 0xCC,
+    /// <summary>
+    /// The dongle is in firmware update (OTA) mode; the value is not fixed by the code.
+    /// </summary>
+    OTA_STATUS = 0xEE,
 }
 
 public enum SOFTWARE_UPDATE_STATUS : byte

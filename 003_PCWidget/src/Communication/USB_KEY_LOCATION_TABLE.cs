@@ -119,4 +119,8 @@ public enum MULTI_LANGUAGE : byte
     FR = 3,
     NOR = 4,
     DE = 5,
+    /// <summary>
+    /// No layout reported; the value is not fixed by the code.
+    /// </summary>
+    无 = 0xFF,
 }

@@ -175,7 +175,7 @@ namespace PCWidget.Communication
         /// <summary>
         /// Every write failure is logged and reported as a timeout, whatever the exception was.
         /// </summary>
-        protected RESULT Write(UsbPacket writeData, int offset)
+        protected RESULT Write(UsbPacket writeData, int offset = 0)
         {
             byte[] buf = writeData.ToArray();
             try

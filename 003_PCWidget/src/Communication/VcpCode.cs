@@ -11,11 +11,14 @@ namespace PCWidget.Communication
     public enum USER_KEY_TYPE : byte
     {
         STANDARD_KEY = 0x00,
+        MODIFY_KEY = 0x01,          // value not fixed by the code (free slot)
         MOUSE_BUTTON = 0x02,
         CONSUMER_KEY = 0x03,
         COMBINE_KEY = 0x05,
         MACRO_KEY = 0x06,
+        CUSTOM_FUNCTION = 0x04,     // value not fixed by the code (free slot)
         SPECIAL_KEY = 0x07,
+        SHIFT_FUNCTION = 0x08,      // value not fixed by the code (free slot)
         NO_FUNCTION = 0x0F,
         DEFAULT_FUNCTION = 0xF0
     }

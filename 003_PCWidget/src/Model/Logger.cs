@@ -618,26 +618,26 @@ public class Logger
         { USB_KEY_LOCATION_TABLE.F10                    , "f10"         },
         { USB_KEY_LOCATION_TABLE.F11                    , "f11"         },
         { USB_KEY_LOCATION_TABLE.F12                    , "f12"         },
-        { USB_KEY_LOCATION_TABLE.@JP1                   , "jp1"         },
-        { USB_KEY_LOCATION_TABLE.@JP3_K131              , "jp3_k131"    },
+        { USB_KEY_LOCATION_TABLE.RESERVED_1             , "jp1"         },
+        { USB_KEY_LOCATION_TABLE.RESERVED_2             , "jp3_k131"    },
         { USB_KEY_LOCATION_TABLE.TILDE                  , "tilde"       },
-        { USB_KEY_LOCATION_TABLE._1                     , "1"           },
-        { USB_KEY_LOCATION_TABLE._2                     , "2"           },
-        { USB_KEY_LOCATION_TABLE._3                     , "3"           },
-        { USB_KEY_LOCATION_TABLE._4                     , "4"           },
-        { USB_KEY_LOCATION_TABLE._5                     , "5"           },
-        { USB_KEY_LOCATION_TABLE._6                     , "6"           },
-        { USB_KEY_LOCATION_TABLE._7                     , "7"           },
-        { USB_KEY_LOCATION_TABLE._8                     , "8"           },
-        { USB_KEY_LOCATION_TABLE._9                     , "9"           },
-        { USB_KEY_LOCATION_TABLE._0                     , "0"           },
-        { USB_KEY_LOCATION_TABLE.HYPHEN                 , "minus"       },
+        { USB_KEY_LOCATION_TABLE.NUM_1                  , "1"           },
+        { USB_KEY_LOCATION_TABLE.NUM_2                  , "2"           },
+        { USB_KEY_LOCATION_TABLE.NUM_3                  , "3"           },
+        { USB_KEY_LOCATION_TABLE.NUM_4                  , "4"           },
+        { USB_KEY_LOCATION_TABLE.NUM_5                  , "5"           },
+        { USB_KEY_LOCATION_TABLE.NUM_6                  , "6"           },
+        { USB_KEY_LOCATION_TABLE.NUM_7                  , "7"           },
+        { USB_KEY_LOCATION_TABLE.NUM_8                  , "8"           },
+        { USB_KEY_LOCATION_TABLE.NUM_9                  , "9"           },
+        { USB_KEY_LOCATION_TABLE.NUM_0                  , "0"           },
+        { USB_KEY_LOCATION_TABLE.MINUS                  , "minus"       },
         { USB_KEY_LOCATION_TABLE.PLUS                   , "plus"        },
-        { USB_KEY_LOCATION_TABLE.BACK_SPACE             , "backspace"   },
-        { USB_KEY_LOCATION_TABLE.DEL                    , "delete"      },
+        { USB_KEY_LOCATION_TABLE.BACKSPACE              , "backspace"   },
+        { USB_KEY_LOCATION_TABLE.DELETE                 , "delete"      },
         { USB_KEY_LOCATION_TABLE.PAGE_UP                , "pageUp"      },
         { USB_KEY_LOCATION_TABLE.TAB                    , "tab"         },
-        { USB_KEY_LOCATION_TABLE.@JP3_K132              , "jp3_k132"    },
+        { USB_KEY_LOCATION_TABLE.RESERVED_3             , "jp3_k132"    },
         { USB_KEY_LOCATION_TABLE.Q                      , "Q"           },
         { USB_KEY_LOCATION_TABLE.W                      , "W"           },
         { USB_KEY_LOCATION_TABLE.E                      , "E"           },
@@ -648,13 +648,13 @@ public class Logger
         { USB_KEY_LOCATION_TABLE.I                      , "I"           },
         { USB_KEY_LOCATION_TABLE.O                      , "O"           },
         { USB_KEY_LOCATION_TABLE.P                      , "P"           },
-        { USB_KEY_LOCATION_TABLE.@OPEN_BRACKET          , "bracketLeft" },
-        { USB_KEY_LOCATION_TABLE.@CLOSE_BRACKET         , "bracketRight"},
+        { USB_KEY_LOCATION_TABLE.BRACKET_LEFT           , "bracketLeft" },
+        { USB_KEY_LOCATION_TABLE.BRACKET_RIGHT          , "bracketRight"},
         { USB_KEY_LOCATION_TABLE.BACK_SLASH             , "backSlash"   },
         { USB_KEY_LOCATION_TABLE.INSERT                 , "insert"      },
         { USB_KEY_LOCATION_TABLE.PAGE_DOWN              , "pageDown"    },
-        { USB_KEY_LOCATION_TABLE.JP5                    , "jp5"         },
-        { USB_KEY_LOCATION_TABLE.CAPS_LOCK              , "caps"        },
+        { USB_KEY_LOCATION_TABLE.RESERVED_4             , "jp5"         },
+        { USB_KEY_LOCATION_TABLE.CAP                    , "caps"        },
         { USB_KEY_LOCATION_TABLE.A                      , "A"           },
         { USB_KEY_LOCATION_TABLE.S                      , "S"           },
         { USB_KEY_LOCATION_TABLE.D                      , "D"           },
@@ -664,10 +664,10 @@ public class Logger
         { USB_KEY_LOCATION_TABLE.J                      , "J"           },
         { USB_KEY_LOCATION_TABLE.K                      , "K"           },
         { USB_KEY_LOCATION_TABLE.L                      , "L"           },
-        { USB_KEY_LOCATION_TABLE.SEMI_C                 , "semicolon"   },
+        { USB_KEY_LOCATION_TABLE.SEMICOLON              , "semicolon"   },
         { USB_KEY_LOCATION_TABLE.QUOTE                  , "quote"       },
         { USB_KEY_LOCATION_TABLE.ENTER                  , "enter"       },
-        { USB_KEY_LOCATION_TABLE.L_SHIFT                , "lShift"      },
+        { USB_KEY_LOCATION_TABLE.SHIFT_L                , "lShift"      },
         { USB_KEY_LOCATION_TABLE.Z                      , "Z"           },
         { USB_KEY_LOCATION_TABLE.X                      , "X"           },
         { USB_KEY_LOCATION_TABLE.C                      , "C"           },
@@ -678,28 +678,28 @@ public class Logger
         { USB_KEY_LOCATION_TABLE.COMMA                  , "comma"       },
         { USB_KEY_LOCATION_TABLE.PERIOD                 , "period"      },
         { USB_KEY_LOCATION_TABLE.SLASH                  , "slash"       },
-        { USB_KEY_LOCATION_TABLE.R_SHIFT                , "rShift"      },
-        { USB_KEY_LOCATION_TABLE.UP_ARROW               , "upArrow"     },
-        { USB_KEY_LOCATION_TABLE.L_CTRL                 , "lCtrl"       },
-        { USB_KEY_LOCATION_TABLE.L_WIN                  , "lWin"        },
-        { USB_KEY_LOCATION_TABLE.L_ALT                  , "lAlt"        },
+        { USB_KEY_LOCATION_TABLE.SHIFT_R                , "rShift"      },
+        { USB_KEY_LOCATION_TABLE.ARROW_UP               , "upArrow"     },
+        { USB_KEY_LOCATION_TABLE.CTRL_L                 , "lCtrl"       },
+        { USB_KEY_LOCATION_TABLE.WIN_L                  , "lWin"        },
+        { USB_KEY_LOCATION_TABLE.ALT_L                  , "lAlt"        },
         { USB_KEY_LOCATION_TABLE.SPACE                  , "space"       },
-        { USB_KEY_LOCATION_TABLE.BR                     , "br"          },
-        { USB_KEY_LOCATION_TABLE.R_ALT                  , "rAlt"        },
+        { USB_KEY_LOCATION_TABLE.RESERVED_5             , "br"          },
+        { USB_KEY_LOCATION_TABLE.ALT_R                  , "rAlt"        },
         { USB_KEY_LOCATION_TABLE.FN                     , "fn"          },
-        { USB_KEY_LOCATION_TABLE.R_CTRL                 , "rCtrl"       },
-        { USB_KEY_LOCATION_TABLE.L_ARROW                , "lArrow"      },
-        { USB_KEY_LOCATION_TABLE.DOWN_ARROW             , "downArrow"   },
-        { USB_KEY_LOCATION_TABLE.RIGHT_ARROW            , "rArrow"      },
+        { USB_KEY_LOCATION_TABLE.CTRL_R                 , "rCtrl"       },
+        { USB_KEY_LOCATION_TABLE.ARROW_LEFT             , "lArrow"      },
+        { USB_KEY_LOCATION_TABLE.ARROW_DOWN             , "downArrow"   },
+        { USB_KEY_LOCATION_TABLE.ARROW_RIGHT            , "rArrow"      },
         { USB_KEY_LOCATION_TABLE.MUTE                   , "mute"        },
         { USB_KEY_LOCATION_TABLE.VOLUME_UP              , "volumeUp"    },
         { USB_KEY_LOCATION_TABLE.VOLUME_DOWN            , "volumeDown"  },
-        { USB_KEY_LOCATION_TABLE.K42                    , "k42"         },
-        { USB_KEY_LOCATION_TABLE.K45                    , "k45"         },
+        { USB_KEY_LOCATION_TABLE.RESERVED_6             , "k42"         },
+        { USB_KEY_LOCATION_TABLE.RESERVED_7             , "k45"         },
     };
     private static readonly Dictionary<LIGHT_EFFECT, string> lightEffects = new Dictionary<LIGHT_EFFECT, string>
     {
-        { LIGHT_EFFECT.NONE                                , "None"           },
+        { LIGHT_EFFECT.NO_LIGHT_EFFECT                        , "None"           },
         { LIGHT_EFFECT.COLOR_CYCLE                         , "Cycle"          },
         { LIGHT_EFFECT.STATIC_COLOR_SINGLE_COLOR           , "Static"         },
         { LIGHT_EFFECT.COLOR_WAVE                          , "Wave"           },
@@ -1141,10 +1141,10 @@ public class Logger
                             assign.Append(ToCamelCase(bits.ToString()));
                         }
                     }
-                    // The main key is appended only when its 16-bit code is a defined KEYCODE and
+                    // The main key is appended only when its 16-bit code is a defined STANDARD_KEY and
                     // has a name in keyCodes. Otherwise the string ends after the modifiers, for
                     // example "keyboard_lCtrl".
-                    if (Enum.IsDefined((KEYCODE)(ushort)info.KeyCode2))
+                    if (Enum.IsDefined((STANDARD_KEY)info.KeyCode2))
                     {
                         if (keyCodes.TryGetValue((STANDARD_KEY)info.KeyCode2, out string keyCode))
                         {
@@ -1818,9 +1818,9 @@ public class Logger
                             // only for the models listed here.
                             case PRESET_MODES.DISPLAY_HDR : switch (command.TargetDevice.Model)
                                                             {
-                                                                case CAPABILITY_STRING_MODEL.SDM_F27Q10N:
-                                                                case CAPABILITY_STRING_MODEL.SDM_F27Q10L:
-                                                                case CAPABILITY_STRING_MODEL.SDM_F27Q12L: value = "DisplayHDR"; break;
+                                                                case CAPABILITY_STRING_MODEL.SDM_27U9M2 :
+                                                                case CAPABILITY_STRING_MODEL.SDM_27Q10S :
+                                                                case CAPABILITY_STRING_MODEL.SDM_27Q10L : value = "DisplayHDR"; break;
                                                                 case CAPABILITY_STRING_MODEL.SDM_27Q102 : value = "Standard"   ; break;
                                                             }break;
                             case PRESET_MODES.RPG_HDR     : value = monitorSettingValues[mode]; break;
@@ -1988,10 +1988,10 @@ public class Logger
                             };
                             break;
                         case MouseSettingItem.motionSync:
-                            value = element.MotionSync == MOTION_SYNC.OFF ? "off" : "on";
+                            value = element.MotionSync == MOTION_SYNC_SWITCH.OFF ? "off" : "on";
                             break;
                         case MouseSettingItem.angleSnap:
-                            value = element.SensorSnap == SENSOR_SNAP.OFF ? "off" : "on";
+                            value = element.SensorSnap == SENSOR_SNAP_SWITCH.DISABLE ? "off" : "on";
                             break;
                     }
                     if (value != null)
@@ -2178,7 +2178,7 @@ public class Logger
                     break;
                 case KeyboardSettingItem.illuminationBrightness:
                     // The NONE effect reports no brightness.
-                    if (effect != LIGHT_EFFECT.NONE)
+                    if (effect != LIGHT_EFFECT.NO_LIGHT_EFFECT)
                     {
                         value = $"{effectString}_{(int)info.BrightnessLevel}";
                     }

@@ -246,8 +246,8 @@ public class MonitorProfileCollection
             var picProperty = src1?.FirstOrDefault(pic => pic.Name == profileProperty.Name);
             if (picProperty != default)
             {
-                var from = isGet ? this.pictureModeSettings : profile;
-                var to = isGet ? profile : this.pictureModeSettings;
+                var from = isGet ? (object)this.pictureModeSettings : profile;
+                var to = isGet ? (object)profile : this.pictureModeSettings;
                 var fromProperty = isGet ? picProperty : profileProperty;
                 var toProperty = isGet ? profileProperty : picProperty;
 
@@ -363,12 +363,12 @@ public class MonitorProfileCollection
     /// <returns>true:通信可能コマンド/false:通信不可コマンド</returns>
     private bool CheckCompatibility(MonitorProfileAttribute atr, CAPABILITY_STRING_MODEL model)
     {
-        // OnlyPxPy properties apply only to INZONE_M9 and SDM_F27M30, IgnorePxPy ones to every
+        // OnlyPxPy properties apply only to SDM_U27M90 and SDM_F27M30, IgnorePxPy ones to every
         // other model, and properties with no option apply to all.
         return atr.CompatibilityOption switch
         {
-            MonitorProfileCompatibilityOption.IgnorePxPy => model != CAPABILITY_STRING_MODEL.INZONE_M9 && model != CAPABILITY_STRING_MODEL.SDM_F27M30,
-            MonitorProfileCompatibilityOption.OnlyPxPy => model == CAPABILITY_STRING_MODEL.INZONE_M9 || model == CAPABILITY_STRING_MODEL.SDM_F27M30,
+            MonitorProfileCompatibilityOption.IgnorePxPy => model != CAPABILITY_STRING_MODEL.SDM_U27M90 && model != CAPABILITY_STRING_MODEL.SDM_F27M30,
+            MonitorProfileCompatibilityOption.OnlyPxPy => model == CAPABILITY_STRING_MODEL.SDM_U27M90 || model == CAPABILITY_STRING_MODEL.SDM_F27M30,
             _ => true,
         };
     }

@@ -132,8 +132,8 @@ namespace PCWidget.Utility
                         break;
                     case MULTI_LANGUAGE.DE:
                         if (enumtypes is USB_KEY_LOCATION_TABLE dloc &&
-                            (dloc == USB_KEY_LOCATION_TABLE.RESERVED_16 ||
-                            dloc == USB_KEY_LOCATION_TABLE.RESERVED_17))
+                            (dloc == USB_KEY_LOCATION_TABLE.RESERVED_6 ||
+                            dloc == USB_KEY_LOCATION_TABLE.RESERVED_7))
                         {
                             if (types == SILK_TYPES.KEYBIND_ASSIGN_CURRENT)
                             {
@@ -154,7 +154,7 @@ namespace PCWidget.Utility
                                 }
                             }
                         }
-                        // Checked after the RESERVED_16/17 block, but the keys differ, so at most
+                        // Checked after the RESERVED_6/7 block, but the keys differ, so at most
                         // one block applies.
                         if (enumtypes is USB_KEY_LOCATION_TABLE dloc1 &&
                             dloc1 == USB_KEY_LOCATION_TABLE.BRACKET_RIGHT)

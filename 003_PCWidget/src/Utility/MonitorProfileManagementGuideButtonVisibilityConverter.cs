@@ -17,7 +17,7 @@ namespace PCWidget.Utility
             {
                 switch (model)
                 {
-                    case CAPABILITY_STRING_MODEL.SDM_F27E20:
+                    case CAPABILITY_STRING_MODEL.SDM_U27M90:
                     case CAPABILITY_STRING_MODEL.SDM_F27M30:
                         // 対象モデルは管理ガイドを非表示にする
                         return false;

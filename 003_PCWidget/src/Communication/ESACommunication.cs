@@ -39,9 +39,9 @@ namespace PCWidget.Communication
         private PCWidget.ViewModel.MainViewModel mainViewModel;
         private PCWidget.ViewModel.HeadsetParam headsetParam;
 
-        public bool IsLeftConnected { get { return (headsetParam._2GHzConnectStatus.connectionStatus == (byte)Communication.ConnectionStatus.Connected); } }
+        public bool IsLeftConnected { get { return (headsetParam._2GHzConnectStatus.connectionStatus == (byte)CONNECTION_STATUS.Connected); } }
 
-        private bool IsRightConnected { get { return (headsetParam._2GHzConnectStatus.connectionStatusRight == (byte)Communication.ConnectionStatus.Connected); } }
+        private bool IsRightConnected { get { return (headsetParam._2GHzConnectStatus.connectionStatusRight == (byte)CONNECTION_STATUS.Connected); } }
 
         private string ModelString { get { return headsetParam.part1.modelInfo.DeviceName2nd; } }
 
@@ -600,7 +600,7 @@ namespace PCWidget.Communication
 
             // Relies on the detection-parameter notification having updated operationStatus before
             // the event was set.
-            if (headsetParam.wearingStatusDetectorParam.operationStatus == ((byte)OPERATION_STATUS.DETECTION_FAILED))
+            if (headsetParam.wearingStatusDetectorParam.operationStatus == ((byte)OPERATION_STATUS.DETECTION_COMPLETED_UNSUCCESSFULLY))
             {
                 OnFailed();
                 return;
@@ -646,7 +646,7 @@ namespace PCWidget.Communication
                 LeaveESASequence(StringResources.STR_ERROR_OTHER, "STR_ERROR_OTHER");
                 return null;
             }
-            return headsetParam.wearingStatusDetectorParam.operationStatus == ((byte)OPERATION_STATUS.DETECTION_PASSED);
+            return headsetParam.wearingStatusDetectorParam.operationStatus == ((byte)OPERATION_STATUS.DETECTION_COMPLETED_SUCCESSFULLY);
         }
         #endregion
         #region Event
@@ -664,11 +664,11 @@ namespace PCWidget.Communication
         {
             //キャンセルダイアログを表示後に再度モードイン要求が行われた場合はcanceledになっているにも関わらず
             //ウィンドウが操作できないことがあったので整理
-            if (headsetParam.wearingStatusDetectorParam.operationStatus == (byte)OPERATION_STATUS.DETECTION_INPROGRESS)
+            if (headsetParam.wearingStatusDetectorParam.operationStatus == (byte)OPERATION_STATUS.DETECTION_STARTED)
             {
                 //キャンセルは検知モード終了コマンドの送信ではなく
                 //手動操作による検知モード終了コマンドの送信であるため、操作の処理を呼び出して送信
-                headsetParam.wearingStatusDetectorParam.operation = (byte)OPERATION.DETECTION_END;
+                headsetParam.wearingStatusDetectorParam.operation = (byte)OPERATION.DETECTION_CANCEL;
                 mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.WEARING_STATUS_DETECTOR_PARAM);
             }
             Application.Current?.Dispatcher?.InvokeAsync(() =>

@@ -2106,7 +2106,7 @@ public class Logger
                     // The loop walks the numeric range ESC..K45, so it relies on those being the
                     // lowest and highest locations. IsValidKeyLocation filters out positions that
                     // do not exist on the device's language layout.
-                    for (USB_KEY_LOCATION_TABLE location = USB_KEY_LOCATION_TABLE.ESC; location <= USB_KEY_LOCATION_TABLE.K45; ++location)
+                    for (USB_KEY_LOCATION_TABLE location = USB_KEY_LOCATION_TABLE.ESC; location <= USB_KEY_LOCATION_TABLE.RESERVED_7; ++location)
                     {
                         if (KeyboardUtility.IsValidKeyLocation(location, param.deviceInformation.MultiLanguage))
                         {
@@ -2315,7 +2315,7 @@ public class Logger
             case KeyboardSettingItem.resetPoint:
             case KeyboardSettingItem.restartPoint:
             case KeyboardSettingItem.keyAssignment:
-                for (USB_KEY_LOCATION_TABLE location = USB_KEY_LOCATION_TABLE.ESC; location <= USB_KEY_LOCATION_TABLE.K45; ++location)
+                for (USB_KEY_LOCATION_TABLE location = USB_KEY_LOCATION_TABLE.ESC; location <= USB_KEY_LOCATION_TABLE.RESERVED_7; ++location)
                 {
                     if (KeyboardUtility.IsValidKeyLocation(location, param.deviceInformation.MultiLanguage))
                     {

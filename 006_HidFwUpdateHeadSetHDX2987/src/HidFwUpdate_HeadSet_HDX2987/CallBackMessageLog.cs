@@ -47,4 +47,14 @@ public static class CallBackMessageLog
             }
         }
     }
+
+    internal static void OutputVersionLogExcute(bool? isLeft, bool? isDevice, string msg)
+    {
+        FwUpdateSharedLib.CallBackMessageLog.OutputVersionLogExcute(isLeft, isDevice, msg);
+    }
+
+    internal static void OutputUpdateStatusExcute(bool? isLeft = null, string updateMsg = null)
+    {
+        FwUpdateSharedLib.CallBackMessageLog.OutputUpdateStatusExcute(isLeft, updateMsg);
+    }
 }

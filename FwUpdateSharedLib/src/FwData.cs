@@ -121,7 +121,8 @@ namespace FwUpdateSharedLib
         {
             using (TripleDES des = TripleDES.Create())
             {
-                des.Key = key;
+                // A 16-byte key is two-key TripleDES: K1 K2 K1.
+                des.Key = key.Length == 16 ? key.Concat(key.Take(8)).ToArray() : key;
                 return des.DecryptCbc(data, iv, PaddingMode.PKCS7);
             }
         }

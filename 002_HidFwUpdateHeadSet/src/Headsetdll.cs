@@ -306,6 +306,7 @@ namespace HidFwUpdate_HeadSet
                 }
 
                 cancellation.Dispose();
+                cancellation = null;
 
                 CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, "Update task is terminated");
 

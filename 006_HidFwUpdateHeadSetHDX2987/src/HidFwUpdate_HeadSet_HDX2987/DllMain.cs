@@ -273,6 +273,7 @@ public class DllMain
             }
 
             cancellation.Dispose();
+            cancellation = null;
 
             CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, "Update task is terminated");
             if (dongleErr == ErrorCodes.NoError && headsetErr == ErrorCodes.NoError)

@@ -32,10 +32,12 @@ namespace PCWidget.Tests.FwHid
             using var headset = new HeadsetDevice(0x054C, 0x0EBF, 1);
             var reports = new BlockingCollection<HeadSet.ProgressArgs>();
 
-            int ret = new HeadSet.DllMain().FwUpdate(Args(headset.Package(), reports));
+            var dll = new HeadSet.DllMain();
+            int ret = dll.FwUpdate(Args(headset.Package(), reports));
 
             Assert.Equal(0, ret);
             var list = HeadsetDevice.WaitForEnd(reports, IsEnd);
+            dll.ProcessCancel(); // a cancel after the end (the earbuds library does so) changes nothing
             Assert.Equal(HeadSet.CallbackParam.CompleteConfirm, list.Last().Msg);
             Assert.Equal(100, list.Last().Progress);
             var kinds = list.Select(a => a.Msg).ToList();

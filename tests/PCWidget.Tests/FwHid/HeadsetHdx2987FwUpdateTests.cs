@@ -39,10 +39,12 @@ namespace PCWidget.Tests.FwHid
             using var headset = new HeadsetDevice(VID, PID, HEADSET_TARGET);
             var reports = new BlockingCollection<H2.ProgressArgs>();
 
-            int ret = new H2.DllMain().FwUpdate(Args(headset.Package(dualChip), reports));
+            var dll = new H2.DllMain();
+            int ret = dll.FwUpdate(Args(headset.Package(dualChip), reports));
 
             Assert.Equal(0, ret);
             var list = HeadsetDevice.WaitForEnd(reports, IsEnd);
+            dll.ProcessCancel(); // a cancel after the end changes nothing
             Assert.Equal(H2.CallbackParam.CompleteConfirm, list.Last().Msg);
             Assert.Equal(100, list.Last().Progress);
             Assert.Contains(list, a => a.Msg == H2.CallbackParam.HeadsetUpdDone);

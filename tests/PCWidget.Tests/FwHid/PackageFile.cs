@@ -26,8 +26,7 @@ namespace PCWidget.Tests.FwHid
         public byte[] Plain()
         {
             int tableEnd = 32 + 32 * images.Count + 12 + 4;
-            var buf = new List<byte>(new byte[tableEnd]);
-            byte[] b = buf.ToArray();
+            byte[] b = new byte[tableEnd];
             for (int i = 0; i < 8; i++)
             {
                 b[i] = (byte)(0xA0 + i);

@@ -150,7 +150,7 @@ namespace PCWidget.Communication
             }
             // The dialog is closed on every path, including success after Shutdown has been
             // queued, failure and cancel.
-            _ = Application.Current?.Dispatcher?.Invoke(() => downloadingView?.CloseThisDialog());
+            Application.Current?.Dispatcher?.Invoke(() => downloadingView?.CloseThisDialog());
             semaphore.Release();
         }
 

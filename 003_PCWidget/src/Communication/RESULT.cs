@@ -43,11 +43,24 @@ public enum RESULT
     START_GET_PROFILE = 34,
     MOUSE_IMPORT_ERROR = 35,
     /// <summary>
-    /// Codes run 0 to 38 with no gaps.
+    /// Codes run 0 to 50 with no gaps. 39 to 50 are the device's refusals the views handle; their
+    /// values are not fixed by the code.
     /// </summary>
     UNDEFINED_KEYBOARD_LANGUAGE = 36,
     SET_RETRY_FAILED = 37,
     GET_RECIEVE_TIMEOUT = 38,
+    NOT_SUPPORT = 39,
+    INVALID_ARG_DATA = 40,
+    PARAM_ARG_NUM_ERR = 41,
+    REQUEST_TIMEOUT = 42,
+    SEND_TIMEOUT = 43,
+    RECEIVE_TIMEOUT = 44,
+    PROHIBITED_WHEN_CONFIG_FILE_LOCKED = 45,
+    PROHIBITED_DURING_PERFORMANCE_MODE_SETTING = 46,
+    PROHIBITED_DURING_LIGHTING_EFFECT_EDIT = 47,
+    PROHIBITED_DURING_LED_EFFECT_PLAYING = 48,
+    PROHIBITED_DURING_MACRO_RECORDING = 49,
+    PROHIBITED_DURING_ISP = 50,
 }
 
 public enum RF_STATUS : byte

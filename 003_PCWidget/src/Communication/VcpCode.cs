@@ -19,8 +19,17 @@ namespace PCWidget.Communication
         CUSTOM_FUNCTION = 0x04,     // value not fixed by the code (free slot)
         SPECIAL_KEY = 0x07,
         SHIFT_FUNCTION = 0x08,      // value not fixed by the code (free slot)
+        CONSUMER_KEY_MEDIA_KEY = 0x09,  // value not fixed by the code (free slot)
+        MEDIA_PLAYER = 0x0A,        // value not fixed by the code (free slot)
+        MOUSE_MOVE = 0x0B,          // value not fixed by the code (free slot)
+        DEVICE_CONTROL_FUNCTION = 0x0C, // value not fixed by the code (free slot)
+        UNKNOWN = 0x0E,             // value not fixed by the code (free slot)
         NO_FUNCTION = 0x0F,
-        DEFAULT_FUNCTION = 0xF0
+        DEFAULT_FUNCTION = 0xF0,
+        /// <summary>
+        /// Placeholder above every type, shown for a key whose setting is unchanged.
+        /// </summary>
+        MAX = 0xFF
     }
 
     /// <summary>

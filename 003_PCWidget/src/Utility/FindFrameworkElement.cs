@@ -111,7 +111,7 @@ namespace PCWidget.Utility
         /// <param name="child">The specified child.</param>
         /// <param name="findType">The type.</param>
         /// <returns>A FrameworkElement.</returns>
-        public static FrameworkElement GetVisualTreeParent(FrameworkElement child, System.Type findType)
+        public static FrameworkElement GetVisualTreeParent(this FrameworkElement child, System.Type findType)
         {
             return GetVisualTreeParentObject(child, findType) as FrameworkElement;
         }
@@ -185,7 +185,7 @@ namespace PCWidget.Utility
         /// <param name="parent">The specified instance.</param>
         /// <param name="name">The specified name.</param>
         /// <returns>A FrameworkElement.</returns>
-        public static T FindChildByName<T>(DependencyObject parent, string name) where T : FrameworkElement
+        public static T FindChildByName<T>(this DependencyObject parent, string name) where T : FrameworkElement
         {
             // Returns the first match in depth-first order, or null when none matches.
             return FindChildren<T>(parent).FirstOrDefault(x => x.Name == name);

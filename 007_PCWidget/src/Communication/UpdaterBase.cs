@@ -142,15 +142,21 @@ namespace PCWidget.Communication
 		// 情報ファイルが示すアップデータを指定されたパスへダウンロードする
 		async public Task<DOWNLOAD_STATUS_TYPE> StartDownloadUpdater(string updaterFileName, string informationFileName)
 		{
-			if (!informationDict.TryGetValue(informationFileName, out string info) ||
-				!applyConditionIndex.TryGetValue(informationFileName, out int index)) {
-				return DOWNLOAD_STATUS_TYPE.DOWNLOAD_FAILED;
-			}
-			string urlpath = GetUrlFromInformation(info, index);
+			string urlpath = GetDownloadUrl(informationFileName);
 			if (urlpath == "") {
 				return DOWNLOAD_STATUS_TYPE.DOWNLOAD_FAILED;
 			}
 			return await GetUrlFile(urlpath, updaterFileName);
+		}
+
+		// 情報ファイルが示すアップデータの URL を取得する (情報がなければ空文字列)
+		public string GetDownloadUrl(string informationFileName)
+		{
+			if (!informationDict.TryGetValue(informationFileName, out string info) ||
+				!applyConditionIndex.TryGetValue(informationFileName, out int index)) {
+				return "";
+			}
+			return GetUrlFromInformation(info, index);
 		}
 
 		// アップデーターが存在するか調べる

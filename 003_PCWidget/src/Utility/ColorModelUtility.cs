@@ -341,4 +341,6 @@ public static class ColorSelectConstant
     public static readonly double RGB_MINIMUM_VALUE = 0d;
     /// <summary>RGB最大値</summary>
     public static readonly double RGB_MAXIMUM_VALUE = 256d;
+    /// <summary>カラーバーの拡大率の初期値 (等倍)</summary>
+    public static readonly double INITIALIZE_BAR_SCALE = 1d;
 }

@@ -310,7 +310,7 @@ namespace FwUpdate_Monitor
                 // The RunAs verb only takes effect with UseShellExecute true. It raises an
                 // elevation prompt, and refusing it throws, which is caught below as
                 // ERR_MAIN_UPDATE.
-                processStartInfo.Verb = "RunAs";
+                processStartInfo.Verb = OperatingSystem.IsWindows() ? "RunAs" : string.Empty;
                 processStartInfo.UseShellExecute = true;
                 if (ShowCmd == false)
                 {

@@ -141,7 +141,7 @@ namespace FwUpdate_HeadSet
         public void ProcessCancel()
         {
             IsCancelled.Set(true);
-            CBPrm?.SetStatus(cbStatus.Cancelled);
+            CBPrm?.SetStatus(cbStatus.UserCancellation);
         }
 
         private int ArgComCheck(string prmPortName, ref string regPortName)
@@ -295,7 +295,7 @@ namespace FwUpdate_HeadSet
                     return;
                 }
                 SetOperatingPhase(ProcessPhase.Ph13_Finished);
-                CBPrm.SetStatus(cbStatus.Finished);
+                CBPrm.SetStatus(cbStatus.Completion);
             }
             catch
             {
@@ -365,12 +365,7 @@ namespace FwUpdate_HeadSet
                     Thread.Sleep(TIMER_CYCLE_TIME);
                     if (IsCallBackEnd.Get())
                     {
-                        if (CBPrm!.GetParam().status == cbStatus.Cancelled)
-                        {
-                            CBPrm.SetStatus(cbStatus.Finished);
-                        }
-
-                        myCallBack!.Invoke(CBPrm.GetParam());
+                        myCallBack!.Invoke(CBPrm!.GetParam());
                         break;
                     }
                     if (cnt < 10) 
@@ -508,7 +503,7 @@ namespace FwUpdate_HeadSet
             }
             public void AddOpeBytes(int val)
             {
-                if (param.status != cbStatus.Processing)
+                if (param.status != cbStatus.Progressing)
                 {
                     return;
                 }
@@ -525,7 +520,7 @@ namespace FwUpdate_HeadSet
 
             public void SetProg(int val)
             {
-                if (param.status != cbStatus.Processing)
+                if (param.status != cbStatus.Progressing)
                 {
                     return;
                 }
@@ -546,11 +541,11 @@ namespace FwUpdate_HeadSet
             public void SetStatus(cbStatus sts)
             {
                 param.status = sts;
-                if (sts == cbStatus.Cancelled)
+                if (sts == cbStatus.UserCancellation)
                 {
                     param.errCode = 1;
                 }
-                if ((param.status == cbStatus.Finished) &&
+                if ((param.status == cbStatus.Completion) &&
                     (param.errCode != 1))
                 {
                     param.progress = 100;
@@ -567,7 +562,7 @@ namespace FwUpdate_HeadSet
             public void Init()
             {
                 param = new cbParam();
-                param.status = cbStatus.Processing;
+                param.status = cbStatus.Progressing;
                 param.progress = 0;
                 param.errCode = 0;
                 TotalBytes = 0;
@@ -577,10 +572,10 @@ namespace FwUpdate_HeadSet
 
         public enum cbStatus
         {
-            Finished,
-            Processing,
+            Completion,
+            Progressing,
             Error,
-            Cancelled,
+            UserCancellation,
         }
 
         public struct cbParam

@@ -56,3 +56,14 @@ namespace FwUpdate_HeadSet
         NTFY_ACTIVE = (NTFY | (1 << 7)),
     }
 }
+
+namespace FwUpdate_HeadSet
+{
+    /// <summary>
+    /// TXの通信ポート (FwUpdateの引数で決まり、RX/TX更新で共有する)
+    /// </summary>
+    public class HciCommunication
+    {
+        public static string TargetPortName { get; set; } = string.Empty;
+    }
+}

@@ -195,13 +195,13 @@ namespace FwUpdate_HeadSet
                     return ret;
                 }
                 // The version is rebuilt from 4 reply bytes as major(8 bits) : q1(12 bits) : q2(12
-                // bits). For example, bytes 01 34 12 05 give q1 = 0x234, q2 = 0x501, and ver =
-                // 0x01234501. This must equal the header version exactly.
+                // bits). For example, bytes 01 34 12 05 give q1 = 0x234, q2 = 0x051, and ver =
+                // 0x01234051. This must equal the header version exactly.
                 byte major = rcvDataParam[0];
 
                 uint q1 = rcvDataParam[1];
                 q1 = q1 + ((uint)((rcvDataParam[2] & 0xF) << 8));
-                uint q2 = (uint)rcvDataParam[3] << 8;
+                uint q2 = (uint)rcvDataParam[3] << 4;
                 q2 = q2 + (uint)(rcvDataParam[2] >> 4);
                 uint minorMicor = (q1 << 12) + q2;
 

@@ -64,8 +64,7 @@ namespace FwUpdate_HeadSet
         }
 
         /// <summary>
-        /// Returns 0 both on success and when an exception is caught, since the catch only logs. A
-        /// 0 result therefore does not on its own prove the update finished.
+        /// Returns 0 on success. A caught exception is logged and returns 999.
         /// </summary>
         public int UpDate(ImageInfoManage imgInfo, byte[] imgBuf)
         {
@@ -139,6 +138,7 @@ namespace FwUpdate_HeadSet
             catch (Exception ex)
             {
                 CallBackMessageLog.Message(ex.Message);
+                return (int)ErrorCodes.ERR_UNEXPECTED;
             }
             finally
             {

@@ -65,11 +65,11 @@ namespace EarbudsFwUpdate
         public CancelManagement()
         {
             Canceled = new ConcurrentDictionary<TARGET, bool>();
-            Canceled.TryAdd(TARGET.DONGLE, false);
-            Canceled.TryAdd(TARGET.HEADSET, false);
+            Canceled.TryAdd(TARGET.Main, false);
+            Canceled.TryAdd(TARGET.Sub, false);
             ReceivedCanceledNotify = new ConcurrentDictionary<TARGET, bool>();
-            ReceivedCanceledNotify.TryAdd(TARGET.DONGLE, false);
-            ReceivedCanceledNotify.TryAdd(TARGET.HEADSET, false);
+            ReceivedCanceledNotify.TryAdd(TARGET.Main, false);
+            ReceivedCanceledNotify.TryAdd(TARGET.Sub, false);
             Enable = true;
             IsCancelRequested = false;
             CancelReason = ErrorCodes.CANCELED;

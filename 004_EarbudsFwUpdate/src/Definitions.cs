@@ -42,6 +42,7 @@ namespace EarbudsFwUpdate
         RESPONSE = 0x5B,
         CMD_NO_RESP = 0x5C,
         NOTIFY = 0x5D,
+        UNKNOWN = 0x00,
     }
 
     /// <summary>
@@ -94,7 +95,9 @@ namespace EarbudsFwUpdate
     {
         Nothing,
         Transferring,
-        TransferCompleted
+        TransferCompleted,
+        CompletedUpgrade = Nothing,
+        VarifiedImage = Transferring,
     }
 
     /// <summary>
@@ -182,6 +185,9 @@ namespace EarbudsFwUpdate
         DongleUpdDone,
         HeadsetUpdDone,
         AllUpdDone,
+        CompleteConfirm = AllUpdDone,
+        UpdateError = Error,
+        UserCancelConfirm = Canceled,
     }
 
     public struct DllMainArgs

@@ -5,8 +5,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using FwUpdateSharedLib;
 using HidFwUpdate_HeadSet;
-using HeadsetParam;
+using static EarbudsFwUpdate.HeadsetParam;
 using CallbackParam = EarbudsFwUpdate.CallbackParam;
+using CallBackMessageLog = FwUpdateSharedLib.CallBackMessageLog;
 
 namespace EarbudsFwUpdate
 {
@@ -111,7 +112,7 @@ namespace EarbudsFwUpdate
                 earbudsUpdateDllArgs.Version,
                 earbudsUpdateDllArgs.IsDecryptionEnable,
                 this.idString,
-                ref this.imageInfoManage);
+                out this.imageInfoManage);
 
             if (error == ErrorCodes.OK)
             {

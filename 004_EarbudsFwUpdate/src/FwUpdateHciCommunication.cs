@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using FwUpdateSharedLib;
-using HeadsetParam;
+using static EarbudsFwUpdate.HeadsetParam;
 
 namespace EarbudsFwUpdate
 {

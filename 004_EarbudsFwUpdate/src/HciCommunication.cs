@@ -112,8 +112,8 @@ namespace EarbudsFwUpdate
             // イベント情報テーブル
             eventTable = new Dictionary<EVENT_ID, HciEventInfo>
             {
-                { EVENT_ID.CASE_INFO, new HciEventInfo(ADDRESS.TX, EVENT_TYPE.GET | EVENT_TYPE.RET | EVENT_TYPE.NTFY_ACTIVE, headsetParam._2GHzConnectStatus, true) },
-                { EVENT_ID.MODEL_INFO, new HciEventInfo(ADDRESS.RX, EVENT_TYPE.GET | EVENT_TYPE.RET | EVENT_TYPE.NTFY_ACTIVE, headsetParam.modelInfo) },
+                { EVENT_ID._2GHZ_CONNECT_STATUS, new HciEventInfo(ADDRESS.TX, EVENT_TYPE.GET | EVENT_TYPE.RET | EVENT_TYPE.NTFY_ACTIVE, headsetParam._2GHzConnectStatus, true) },
+                { EVENT_ID.MODEL_INFO, new HciEventInfo(ADDRESS.RX, EVENT_TYPE.GET | EVENT_TYPE.RET | EVENT_TYPE.NTFY_ACTIVE, headsetParam.modelInfo, true) },
                 { EVENT_ID.FW_VERSION, new HciEventInfo(ADDRESS.RX, EVENT_TYPE.GET | EVENT_TYPE.RET | EVENT_TYPE.NTFY_ACTIVE, headsetParam.fwVersion, true) },
             };
         }
@@ -127,10 +127,10 @@ namespace EarbudsFwUpdate
             // table itself is not changed.
             foreach (var eventId in eventTable.Keys.ToList())
             {
-                // アクティブ要求番号取得回数の初期化
-                eventTable[eventId].SendingNumber[EVENT_TYPE.NTFY_ACTIVE] = 0;
-                // ステート要求番号取得回数の初期化
-                eventTable[eventId].SendingNumber[EVENT_TYPE.NTFY_STATE] = 0;
+                // SET要求番号取得回数の初期化
+                eventTable[eventId].SendingNumber[EVENT_TYPE.SET] = 0;
+                // GET要求番号取得回数の初期化
+                eventTable[eventId].SendingNumber[EVENT_TYPE.GET] = 0;
             }
         }
 
@@ -242,7 +242,7 @@ namespace EarbudsFwUpdate
                                 _receivePhase = RECEIVE_PHASE.WAIT_LAST_DATA;
                                 break;
                             case RECEIVE_PHASE.WAIT_LAST_DATA:
-                                HidLogger.OutputLog(false, false, _receiveData.ToArray());
+                                HidLogger.OutputLog(false, false, _receiveData.ToArray(), ErrorCodes.NoError);
 
                                 switch ((HCI_PACKET_TYPE)_receiveData[0])
                                 {
@@ -366,13 +366,13 @@ namespace EarbudsFwUpdate
             public ADDRESS HeadsetAddress;
             public EVENT_TYPE SupportedEventType;
             /// <summary>
-            /// Each entry starts with a counter of 0 for both notification types.
+            /// Each entry starts with a counter of 0 for both SET and GET requests.
             /// ClearSendingNumber sets them back to 0.
             /// </summary>
             public Dictionary<EVENT_TYPE, ushort> SendingNumber = new Dictionary<EVENT_TYPE, ushort>()
             {
-                {EVENT_TYPE.NTFY_ACTIVE, 0},
-                {EVENT_TYPE.NTFY_STATE, 0},
+                {EVENT_TYPE.SET, 0},
+                {EVENT_TYPE.GET, 0},
             };
             public IHeadsetParam Param;
             // イヤホンとの接続に関係なく、常に送信

@@ -20,6 +20,13 @@ namespace EarbudsFwUpdate
         /// </summary>
         public class __2GHzConnectStatus : IHeadsetParam
         {
+            public enum Status : byte
+            {
+                Unconnected = 0x00,
+                Connected = 0x01,
+                Pairing = 0x02
+            }
+
             /// <summary>
             /// 2.4GHz接続状況
             /// 0x00 : 未接続

@@ -160,6 +160,12 @@ namespace EarbudsFwUpdate
         public event EventHandler DataReceived;
 
         /// <summary>
+        /// Stand-in for the devices; null in the program. When set, every port opens the device it
+        /// makes and the RACE port lookup lists its ports.
+        /// </summary>
+        public static IHidDeviceStandIn StandIn;
+
+        /// <summary>
         /// ポートの名称指定と取得
         /// </summary>
         public string PortName
@@ -234,7 +240,7 @@ namespace EarbudsFwUpdate
         /// <summary>
         /// HIDの「Open」処理
         /// </summary>
-        public void Open()
+        public virtual void Open()
         {
             // A second Open without a Close throws.
             if (IsOpen)

@@ -430,7 +430,7 @@ namespace EarbudsFwUpdate
                         case COMMAND_ID.FROM_BUDS_REQUEST_FW_UPDATE_START:
                             // The update start is confirmed by Main first, and only then is Sub
                             // asked to start. The reconnect wait begins only if Sub accepts.
-                            if (e.Target == TARGET.Main && RequestFwUpdateStart(TARGET.Sub) == RESULT.SUCCESS)
+                            if (e.Target == TARGET.Main && RequestFwUpdateStart(TARGET.Sub) == RESULT.OK)
                             {
                                 // Right(Sub)を開始する場合、再起動まで時間要すためのWait処理を行う
 

@@ -115,7 +115,7 @@ namespace EarbudsFwUpdate
 
             try
             {
-                hidDevice = hidDeviceBase;
+                hidDevice = HidDeviceBase.StandIn?.CreateDevice(hidDeviceBase) ?? hidDeviceBase;
                 hidDevice.PortName = portName;
                 hidDevice.WriteTimeout = writeTimeout;
                 hidDevice.DataReceived += HidDevice_DataReceived;

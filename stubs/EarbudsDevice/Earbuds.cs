@@ -60,7 +60,6 @@ namespace EarbudsDevice
         private readonly Bud[] buds;
         private readonly Version dongleFirmware;
         private byte mode;
-        private bool connected = true;
         private readonly List<byte> raceInput = new List<byte>();
         private readonly List<byte> hciInput = new List<byte>();
         private StandInHidDevice hci;
@@ -80,6 +79,11 @@ namespace EarbudsDevice
         public string RacePortName { get; }
 
         public string HciPortName { get; }
+
+        /// <summary>
+        /// True while both earbuds are linked to the dongle (2.4 GHz).
+        /// </summary>
+        public bool Connected { get; set; } = true;
 
         public Version LeftFirmware => buds[0].Firmware;
 
@@ -244,7 +248,7 @@ namespace EarbudsDevice
         {
             lock (sync)
             {
-                connected = false;
+                Connected = false;
                 HciNotifyConnectStatus();
             }
             Thread.Sleep(REBOOT_MS);
@@ -258,7 +262,7 @@ namespace EarbudsDevice
                     bud.NextBlock = 1;
                     bud.UpdateStarted = false;
                 }
-                connected = true;
+                Connected = true;
                 HciNotifyConnectStatus();
             }
         }
@@ -349,7 +353,7 @@ namespace EarbudsDevice
             switch (eventId)
             {
                 case EID_CONNECT_STATUS:
-                    return new byte[] { (byte)(connected ? 1 : 0), (byte)(connected ? 1 : 0) };
+                    return new byte[] { (byte)(Connected ? 1 : 0), (byte)(Connected ? 1 : 0) };
                 case EID_MODEL_INFO:
                     {
                         // Model, destination, serial number, colour, status, then the serial

@@ -113,6 +113,19 @@ namespace PCWidget.Tests.FwEarbuds
         }
 
         [Fact]
+        public void EarbudsNotConnectedEndsInError()
+        {
+            var earbuds = PlugIn(new Version(1, 0, 0));
+            earbuds.Connected = false;
+
+            Assert.True(NewDllMain(earbuds).FwUpdate());
+
+            var end = WaitForEnd()[^1];
+            Assert.Equal((CallbackParam.UpdateError, (int)ErrorCodes.NO_PAIRING), (end.Msg, end.ErrorCode));
+            Assert.False(earbuds.InFota);
+        }
+
+        [Fact]
         public void CancelDuringTransferEndsCanceledAndRetryResumes()
         {
             var earbuds = PlugIn(new Version(1, 0, 0));

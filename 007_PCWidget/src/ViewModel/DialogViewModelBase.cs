@@ -1,5 +1,4 @@
-using LOG = PCWidget.Utility.LogWrapper;
-
+using System;
 using System.Windows;
 
 #pragma warning disable CS1591
@@ -20,22 +19,38 @@ namespace PCWidget.ViewModel
         /// Null means the dialog has not produced a result yet.
         /// </summary>
         private bool? _result = null;
-        private DialogCallbackParam _callbackParam = null;
+        private DialogCallbackParam _callbackParam;
         private UIElement _dialogPage = null;
+        private object _exParam = null;
+        #endregion
+
+        #region Event
+        /// <summary>
+        /// Raised once CloseWindow has been set to true.
+        /// </summary>
+        public event EventHandler ClosedWindow;
         #endregion
 
         #region Property
         /// <summary>
-        /// Each change is logged and then raised through SetProperty, so bindings see it.
+        /// Each change is raised through SetProperty, so bindings see it.
         /// </summary>
         public bool CloseWindow
         {
             get { return _closeWindow; }
             set
             {
-                LOG.Info();
-
+                // The view closes the window while the change is raised, so closing work runs
+                // before it and ClosedWindow after it.
+                if (value)
+                {
+                    OnDialogClosing();
+                }
                 SetProperty(ref _closeWindow, value);
+                if (value)
+                {
+                    ClosedWindow?.Invoke(this, EventArgs.Empty);
+                }
             }
         }
 
@@ -44,8 +59,6 @@ namespace PCWidget.ViewModel
             get { return _result; }
             set
             {
-                LOG.Info($"value = {value}");
-
                 SetProperty(ref _result, value);
             }
         }
@@ -58,8 +71,6 @@ namespace PCWidget.ViewModel
             get { return _callbackParam; }
             set
             {
-                LOG.Info();
-
                 SetProperty(ref _callbackParam, value);
             }
         }
@@ -69,9 +80,19 @@ namespace PCWidget.ViewModel
             get { return _dialogPage; }
             set
             {
-                LOG.Info();
-
                 SetProperty(ref _dialogPage, value);
+            }
+        }
+
+        /// <summary>
+        /// Extra data handed over by the opener of the dialog, or handed back by the dialog.
+        /// </summary>
+        public object ExParam
+        {
+            get { return _exParam; }
+            set
+            {
+                SetProperty(ref _exParam, value);
             }
         }
         #endregion
@@ -79,7 +100,22 @@ namespace PCWidget.ViewModel
         #region Constructor
         protected DialogViewModelBase() : base()
         {
-            LOG.Info();
+        }
+        #endregion
+
+        #region Method
+        /// <summary>
+        /// Called by the opener after DialogPage and ExParam are set.
+        /// </summary>
+        public virtual void OnDialogOpening()
+        {
+        }
+
+        /// <summary>
+        /// Called when CloseWindow becomes true, before the window closes.
+        /// </summary>
+        protected virtual void OnDialogClosing()
+        {
         }
         #endregion
     }

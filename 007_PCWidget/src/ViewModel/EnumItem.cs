@@ -1,4 +1,3 @@
-using LOG = PCWidget.Utility.LogWrapper;
 
 using System.Windows;
 

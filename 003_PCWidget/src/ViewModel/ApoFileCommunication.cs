@@ -399,7 +399,7 @@ namespace PCWidget.ViewModel
         protected static string GetCfgFileName(MODEL_ID? model, bool surround)
         {
             // GHシリーズはゲーム時サラウンドの有無にかかわらず、パラメータは変わらない
-            if (model.HasValue && model.Value < MODEL_ID.GH_L)
+            if (model.HasValue && model.Value < MODEL_ID.HDX_2961)
             {
                 return CfgFileName;
             }

@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 
 
 using PCWidget.Communication;
-using PCWidget.Communication.Audio;
 using PCWidget.Model;
 using Windows.Foundation.Diagnostics;
 

@@ -44,6 +44,11 @@ namespace PCWidget.ViewModel
         ASSIGNABLE_SETTINGS_PARAM = 141,
         INCOMING_PERMISSION_SETTING = 142,
         MIC_ATTACHED_STATUS = 143,
+        /// <summary>
+        /// Enumerated after part 3 for GTW. Its number is given nowhere; 144 (the next free one)
+        /// is a choice. It has no entry in the event table, so it is never sent.
+        /// </summary>
+        DSEE_ULTIMATE_MODE = 144,
         UPDATE_FIRMWERE = 160
     }
 }

@@ -33,14 +33,14 @@ namespace PCWidget.ViewModel
             {
                 headsetParam.assignableSettingsCapability.OnReceived = () =>
                 {
-                    mainViewModel.SendHciCommand(EVENT_TYPE.INQUIRY, EVENT_ID.AssignableSettings);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.GET, EVENT_ID.ASSIGNABLE_SETTINGS_PARAM);
                     headsetParam.assignableSettingsCapability.OnReceived = null;
                 };
-                mainViewModel.SendHciCommand(EVENT_TYPE.INQUIRY, EVENT_ID.AssignableSettingsCapability);
+                mainViewModel.SendHciCommand(EVENT_TYPE.GET, EVENT_ID.ASSIGNABLE_SETTINGS_CAPABILITY);
             }
             else
             {
-                mainViewModel.SendHciCommand(EVENT_TYPE.INQUIRY, EVENT_ID.AssignableSettings);
+                mainViewModel.SendHciCommand(EVENT_TYPE.GET, EVENT_ID.ASSIGNABLE_SETTINGS_PARAM);
             }
             // The current assignment is saved before the dialog opens so that a cancel can roll it
             // back with RestoreParam.
@@ -59,7 +59,7 @@ namespace PCWidget.ViewModel
             if (result.HasValue && result.Value)
             {
                 AssignButtonCallback = null;
-                mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.AssignableSettings);
+                mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.ASSIGNABLE_SETTINGS_PARAM);
             }
             else
             {
@@ -227,7 +227,7 @@ namespace PCWidget.ViewModel
                 {
                     SetPropertyAutoPowerOffSwitch(value);
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.autoPowerOff, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.AutoPowerOffSetting);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.AUTO_POWER_OFF_SETTING);
                 }
             }
         }
@@ -248,7 +248,7 @@ namespace PCWidget.ViewModel
                 {
                     SetPropertyAutoPowerOffSettingIndex(value);
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.autoPowerOff, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.AutoPowerOffSetting);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.AUTO_POWER_OFF_SETTING);
                 }
             }
         }
@@ -275,7 +275,7 @@ namespace PCWidget.ViewModel
                 if (SetProperty(ref headsetParam.part3.ledSetting.ledSetting, Convert.ToByte(!value)))
                 {
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.ledAutoOff, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.LedSetting);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.LED_SETTING);
                 }
             }
         }
@@ -297,7 +297,7 @@ namespace PCWidget.ViewModel
                     if (SetProperty(ref headsetParam.part2.ncToggleSetting.ncEnable, Convert.ToByte(value)))
                     {
                         Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.togglebutton, headsetParam);
-                        mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.NcToggleSetting);
+                        mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.NC_TOGGLE_SETTING);
                     }
                 }
             }
@@ -314,7 +314,7 @@ namespace PCWidget.ViewModel
                     if (SetProperty(ref headsetParam.part2.ncToggleSetting.ambEnable, Convert.ToByte(value)))
                     {
                         Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.togglebutton, headsetParam);
-                        mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.NcToggleSetting);
+                        mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.NC_TOGGLE_SETTING);
                     }
                 }
             }
@@ -332,7 +332,7 @@ namespace PCWidget.ViewModel
                     if (SetProperty(ref headsetParam.part2.ncToggleSetting.offEnable, Convert.ToByte(value)))
                     {
                         Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.togglebutton, headsetParam);
-                        mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.NcToggleSetting);
+                        mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.NC_TOGGLE_SETTING);
                     }
                 }
             }
@@ -362,7 +362,7 @@ namespace PCWidget.ViewModel
                 if (SetProperty(ref headsetParam.part3.ncStartupMode.ncStartupMode, (byte)value))
                 {
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.modeAtStartUp, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.NcStartupMode);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.NC_STARTUP_MODE);
                 }
             }
         }
@@ -377,7 +377,7 @@ namespace PCWidget.ViewModel
                 {
                     SetPropertyBtSound(value);
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.btSoundQuality, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.BTSound);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.BT_SOUND_QUALITY);
                 }
             }
         }
@@ -414,7 +414,7 @@ namespace PCWidget.ViewModel
                 {
                     SetPropertyIncomingPermission(value);
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.incomingCallStatus, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.IncomingPermission);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.INCOMING_PERMISSION_SETTING);
                 }
             }
         }
@@ -462,7 +462,7 @@ namespace PCWidget.ViewModel
                 {
                     SetPropertyBtStartup(value);
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.powerOnBtMode, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.BTStartupMode);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.BT_STARTUP_MODE);
                 }
             }
         }
@@ -481,7 +481,7 @@ namespace PCWidget.ViewModel
                 {
                     SetPropertyVpLang(value);
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.vpLanguage, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.VpLanguageSetting);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.VP_LANGUAGE_SETTING);
                 }
             }
         }
@@ -512,7 +512,7 @@ namespace PCWidget.ViewModel
                 {
                     SetPropertyGaidanceSettting(value);
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.guidance, headsetParam);
-                    mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.GuidanceSetting);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.GUIDANCE_SETTING);
                 }
             }
         }

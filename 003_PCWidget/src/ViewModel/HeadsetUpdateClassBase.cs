@@ -22,8 +22,8 @@ namespace PCWidget.ViewModel
             BATTERY_STATUS batteryStatus = (BATTERY_STATUS)headsetParam.part1.batteryInfo.batteryStatus;
             HeadsetParam.BatteryInfo batteryInfo = headsetParam.part1.batteryInfo;
             bool batteryAchieved;
-            // WF_1000XM4 reports left and right batteries separately, and both must pass.
-            if (headsetParam.part1.modelInfo.modelID == (byte)MODEL_ID.WF_1000XM4)
+            // GTW reports left and right batteries separately, and both must pass.
+            if (headsetParam.part1.modelInfo.modelID == (byte)MODEL_ID.GTW)
             {
                 // A side passes if it is charging or at 50 percent or more. 50 itself passes.
                 bool leftBattery = batteryInfo.batteryStatus == (byte)BATTERY_STATUS.CHARGING || batteryInfo.remainingBattery >= 50;      // left
@@ -46,7 +46,7 @@ namespace PCWidget.ViewModel
             }
             // This check runs only after the battery check. Any Disconnected entry for the model
             // blocks the update.
-            if (headsetParam._2GHzConnectStatus.GetParam((MODEL_ID)headsetParam.part1.modelInfo.modelID).Any(c => c == (byte)Connected2GHzStatus.Disconnected))
+            if (headsetParam._2GHzConnectStatus.GetParam((MODEL_ID)headsetParam.part1.modelInfo.modelID).Any(c => c == (byte)CONNECTION_STATUS.Unconnected))
             {
                 return false;
             }

@@ -1,5 +1,4 @@
 using PCWidget.Communication;
-using PCWidget.Parser;
 using PCWidget.Properties;
 using PCWidget.Utility;
 using System.Windows.Controls;

@@ -570,13 +570,13 @@ namespace PCWidget.ViewModel
                     {
                         Logger.Current.MdrSetting(Logger.TRIGGER_OBTAINED, MdrSettingItem.modeAtStartUp, headsetParam);
                         Logger.Current.MdrSetting(Logger.TRIGGER_OBTAINED, MdrSettingItem.autoPowerOff, headsetParam);
-                        if (modelId == MODEL_ID.GH_M1)
+                        if (modelId == MODEL_ID.HDX_2960)
                         {
                             Logger.Current.MdrSetting(Logger.TRIGGER_OBTAINED, MdrSettingItem.ledAutoOff, headsetParam);
                         }
                         Logger.Current.MdrSetting(Logger.TRIGGER_OBTAINED, MdrSettingItem.btSoundQuality, headsetParam);
                         Logger.Current.MdrSetting(Logger.TRIGGER_OBTAINED, MdrSettingItem.powerOnBtMode, headsetParam);
-                        if ((modelId != MODEL_ID.GH_M1) && (modelId != MODEL_ID.GH_M2))
+                        if ((modelId != MODEL_ID.HDX_2960) && (modelId != MODEL_ID.GH_M2))
                         {
                             Logger.Current.MdrSetting(Logger.TRIGGER_OBTAINED, MdrSettingItem.vpLanguage, headsetParam);
                             if (modelId != MODEL_ID.GH_M2)
@@ -811,8 +811,8 @@ namespace PCWidget.ViewModel
                 case EVENT_ID.BATTERY_INFO:
                     EVENT_ID nextEvt5ID = IsAllEnumerationCommand ? EVENT_ID.BOOT_STATUS : EVENT_ID.FW_VERSION;
                     OP_CODE nextOpCode = OP_CODE.TX_GET_BOOTMODE;
-                    // GH_M1 and GH_M2 check boot mode with an OTA command instead of BOOT_STATUS.
-                    if ((modelId == MODEL_ID.GH_M1) || (modelId == MODEL_ID.GH_M2))
+                    // HDX_2960 and GH_M2 check boot mode with an OTA command instead of BOOT_STATUS.
+                    if ((modelId == MODEL_ID.HDX_2960) || (modelId == MODEL_ID.GH_M2))
                     {
                         SendEnumerationCommand(nextOpCode);
                     }
@@ -835,7 +835,7 @@ namespace PCWidget.ViewModel
                                 if (IsAllEnumerationCommand)
                                 {
                                     // 編集と送信ボタンを無効に
-                                    headsetParam.wearingStatusDetectorStatus.detectionModeStatus = (byte)DETECTION_MODE.DETECTION_OFF;
+                                    headsetParam.wearingStatusDetectorStatus.detectionModeStatus = (byte)DETECTION_MODE_STATUS.MODE_OUT;
                                     SendEnumerationCommand(EVENT_ID.WEARING_STATUS_DETECTOR_STATUS);
                                 }
                                 else

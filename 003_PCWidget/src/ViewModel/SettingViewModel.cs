@@ -1,5 +1,4 @@
 using PCWidget.Communication;
-using PCWidget.FictMechUpdate;
 using PCWidget.Model;
 using PCWidget.Properties;
 using PCWidget.Utility;

@@ -1,5 +1,4 @@
 using PCWidget.Communication;
-using PCWidget.Device.DS;
 using PCWidget.Model;
 using PCWidget.Properties;
 using PCWidget.Utility;
@@ -616,7 +615,7 @@ namespace PCWidget.ViewModel
                     for (var retry = 0; retry <= HEADSET_MIC_VOLUME_RETRY_COUNT && !result; retry++)
                     {
                         // Mic Volume 書き込み
-                        mainViewModel.SendHciCommand(EVENT_TYPE.DEVICE_SETTING, EVENT_ID.SET_MIC_VOLUME);
+                        mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.MIC_VOLUME);
                         result = await System.Threading.Tasks.Task.Run(() => { return mainViewModel.hsMicVolumeResponseWaiting.Wait(HEADSET_MIC_VOLUME_RESPONSE_TIMEOUT_MSEC); });
                     }
                     // The wait cursor is cleared on every path, including failure, before the
@@ -717,7 +716,7 @@ namespace PCWidget.ViewModel
                     }
 
                     // part2の設定を書き込む
-                    mainViewModel.SendHciCommand(EVENT_TYPE.DEVICE_SETTING, EVENT_ID.SET_PARAM_FROM_PART2);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.AMB_SETTING);
                 }
             }
         }
@@ -741,7 +740,7 @@ namespace PCWidget.ViewModel
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.outSideLevel, headsetParam);
 
                     // part2の設定を書き込む
-                    mainViewModel.SendHciCommand(EVENT_TYPE.DEVICE_SETTING, EVENT_ID.SET_PARAM_FROM_PART2);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.AMB_SETTING);
 
                 }
             }
@@ -763,7 +762,7 @@ namespace PCWidget.ViewModel
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.voiceFocus, headsetParam);
 
                     // part2の設定を書き込む
-                    mainViewModel.SendHciCommand(EVENT_TYPE.DEVICE_SETTING, EVENT_ID.SET_PARAM_FROM_PART2);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.AMB_SETTING);
                 }
             }
         }
@@ -778,7 +777,7 @@ namespace PCWidget.ViewModel
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.hpVolume, headsetParam);
 
                     // part1の設定を書き込む
-                    mainViewModel.SendHciCommand(EVENT_TYPE.DEVICE_SETTING, EVENT_ID.SET_PARAM_FROM_PART1);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.HEADPHONE_VOLUME_SETTING);
                 }
             }
         }
@@ -793,7 +792,7 @@ namespace PCWidget.ViewModel
                     Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.chatBalance, headsetParam);
 
                     // part1の設定を書き込む
-                    mainViewModel.SendHciCommand(EVENT_TYPE.DEVICE_SETTING, EVENT_ID.SET_MIX_BALANCE);
+                    mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.GAME_CHAT_MIX_BALANCE);
                 }
             }
         }
@@ -885,7 +884,7 @@ namespace PCWidget.ViewModel
                         else
                         {
                             // part1の設定を書き込む
-                            mainViewModel.SendHciCommand(EVENT_TYPE.DEVICE_SETTING, EVENT_ID.SET_SIDETONE_VOLUME);
+                            mainViewModel.SendHciCommand(EVENT_TYPE.SET, EVENT_ID.SIDETONE_VOLUME);
                         }
                         Logger.Current.MdrSetting(Logger.TRIGGER_CHANGING, MdrSettingItem.sideTone, headsetParam);
                     }
@@ -1400,7 +1399,7 @@ namespace PCWidget.ViewModel
             }
         }
 
-        internal static IEnumerable<PresetItem> GetPresetItem(PCWidget.Device.DS.MODEL_ID model)
+        internal static IEnumerable<PresetItem> GetPresetItem(MODEL_ID model)
         {
             yield return flat;
             yield return fps1;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using PCWidget.Common;
 using PCWidget.Properties;
 using PCWidget.Utility;
 using PCWidget.Communication;

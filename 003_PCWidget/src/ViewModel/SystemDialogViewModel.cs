@@ -4,14 +4,11 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using PCWidget.Common;
 using PCWidget.Communication;
-using PCWidget.Logic;
 using PCWidget.Model;
 using PCWidget.Properties;
 using PCWidget.Utility;
 using Microsoft.Win32;
-using PCWidget.Device;
 using WinRT.Interop;
 
 namespace PCWidget.ViewModel

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using PCWidget.Common;
 using PCWidget.Model;
 using PCWidget.Properties;
 using PCWidget.Utility;

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using PCWidget.Utility;
 using PCWidget.Model;
 using PCWidget.View;
-using PCWidget.Logic;
-using PCWidget.Device;
 using PCWidget.Properties;
 
 namespace PCWidget.ViewModel

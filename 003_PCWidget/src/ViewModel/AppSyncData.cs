@@ -45,7 +45,7 @@ namespace PCWidget.ViewModel
 		internal static readonly MouseProfile DEFAULT_MOUSE_PROFILE = new()
 		{
 			ProfileName = new KeyboardParam.ProfileNameElement { ProfileName = DEFAULT_PROFILE_NAME },
-			Profile = PROFILE.Profile1, 
+			Profile = PROFILE.ONE, 
 			Model = string.Empty
 		};
 		internal static readonly MouseProfileCollection DEFAULT_MOUSE_PROFILE_COLLECTION = new()
@@ -55,7 +55,7 @@ namespace PCWidget.ViewModel
 		internal static readonly KeyboardProfile DEFAULT_KEYBOARD_PROFILE = new()
 		{
 			ProfileName = new KeyboardParam.ProfileNameElement { ProfileName = DEFAULT_PROFILE_NAME },
-			Profile = PROFILE.Profile1, 
+			Profile = PROFILE.ONE, 
 			Model = string.Empty
 		};
 		internal static readonly KeyboardProfileCollection DEFAULT_KEYBOARD_PROFILE_COLLECTION = [
@@ -406,7 +406,7 @@ namespace PCWidget.ViewModel
 			AppSyncViewModel.monitorDeviceCommunication
             .GetFeature(nameof(PRESET_MODES),
 		        monitor, (result, resultCommand) => {
-				    if (result == MccsCommandResult.Ok && monitor.IsHDR == isHDR)
+				    if (result == MccsCommandResult.Success && monitor.IsHDR == isHDR)
 					{
 						SetMonitorPresetMode(monitor,
 							isHDR ?
@@ -427,7 +427,7 @@ namespace PCWidget.ViewModel
                     nameof(PRESET_MODES), monitor, Convert.ToUInt16(preset),
                     (MccsCommandResult result, MccsCommand resultCommand) =>
                     {
-                        if (result == MccsCommandResult.Ok)
+                        if (result == MccsCommandResult.Success)
                         {
                             GetPictureAdjustment(resultCommand.TargetDevice);
                         }

@@ -207,7 +207,7 @@ namespace PCWidget.ViewModel
                 {
                     case UPDATE_VIEW_MODE.HEADSET:
                         {
-                            Logger.Current.MdrStatus(MdrStatusItem.fwUpdate, action: "execute");
+                            Logger.Current.MdrStatus(MdrStatusItem.fwUpdate, "execute");
 
                             // When the headset check returns false, a disconnected dialog replaces
                             // the regular one, along with its own callback. The reset at the end

@@ -167,12 +167,12 @@ public abstract class HeadsetSettingsViewModelBase : ViewModelBase
           }
           else
           {
-            esaCommunication.LeaveESASequence();
+            esaCommunication.LeaveESASequence(null, null);
           }
         }
         else
         {
-          esaCommunication.LeaveESASequence();
+          esaCommunication.LeaveESASequence(null, null);
         }
       }
     }
@@ -182,7 +182,7 @@ public abstract class HeadsetSettingsViewModelBase : ViewModelBase
   {
     if (result == null)
     {
-      esaCommunication.LeaveESASequence();
+      esaCommunication.LeaveESASequence(null, null);
       return;
     }
 
@@ -194,7 +194,7 @@ public abstract class HeadsetSettingsViewModelBase : ViewModelBase
     }
     else
     {
-      esaCommunication.LeaveESASequence();
+      esaCommunication.LeaveESASequence(null, null);
     }
   }
 

@@ -465,7 +465,7 @@ namespace PCWidget.ViewModel
                     {
                         // The input source is polled again only after the device accepts the
                         // write. A failed write leaves the polled state as it was.
-                        if (r1 == MccsCommandResult.OK)
+                        if (r1 == MccsCommandResult.Success)
                         {
                             // 入力信号を再取得
                             this.mainViewModel.PollingInputSource();
@@ -889,7 +889,7 @@ namespace PCWidget.ViewModel
                     {
                         // モニタ設定画面で対象製品を選択中でないと検索できないファイルパスへの指定
                         Logger.Current.Error("SettingExportButtonCommand is failed", ErrorCode.FileAccessError);
-                        var messageParam = new StandardMessageDialogMessageArgs(
+                        messageParam = new StandardMessageDialogMessageArgs(
                             Properties.StringResources.STR_ERROR_PROFILE_EXPORT_STRAGE,
                             nameof(Properties.StringResources.STR_ERROR_PROFILE_EXPORT_STRAGE));
 

@@ -36,9 +36,9 @@ namespace PCWidget.ViewModel
         {
             get
             {
-                // A null model from the downloader falls back to NONE, so BinaryFileName returns
+                // A null model from the downloader falls back to IGNORE, so BinaryFileName returns
                 // null rather than throwing.
-                return (Communication.FwUpdaterDownloader.MonitorMain.monitorModel ?? Communication.CAPABILITY_STRING_MODEL.NONE);
+                return (Communication.FwUpdaterDownloader.MonitorMain.monitorModel ?? Communication.CAPABILITY_STRING_MODEL.IGNORE);
             }
         }
 
@@ -49,7 +49,7 @@ namespace PCWidget.ViewModel
         {
             get
             {
-                // Only these four models have an update file; any other model, including NONE,
+                // Only these four models have an update file; any other model, including IGNORE,
                 // yields null, so the view must handle a missing name.
                 switch (Model)
                 {

@@ -56,7 +56,7 @@ namespace PCWidget.ViewModel
                 {
                     SetMonitorProperty("PRESET_MODES", ref presetModeValue, value, (r, c) =>
                     {
-                        if (r == MccsCommandResult.SWITCH_OK)
+                        if (r == MccsCommandResult.Success)
                         {
                             // During a profile import the full picture-adjustment re-read is
                             // skipped, since the importer sets the remaining values itself.
@@ -216,7 +216,7 @@ namespace PCWidget.ViewModel
                                        // change local dimming on the monitor. So local dimming is
                                        // read again after a successful write, and also when the
                                        // monitor reports the value unchanged.
-                                       if (r1 == MccsCommandResult.SWITCH_OK || r1 == MccsCommandResult.NotChangeValue)
+                                       if (r1 == MccsCommandResult.Success || r1 == MccsCommandResult.NotChangeValue)
                                        {
                                            // The follow-up read happens only on models that
                                            // support LOCAL_DIMMING. Other models would fail the
@@ -227,7 +227,7 @@ namespace PCWidget.ViewModel
                                                                                      c1.TargetDevice,
                                                                                      (r2, c2) =>
                                                                                      {
-                                                                                         if (r2 == MccsCommandResult.SWITCH_OK)
+                                                                                         if (r2 == MccsCommandResult.Success)
                                                                                          {
                                                                                              // The read callback can arrive off the UI thread.
                                                                                              // Bound properties must be raised on the dispatcher,
@@ -260,7 +260,7 @@ namespace PCWidget.ViewModel
                                        // Same coupling as the motion-blur effect: a latency change
                                        // can move local dimming, so local dimming is read again
                                        // when supported.
-                                       if (r1 == MccsCommandResult.SWITCH_OK || r1 == MccsCommandResult.NotChangeValue)
+                                       if (r1 == MccsCommandResult.Success || r1 == MccsCommandResult.NotChangeValue)
                                        {
                                            if (MonitorDeviceConfig.IsSupportedVcpCode("LOCAL_DIMMING", c1.TargetDevice.Model))
                                            {
@@ -268,7 +268,7 @@ namespace PCWidget.ViewModel
                                                                                      c1.TargetDevice,
                                                                                      (r2, c2) =>
                                                                                      {
-                                                                                         if (r2 == MccsCommandResult.SWITCH_OK)
+                                                                                         if (r2 == MccsCommandResult.Success)
                                                                                          {
                                                                                              Application.Current.Dispatcher.Invoke(new Action(() =>
                                                                                              {
@@ -672,7 +672,7 @@ namespace PCWidget.ViewModel
                                    ref localDimming,
                                    value, (r1, c1) =>
                                    {
-                                       if (r1 == MccsCommandResult.SWITCH_OK || r1== MccsCommandResult.NotChangeValue)
+                                       if (r1 == MccsCommandResult.Success || r1== MccsCommandResult.NotChangeValue)
                                        {
                                            // Both follow-up reads depend on what the model
                                            // supports. Latency is only asked for after the effect
@@ -683,7 +683,7 @@ namespace PCWidget.ViewModel
                                                                                      c1.TargetDevice,
                                                                                      (r2, c2) =>
                                                                                      {
-                                                                                         if (r2 == MccsCommandResult.SWITCH_OK)
+                                                                                         if (r2 == MccsCommandResult.Success)
                                                                                          {
                                                                                              Application.Current.Dispatcher.Invoke(new Action(() =>
                                                                                              {
@@ -737,13 +737,13 @@ namespace PCWidget.ViewModel
                                    ref colorTemperatureValue,
                                    value, (r, c) =>
                                    {
-                                       // A SWITCH_NG result still leads on to the gain read. The
+                                       // A CommunicationError result still leads on to the gain read. The
                                        // monitor may have changed state even when it reported a
                                        // failure.
-                                       if (r == MccsCommandResult.SWITCH_OK || r == MccsCommandResult.SWITCH_NG)
+                                       if (r == MccsCommandResult.Success || r == MccsCommandResult.CommunicationError)
                                        {
 
-                                           var mcc = c as InternalCallbackArgs;
+                                           var mcc = c.ExParam as InternalCallbackArgs;
                                            // No gain read while importing, because the importer
                                            // writes the gains itself.
                                            if (!(mcc?.IsImporting ?? false))
@@ -829,7 +829,7 @@ namespace PCWidget.ViewModel
                                         PICTURE_ADJUSTMENT_RESET.EXCUTE,
                                         async (r, c) =>
                                         {
-                                            if (r == MccsCommandResult.SWITCH_OK)
+                                            if (r == MccsCommandResult.Success)
                                             {
                                                 mainViewModel.TaskUiDisableAsync(nameof(PictureAdjustmentResetCommand));
                                                 // Gives the monitor time to finish resetting before
@@ -843,7 +843,7 @@ namespace PCWidget.ViewModel
                                                                                       SelectedMonitorDevice,
                                                                                       (r, c) =>
                                                                                       {
-                                                                                          if (r == MccsCommandResult.SWITCH_OK)
+                                                                                          if (r == MccsCommandResult.Success)
                                                                                           {
                                                                                               GetPictureAdjustment(c.TargetDevice);
                                                                                           }
@@ -1448,7 +1448,7 @@ namespace PCWidget.ViewModel
                                                                 // Gaming assist is read only after a successful
                                                                 // picture-adjustment read. On failure the lock is
                                                                 // released at once.
-                                                                if (r1 == MccsCommandResult.SWITCH_OK)
+                                                                if (r1 == MccsCommandResult.Success)
                                                                 {
                                                                     //Gaming Assist
                                                                     monitorDeviceCommunication.GetGamingAssistAfterPresetModeChenged(target,

@@ -41,10 +41,10 @@ namespace PCWidget.ViewModel
                 SetProperty(ref eciaProtocol, value);
                 if (eciaProtocol != null)
                 {
-                    // A protocol that reports NOT_AGREED makes the privacy button open the
+                    // A protocol that reports UNSELECTED makes the privacy button open the
                     // first-display dialog, which leads to the improvement dialog, instead of the
                     // settings view.
-                    if (eciaProtocol.GetPpAgreementStatus() == EciaServerProtocol.AGREEMENT_STATUS_CODE.NOT_AGREED)
+                    if (eciaProtocol.GetPpAgreementStatus() == EciaServerProtocol.AGREEMENT_STATUS_CODE.UNSELECTED)
                     {
                         PrivacyPolicyButtonDialogType = typeof(PrivacyPolicyFirstDisplay);
                     }
@@ -168,7 +168,7 @@ namespace PCWidget.ViewModel
         #region 製品登録ページ
         private const string productRegistUrl = "https://www.vendor.example/product-reg/";
         private RelayCommand productRegistButtonCommand;
-        private DEVICE_TYPE productRegistryTargetDevice = DEVICE_TYPE.Unknown;
+        private DEVICE_TYPE productRegistryTargetDevice = DEVICE_TYPE.None;
         private Action<bool?, DialogCallbackParam, object> productRegistCallback;
 
         public ManualResetEventSlim ProductResistWaiting = new ManualResetEventSlim(false);
@@ -449,7 +449,7 @@ namespace PCWidget.ViewModel
                 else
                 {
                     PrivacyPolicyButtonDialogType = typeof(PrivacyPolicyFromSettingView);
-                    if ((eciaProtocol != null) && (eciaProtocol.GetPpAgreementStatus() == EciaServerProtocol.AGREEMENT_STATUS_CODE.NOT_AGREED))
+                    if ((eciaProtocol != null) && (eciaProtocol.GetPpAgreementStatus() == EciaServerProtocol.AGREEMENT_STATUS_CODE.UNSELECTED))
                     {
                         PrivacyPolicyButtonDialogType = typeof(PrivacyPolicyFirstDisplay);
                     }
@@ -459,7 +459,7 @@ namespace PCWidget.ViewModel
             else
             {
                 PrivacyPolicyButtonDialogType = typeof(PrivacyPolicyFromSettingView);
-                if ((eciaProtocol != null) && (eciaProtocol.GetPpAgreementStatus() == EciaServerProtocol.AGREEMENT_STATUS_CODE.NOT_AGREED))
+                if ((eciaProtocol != null) && (eciaProtocol.GetPpAgreementStatus() == EciaServerProtocol.AGREEMENT_STATUS_CODE.UNSELECTED))
                 {
                     PrivacyPolicyButtonDialogType = typeof(PrivacyPolicyFirstDisplay);
                 }
@@ -729,7 +729,7 @@ namespace PCWidget.ViewModel
                     (eciaProtocol.GetOptingManagerActive() == true) &&
                     (InternetGetConnectedState(out _, 0) == true))
                 {
-                    if (await eciaProtocol.NotifyPpStatusChangedToOpting() == EciaServerCommunication.ECIA_RET_CODE.SUCCESS)
+                    if (await eciaProtocol.NotifyPpStatusChangedToOpting() == EciaServerCommunication.ECIA_RET_CODE.OK)
                     {
                         disconnectCount = 0;
                         isStartTimer = false;

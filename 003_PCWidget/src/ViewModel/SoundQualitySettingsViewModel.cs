@@ -1247,7 +1247,7 @@ namespace PCWidget.ViewModel
             if (result == null)
             {
                 // 確認ダイアログでキャンセル
-                esaCommunication.LeaveESASequence();
+                esaCommunication.LeaveESASequence(null, null);
             }
             else if (result == false)
             {
@@ -1280,7 +1280,7 @@ namespace PCWidget.ViewModel
         protected override void EsaCommunication_Canceled(object sender, EventArgs e)
         {
             ESAButtonCallback = null;
-            esaCommunication.LeaveESASequence();
+            esaCommunication.LeaveESASequence(null, null);
         }
 
         /// <summary>

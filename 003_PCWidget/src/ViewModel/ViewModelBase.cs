@@ -60,7 +60,7 @@ namespace PCWidget.ViewModel
             }
 
             var targetControl = values[0] as Control;
-            windowPopup.ShowPopup(helpText, targetControl: targetControl);
+            windowPopup.ShowPopup(helpText, target: targetControl);
 
             InitHelpPopupFocus(HelpFocusType.CLOSE_ONLY);
         }
@@ -97,7 +97,7 @@ namespace PCWidget.ViewModel
 
             // ポップアップHyperlinkにフォーカスを合わせないように設定
             windowPopup.HyperLink.Focusable = false;
-            windowPopup.ShowPopup(pretext, url, hyperlinkText, targetControl: targetControl);
+            windowPopup.ShowPopup(pretext, url, hyperlinkText, target: targetControl);
             // Without a URL the link is left out of tab order and only the close button is
             // reachable.
             if (!string.IsNullOrEmpty(url))

@@ -6,7 +6,6 @@ using PCWidget.Model;
 using PCWidget.Properties;
 using PCWidget.View;
 using System.Globalization;
-using FwUpdateSharedLib;
 
 namespace PCWidget.ViewModel
 {

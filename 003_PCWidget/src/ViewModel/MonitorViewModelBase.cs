@@ -305,9 +305,9 @@ namespace PCWidget.ViewModel
                                 monitorDeviceCommunication.GetFeature("PRESET_MODES", SelectedMonitorDevice, (r, c) =>
                                 {
                                     var ret = Enum.ToObject(typeof(PRESET_MODES), c.Value.LowByte);
-                                    // At Preset5 or below the generic change error is shown; above
+                                    // At CUSTOM2 (the fifth preset) or below the generic change error is shown; above
                                     // it the model-specific picture adjustment message is kept.
-                                    if (ret is PRESET_MODES mode && mode <= PRESET_MODES.Preset5)
+                                    if (ret is PRESET_MODES mode && mode <= PRESET_MODES.CUSTOM2)
                                     {
                                         msg = new StandardMessageDialogMessageArgs(StringResources.STR_M_CHANGE_ERROR, "STR_M_CHANGE_ERROR");
                                     }

@@ -79,7 +79,7 @@ namespace PCWidget.ViewModel
 
         private ManualResetEventSlim discordCommunicationThreadLaunched = new ManualResetEventSlim(false);
 
-        private WelcomeToInzoneHubView welcomeToInzoneHubView = new WelcomeToInzoneHubView();
+        private WelcomeToTelveNorView welcomeToInzoneHubView = new WelcomeToTelveNorView();
         private SoundQualitySettingsView soundQualitySettingsView = new SoundQualitySettingsView();
         private HeadsetSettingsView headsetSettingsView = new HeadsetSettingsView();
         private HeadsetErrorMessageView headsetErrorMessageView = new HeadsetErrorMessageView();

@@ -109,7 +109,7 @@ namespace PCWidget.ViewModel
         private bool isHRTFChanging;
 
         public string ID;
-        public AudioControl AudioControl { get => audioControl; }
+        public AudioControl AudioControl { get => audioControl; set => audioControl = value; }
 
         public SoundProfileCollection SoundProfiles { get; }
 

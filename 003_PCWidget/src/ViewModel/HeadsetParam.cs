@@ -818,7 +818,8 @@ namespace PCWidget.ViewModel
         }
 
         /// <summary>
-        /// Side asked for, then data availability and data length (low byte first).
+        /// The request carries the side asked for; the answer the side, then data availability
+        /// and data length (low byte first).
         /// </summary>
         public class ImpressInfo : ElementBase
         {
@@ -829,19 +830,13 @@ namespace PCWidget.ViewModel
             public override void GetParam(List<byte> param, MODEL_ID model)
             {
                 param.Add(side);
-                param.Add(dataAvailability);
-                param.Add((byte)dataLength);
-                param.Add((byte)(dataLength >> 8));
             }
 
             public override void SetParam(ByteReader reader, MODEL_ID model)
             {
                 side = reader.ReadByte();
-                if (reader.GetRemainByteCount() >= 3)
-                {
-                    dataAvailability = reader.ReadByte();
-                    dataLength = (ushort)(reader.ReadByte() | (reader.ReadByte() << 8));
-                }
+                dataAvailability = reader.ReadByte();
+                dataLength = (ushort)(reader.ReadByte() | (reader.ReadByte() << 8));
             }
         }
 

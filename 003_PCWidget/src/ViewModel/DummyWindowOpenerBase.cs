@@ -30,12 +30,19 @@ namespace PCWidget.ViewModel
         public void ShowMessageDialog(StandardMessageDialogMessageArgs message, params object[] args)
         {
             var viewModel = new StandardMessageDialogViewModel(new object[] { message }.Concat(args).ToArray());
+            viewModel.DialogPage = new StandardMessageDialog();
             var window = new StandardMessageDialogWindow
             {
                 DataContext = viewModel,
             };
             SetOwner(window);
+            viewModel.OnDialogOpening();
             window.ShowDialog();
+            // Closed by the window itself rather than by a button: end it the same way.
+            if (!viewModel.CloseWindow)
+            {
+                viewModel.CloseWindow = true;
+            }
 
             StandardDialogResult = viewModel.Result;
             StandardDialogExParam = viewModel.ExParam;
@@ -50,7 +57,7 @@ namespace PCWidget.ViewModel
             bool? result = null;
             ExecuteDummy(() =>
             {
-                result = dialog.ShowDialog(Application.Current?.MainWindow);
+                result = dialog.ShowDialog();
             });
 
             var param = result == true ? DialogCallbackParam.OK : DialogCallbackParam.Cancel;

@@ -64,14 +64,14 @@ namespace PCWidget.ViewModel
             public byte connectionStatusRight;
 
             /// <summary>
-            /// Set by SetParam: the side became connected from connecting.
+            /// Set by SetParam: the side has become connected.
             /// </summary>
             public bool isNewConnection;
             public bool isNewConnectionRight;
 
             /// <summary>
-            /// Set by SetParam: a side became connected from not connected, i.e. it was
-            /// disconnected in between.
+            /// Set by SetParam: of a stereo pair, the side that has become connected was not
+            /// connected while the other side was, i.e. it had been cut off and came back.
             /// </summary>
             public bool isPrevDisconnected;
 
@@ -93,19 +93,16 @@ namespace PCWidget.ViewModel
                 // One byte only: the right side is not reported and counts as not connected.
                 connectionStatusRight = param.Length >= 2 ? param[1] : (byte)0;
 
-                isNewConnection = IsConnected(prev, connectionStatus, 0x02);
-                isNewConnectionRight = IsConnected(prevRight, connectionStatusRight, 0x02);
-                isPrevDisconnected = IsConnected(prev, connectionStatus, 0x00) || IsConnected(prevRight, connectionStatusRight, 0x00);
+                byte connect = PcWidgetCommunication.CONNECTION_STATUS_CONNECT;
+                isNewConnection = prev != connect && connectionStatus == connect;
+                isNewConnectionRight = prevRight != connect && connectionStatusRight == connect;
+                isPrevDisconnected = (isNewConnection && prev == 0x00 && prevRight == connect)
+                    || (isNewConnectionRight && prevRight == 0x00 && prev == connect);
             }
 
             public byte[] GetParamAll()
             {
                 return new byte[] { connectionStatus, connectionStatusRight };
-            }
-
-            private static bool IsConnected(byte before, byte after, byte from)
-            {
-                return before == from && after == PcWidgetCommunication.CONNECTION_STATUS_CONNECT;
             }
         }
 

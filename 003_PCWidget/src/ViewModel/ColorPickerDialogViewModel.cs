@@ -1,8 +1,5 @@
-using AppCommon;
-using FwUpdateCommon;
 using PCWidget.Communication;
 using PCWidget.Model;
-using PCWidget.Natives;
 using PCWidget.Utility;
 using System.Windows;
 using System.Windows.Media;

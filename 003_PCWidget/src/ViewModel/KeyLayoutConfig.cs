@@ -35,7 +35,7 @@ namespace PCWidget.ViewModel
             Placement placement = null,
             KEYSIZE assignKeySize = KEYSIZE.KEY_E28,
             USB_KEY_LOCATION_TABLE locationNo = USB_KEY_LOCATION_TABLE.VOLUME_UP,
-            KeyboardAssign.KEYBOARD_LAYER targetLayer = KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+            KEYBOARD_LAYER targetLayer = KEYBOARD_LAYER.STANDARD,
             KeybindDeviceType targetDevice = View.KeybindDeviceType.Keyboard | View.KeybindDeviceType.Mouse,
             KEY_LIST_FUNCTION_TYPE functionType = KEY_LIST_FUNCTION_TYPE.INHERITANCE,
             Orientation keyLabelOrientation =Orientation.Horizontal)
@@ -56,7 +56,7 @@ namespace PCWidget.ViewModel
         public KeyboardLayoutInfo(Enum key,
             IEnumerable<KeyLabelInfo> labels,
             KEYSIZE keysize,
-            KeyboardAssign.KEYBOARD_LAYER targetLayer = KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+            KEYBOARD_LAYER targetLayer = KEYBOARD_LAYER.STANDARD,
             USB_KEY_LOCATION_TABLE locationNo = USB_KEY_LOCATION_TABLE.VOLUME_UP,
             KeybindDeviceType targetDevice = View.KeybindDeviceType.Keyboard | View.KeybindDeviceType.Mouse,
             KEY_LIST_FUNCTION_TYPE functionType = KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -95,7 +95,7 @@ namespace PCWidget.ViewModel
         public Placement Placement { get; set; }
         public USER_KEY_TYPE UserKeyType { get; set; }
 
-        public KeyboardAssign.KEYBOARD_LAYER TargetLayer { get; set; }
+        public KEYBOARD_LAYER TargetLayer { get; set; }
 
         public AssignItem SetItem { get; set; }
 
@@ -150,7 +150,7 @@ namespace PCWidget.ViewModel
         where T : KeyLayoutInfo where U : Enum
     {
         private readonly List<T> _layouts;
-        private readonly KeyboardAssign.KEYBOARD_LAYER _targetLayer;
+        private readonly KEYBOARD_LAYER _targetLayer;
         
         private readonly KEY_LIST_FUNCTION_TYPE _functionType;
 
@@ -162,7 +162,7 @@ namespace PCWidget.ViewModel
             _layouts = new List<T>();
         }
 
-        public KeyboardLayouts(KeyboardAssign.KEYBOARD_LAYER targetLayer = KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+        public KeyboardLayouts(KEYBOARD_LAYER targetLayer = KEYBOARD_LAYER.STANDARD,
             KEY_LIST_FUNCTION_TYPE functionType = KEY_LIST_FUNCTION_TYPE.STANDARD)
         {
             _layouts = new List<T>();

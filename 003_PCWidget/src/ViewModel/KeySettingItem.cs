@@ -6,9 +6,9 @@ using System.Windows.Media.Imaging;
 using System.Text.Json.Serialization;
 using System.Text.Json;
 using PCWidget.Utility;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.View;
-using PCWidget.View.KeyboardAssign;
+using static PCWidget.View.KeyboardAssign;
 using PCWidget.Communication;
 
 

@@ -59,7 +59,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// レイヤーキー
         /// </summary>
-        private View.KeyboardAssign.KEYBOARD_LAYER _selectedLayer = View.KeyboardAssign.KEYBOARD_LAYER.STANDARD;
+        private KEYBOARD_LAYER _selectedLayer = KEYBOARD_LAYER.STANDARD;
 
         /// <summary>
         /// 割り当て内容切り替えの有無を通知
@@ -109,7 +109,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// ボリュームキー設定種別
         /// </summary>
-        private View.KeyboardAssign.KEY_VOLUME_SETTING_TYPE _selectedVolumeSettingType;
+        private KEY_VOLUME_SETTING_TYPE _selectedVolumeSettingType;
 
         /// <summary>
         /// 割り当てキー一覧選択時に実行
@@ -261,7 +261,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// キー選択の状態を取得
         /// </summary>
-        public View.KeyboardAssign.KEYBOARD_LAYER SelectedLayer
+        public KEYBOARD_LAYER SelectedLayer
         {
             get => _selectedLayer;
             set
@@ -277,7 +277,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// サブキー情報
         /// </summary>
-        public BulkObservableCollection<View.KeyboardAssign.KEYBOARD_LAYER> LayerTypes { get; } = new BulkObservableCollection<View.KeyboardAssign.KEYBOARD_LAYER>();
+        public BulkObservableCollection<KEYBOARD_LAYER> LayerTypes { get; } = new BulkObservableCollection<KEYBOARD_LAYER>();
 
         /// <summary>
         /// キーアサインのキーボードレイアウト
@@ -437,7 +437,7 @@ namespace PCWidget.ViewModel
                                 key.KeyLayoutInfo = new KeyboardLayoutInfo((Communication.MACRO_KEY)_selectedMacroType.Value,
                                             new[] { new KeyLabelInfo(_selectedMacroType.Label) },
                                             key.KeyLayoutInfo.KeySize,
-                                            View.KeyboardAssign.KEYBOARD_LAYER.STANDARD);
+                                            KEYBOARD_LAYER.STANDARD);
                                 macroItem.KeyItem1 = key;
                             }
                         }
@@ -476,7 +476,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// ボリューム種別
         /// </summary>
-        public View.KeyboardAssign.KEY_VOLUME_SETTING_TYPE SelectedVolumeSettingType
+        public KEY_VOLUME_SETTING_TYPE SelectedVolumeSettingType
         {
             get => _selectedVolumeSettingType;
             set
@@ -567,7 +567,7 @@ namespace PCWidget.ViewModel
 
                 // Defaults to the STANDARD layer. Only a keyboard default key carries its own
                 // layer, and the reset must target that layer.
-                var layer = View.KeyboardAssign.KEYBOARD_LAYER.STANDARD;
+                var layer = KEYBOARD_LAYER.STANDARD;
                 if (_keybindSettings is KeyboardKeybindSettings)
                 {
                     if (assignItem.DefaultItem is KeyboardKeyItem defaultKey)
@@ -1006,12 +1006,12 @@ namespace PCWidget.ViewModel
 
             // Setting STANDARD runs UpdateLayer only if the layer actually changes. InitViewModel
             // calls UpdateLayer itself afterwards, so the first setup does not depend on this.
-            SelectedLayer = View.KeyboardAssign.KEYBOARD_LAYER.STANDARD;
+            SelectedLayer = KEYBOARD_LAYER.STANDARD;
 
             // キーボード編集時に使用する
             if (_keybindSettings is KeyboardKeybindSettings && LayerTypes.Count <= 0)
             {
-                LayerTypes.AddRange(Enum.GetValues<View.KeyboardAssign.KEYBOARD_LAYER>());
+                LayerTypes.AddRange(Enum.GetValues<KEYBOARD_LAYER>());
             }
         }
 
@@ -1191,7 +1191,7 @@ namespace PCWidget.ViewModel
                     if (0x57 == ((KeyboardLayoutInfo)targetItem.KeyLayoutInfo).LocationNo)
                     {
                         // ボリューム
-                        editingItem = new AssignedKeySettingItem(targetItem, _keybindSettings.CreateVolumeAssignItem(View.KeyboardAssign.KEY_VOLUME_SETTING_TYPE.Default));
+                        editingItem = new AssignedKeySettingItem(targetItem, _keybindSettings.CreateVolumeAssignItem(KEY_VOLUME_SETTING_TYPE.Default));
                     }
                     else
                     {
@@ -2041,7 +2041,7 @@ namespace PCWidget.ViewModel
                         // changed.
                         if (Enum.TryParse(Convert.ToString(assignItem.DefaultItem.KeyLayoutInfo.KeyCode), out targetUsbKeyLocationTable))
                         {
-                            var defaultValue = _keybindSettings.GetDefaultValue(View.KeyboardAssign.KEYBOARD_LAYER.STANDARD, _currentProfile.Profile, targetUsbKeyLocationTable);
+                            var defaultValue = _keybindSettings.GetDefaultValue(KEYBOARD_LAYER.STANDARD, _currentProfile.Profile, targetUsbKeyLocationTable);
                             if(defaultValue is KeyValuePair<Communication.BUTTONS, Communication.MouseParam.KeyInfoElement> default_)
                             {
                                 if(rollbackItem is MouseKeyAssignItem mouseKeyAssignItem)

@@ -1,10 +1,8 @@
 using PCWidget.Model;
 using PCWidget.Utility;
-using PCWidget.View.KeyboardAssign;
-using Section = PCWidget.Communication.Section;
+using static PCWidget.View.KeyboardAssign;
 using System.Collections.Generic;
 using System;
-using static PCWidget.View.KeyboardAssign.KeyboardKeySettingWindow;
 using PCWidget.Communication;
 using System.Windows;
 

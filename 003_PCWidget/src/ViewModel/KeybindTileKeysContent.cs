@@ -1,13 +1,10 @@
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
-using PCWidget.Memo;
-using PCWidget.Setting;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Utility;
 using PCWidget.View;
 using System;
-using System.Reactive.Linq;
 using System.Windows.Controls;
-using static PCWidget.Communication.KeyboardMouseSilkObjects;
+using static PCWidget.ViewModel.KeyboardMouseSilkObjects;
 
 namespace PCWidget.ViewModel
 {

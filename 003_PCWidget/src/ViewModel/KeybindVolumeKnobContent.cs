@@ -1,10 +1,7 @@
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
-using PCWidget.Memo;
-using PCWidget.Setting;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.View;
 using System;
-using static PCWidget.Communication.KeyboardMouseSilkObjects;
 
 namespace PCWidget.ViewModel
 {

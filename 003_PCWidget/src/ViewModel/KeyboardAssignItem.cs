@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 using static PCWidget.View.KeyboardAssign;
 
 namespace PCWidget.ViewModel

@@ -1,6 +1,6 @@
 using System.Windows.Media;
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Properties;
 using PCWidget.Utility;
 

@@ -2,9 +2,8 @@ using System;
 using System.Reflection;
 using System.Windows;
 using PCWidget.Communication;
-using PCWidget.Communication.FwUpdaterDownloader;
+using static PCWidget.Communication.FwUpdaterDownloader;
 using PCWidget.Model;
-using PCWidget.Model.Interface;
 using PCWidget.Utility;
 using PCWidget.View;
 

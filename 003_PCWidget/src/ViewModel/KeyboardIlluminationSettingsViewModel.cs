@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using PCWidget.Communication;
-using PCWidget.Communication.FwUpdaterDownloader;
+using static PCWidget.Communication.FwUpdaterDownloader;
 
 namespace PCWidget.ViewModel
 {

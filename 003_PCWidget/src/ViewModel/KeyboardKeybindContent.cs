@@ -1,7 +1,5 @@
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
-using PCWidget.Dialogs;
-using PCWidget.GameDef;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Properties;
 using PCWidget.Utility;
 using System;

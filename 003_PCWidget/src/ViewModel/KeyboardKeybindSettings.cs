@@ -6,6 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.ComponentModel.DataAnnotations;
+using System.Reflection;
 using static PCWidget.View.KeyboardAssign;
 
 namespace PCWidget.ViewModel
@@ -23,8 +25,8 @@ namespace PCWidget.ViewModel
         private static KeyboardParam.KeySettingInfo DefaultFnKeySettings { get; set; }
         private ObservableCollection<SettingsKeyItem> _keyStandardSettingItems;
         private ObservableCollection<SettingsKeyItem> _keyFunctionSettingItems;
-        private KeyboardLayout STANDARD_LAYOUT { get; } = new KeyboardLayout(KeyboardAssign.KEYBOARD_LAYER.STANDARD);
-        private KeyboardLayout FUNCTION_LAYOUT { get; } = new KeyboardLayout(KeyboardAssign.KEYBOARD_LAYER.FUNCTION);
+        private KeyboardLayout STANDARD_LAYOUT { get; } = new KeyboardLayout(KEYBOARD_LAYER.STANDARD);
+        private KeyboardLayout FUNCTION_LAYOUT { get; } = new KeyboardLayout(KEYBOARD_LAYER.FUNCTION);
         public override IEnumerable<IEnumerable<SettingsKeyItem>> GetAllLayerKeySettings()
         {
             yield return _keyStandardSettingItems;
@@ -37,8 +39,8 @@ namespace PCWidget.ViewModel
                 // Standard-layer items come before Fn-layer items, and the whole list is replaced
                 // in one step.
                 AllAssignedkeySettingItems.ReplaceRange(
-                        GetAssignSettingItems(KeyboardAssign.KEYBOARD_LAYER.STANDARD, p)
-                        .Concat(GetAssignSettingItems(KeyboardAssign.KEYBOARD_LAYER.FUNCTION, p))
+                        GetAssignSettingItems(KEYBOARD_LAYER.STANDARD, p)
+                        .Concat(GetAssignSettingItems(KEYBOARD_LAYER.FUNCTION, p))
                     );
             }
         }
@@ -99,7 +101,7 @@ namespace PCWidget.ViewModel
             }
             _keyFunctionSettingItems = new ObservableCollection<SettingsKeyItem>(list);
         }
-        public override void InitKeySettingStyle(KeyboardAssign.KEYBOARD_LAYER targetLayer)
+        public override void InitKeySettingStyle(KEYBOARD_LAYER targetLayer)
         {   // CAPS LOCK キー初期表示状態取得
             // This looks up the key at location 87 on the given layer. Nothing happens if that
             // layer has no such key.
@@ -110,7 +112,7 @@ namespace PCWidget.ViewModel
             if (item != null && (byte)87 == ((KeyboardLayoutInfo)item.Item.KeyLayoutInfo).LocationNo)
             {
                 // Fnレイヤーでは非活性
-                if (KeyboardAssign.KEYBOARD_LAYER.FUNCTION == targetLayer)
+                if (KEYBOARD_LAYER.FUNCTION == targetLayer)
                 {
                     item.Item.IsEnabled = false;
                     return;
@@ -119,26 +121,26 @@ namespace PCWidget.ViewModel
             }
         }
 
-        public override IEnumerable<SettingsKeyItem> GetTargetMainKeySettings(KeyboardAssign.KEYBOARD_LAYER layer)
+        public override IEnumerable<SettingsKeyItem> GetTargetMainKeySettings(KEYBOARD_LAYER layer)
         {
             var items = layer switch
             {
-                KeyboardAssign.KEYBOARD_LAYER.STANDARD => _keyStandardSettingItems,
-                KeyboardAssign.KEYBOARD_LAYER.FUNCTION => _keyFunctionSettingItems,
+                KEYBOARD_LAYER.STANDARD => _keyStandardSettingItems,
+                KEYBOARD_LAYER.FUNCTION => _keyFunctionSettingItems,
                 _ => throw new ArgumentException($"{layer}"),
             };
             // Returns the live collection, so changes to items show in the main layout.
             return items;
         }
-        private static KeyboardParam.KeySettingInfoElement GetDefaultKeyboardKeySettings(KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo)
+        private static KeyboardParam.KeySettingInfoElement GetDefaultKeyboardKeySettings(KEYBOARD_LAYER layer, PROFILE currentProfileNo)
         {
             // A profile that is not in the default table gives the element type's default value.
             var currentKeySettings = layer switch
             {
-                KeyboardAssign.KEYBOARD_LAYER.STANDARD => DefaultKeySettings
+                KEYBOARD_LAYER.STANDARD => DefaultKeySettings
                                                                 .FirstOrDefault(d => d.Key == currentProfileNo)
                                                                 .Value,
-                KeyboardAssign.KEYBOARD_LAYER.FUNCTION => DefaultFnKeySettings
+                KEYBOARD_LAYER.FUNCTION => DefaultFnKeySettings
                                                                 .FirstOrDefault(d => d.Key == currentProfileNo)
                                                                 .Value,
                 _ => throw new NotImplementedException(),
@@ -152,11 +154,13 @@ namespace PCWidget.ViewModel
         public override IEnumerable<AssignTypeInfo> CreateAssignTypeList()
         {
             // ここに設定すると表示順が入れ替わる
+            // VOLUME and CUSTOM carry no Display and have no assign item: keep them out
             return [.. Enum.GetValues<KeyboardAssign.ASSIGN_TYPE>()
+                        .Where(a => a.GetType().GetField(a.ToString())?.GetCustomAttribute<DisplayAttribute>() != null)
                         .OrderBy(a=> a.GetOrder())
                         .Select(type => new AssignTypeInfo(new Assign(type)))];
         }
-        public override AssignItem CreateAssignItemFromLayoutInfo(KeyLayoutInfo info, byte assignTypeValue, KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo)
+        public override AssignItem CreateAssignItemFromLayoutInfo(KeyLayoutInfo info, byte assignTypeValue, KEYBOARD_LAYER layer, PROFILE currentProfileNo)
         {
             // Enum.ToObject does not check the value. An undefined byte falls through to the last
             // arm and throws.
@@ -176,7 +180,7 @@ namespace PCWidget.ViewModel
                                                                 new KeyLabelInfo(MacroAssignKeyItem.GetKeyLabel(MACRO_KEY.MACRO_KEY1))
                                                          ],
                                                       KEYSIZE.LIST_LABEL,
-                                                      layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                      layer: KEYBOARD_LAYER.STANDARD,
                                                       locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -190,7 +194,7 @@ namespace PCWidget.ViewModel
                                                                 new KeyLabelInfo(KeyboardAssign.MOUSE_SELECT_TYPE.LEFT.ToName())
                                                          ],
                                                       KEYSIZE.LIST_LABEL,
-                                                      layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                      layer: KEYBOARD_LAYER.STANDARD,
                                                       locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -204,7 +208,7 @@ namespace PCWidget.ViewModel
                                                                 new KeyLabelInfo(KeyboardAssign.MEDIA_SELECT_TYPE.PLAY_PAUSE.ToName())
                                                          ],
                                                       KEYSIZE.LIST_LABEL,
-                                                      layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                      layer: KEYBOARD_LAYER.STANDARD,
                                                       locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -222,7 +226,7 @@ namespace PCWidget.ViewModel
             };
             return settedItem;
         }
-        private KeyAssignItem CreateDefaultSettings(KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo, KeyboardLayoutInfo info)
+        private KeyAssignItem CreateDefaultSettings(KEYBOARD_LAYER layer, PROFILE currentProfileNo, KeyboardLayoutInfo info)
         {
             var defaultSettingItem = (KeyValuePair<USB_KEY_LOCATION_TABLE, KeyboardParam.KeySettingInfoElementValue>)GetDefaultValue(layer, currentProfileNo, (USB_KEY_LOCATION_TABLE)info.LocationNo);
             if (USER_KEY_TYPE.CONSUMER_KEY == defaultSettingItem.Value.KeyType)
@@ -237,7 +241,7 @@ namespace PCWidget.ViewModel
                                                     new KeyLabelInfo(mediaKeyCode.ToName())
                                              ],
                                             KEYSIZE.LIST_LABEL,
-                                            layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                            layer: KEYBOARD_LAYER.STANDARD,
                                             locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                             keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                             functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -252,13 +256,13 @@ namespace PCWidget.ViewModel
                                 KeyboardAssign.ASSIGN_TYPE.DEFAULT);
             }
         }
-        public override VolumeAssignItem CreateVolumeAssignItem(KeyboardAssign.KEY_VOLUME_SETTING_TYPE volumeSettingType)
+        public override VolumeAssignItem CreateVolumeAssignItem(KEY_VOLUME_SETTING_TYPE volumeSettingType)
         {
             KeyboardKeyItem up;
             KeyboardKeyItem down;
             switch (volumeSettingType)
             {
-                case KeyboardAssign.KEY_VOLUME_SETTING_TYPE.Default:
+                case KEY_VOLUME_SETTING_TYPE.Default:
                     // The round trip through byte keeps the same CONSUMER_KEY value.
                     var key1 = (CONSUMER_KEY)(byte)CONSUMER_KEY.VOL_INC;
                     up = new KeyboardKeyItem(new KeyboardLayoutInfo(key: key1,
@@ -267,7 +271,7 @@ namespace PCWidget.ViewModel
                                                           new KeyLabelInfo(key1.ToName())
                                                  ],
                                               KEYSIZE.LIST_LABEL,
-                                              layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                              layer: KEYBOARD_LAYER.STANDARD,
                                               locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -281,14 +285,14 @@ namespace PCWidget.ViewModel
                                                           new KeyLabelInfo(key2.ToName())
                                                  ],
                                               KEYSIZE.LIST_LABEL,
-                                              layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                              layer: KEYBOARD_LAYER.STANDARD,
                                               locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_2,
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
                                         isChanged: false, forbidden: false);
                     break;
-                case KeyboardAssign.KEY_VOLUME_SETTING_TYPE.INZONE_Volume:
+                case KEY_VOLUME_SETTING_TYPE.INZONE_Volume:
                     var key3 = SPECIAL_KEY.INZONEHUB_CONTROL1;
                     up = new KeyboardKeyItem(new KeyboardLayoutInfo(key: key3,
                                               keyLabels:
@@ -296,7 +300,7 @@ namespace PCWidget.ViewModel
                                                           new KeyLabelInfo(key3.ToName())
                                                  ],
                                               KEYSIZE.LIST_LABEL,
-                                              layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                              layer: KEYBOARD_LAYER.STANDARD,
                                               locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -311,14 +315,14 @@ namespace PCWidget.ViewModel
                                                           new KeyLabelInfo(key4.ToName())
                                                  ],
                                               KEYSIZE.LIST_LABEL,
-                                              layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                              layer: KEYBOARD_LAYER.STANDARD,
                                               locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_2,
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
                                         isChanged: false, forbidden: false);
                     break;
-                case KeyboardAssign.KEY_VOLUME_SETTING_TYPE.INZONE_Chat:
+                case KEY_VOLUME_SETTING_TYPE.INZONE_Chat:
                     var key5 = SPECIAL_KEY.INZONEHUB_CONTROL3;
                     up = new KeyboardKeyItem(new KeyboardLayoutInfo(key: key5,
                                               keyLabels:
@@ -326,7 +330,7 @@ namespace PCWidget.ViewModel
                                                           new KeyLabelInfo(key5.ToName())
                                                  ],
                                               KEYSIZE.LIST_LABEL,
-                                              layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                              layer: KEYBOARD_LAYER.STANDARD,
                                               locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -341,7 +345,7 @@ namespace PCWidget.ViewModel
                                                           new KeyLabelInfo(key6.ToName())
                                                  ],
                                               KEYSIZE.LIST_LABEL,
-                                              layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                              layer: KEYBOARD_LAYER.STANDARD,
                                               locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_2,
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -357,7 +361,7 @@ namespace PCWidget.ViewModel
                                                          new KeyLabelInfo(string.Empty)
                                                  ],
                                               KEYSIZE.LIST_LABEL,
-                                              layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                              layer: KEYBOARD_LAYER.STANDARD,
                                               locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -369,7 +373,7 @@ namespace PCWidget.ViewModel
                                                         new KeyLabelInfo(string.Empty)
                                                 ],
                                              KEYSIZE.LIST_LABEL,
-                                             layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                             layer: KEYBOARD_LAYER.STANDARD,
                                              locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_2,
                                              keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                              functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -383,11 +387,11 @@ namespace PCWidget.ViewModel
         /// Only the Vol+ code decides the setting type. A special key that is neither listed code
         /// gives NoFunction.
         /// </summary>
-        public override KeyboardAssign.KEY_VOLUME_SETTING_TYPE GetVolumeSettingType(USER_KEY_TYPE keyType, byte volUpKeyCode1)
+        public override KEY_VOLUME_SETTING_TYPE GetVolumeSettingType(USER_KEY_TYPE keyType, byte volUpKeyCode1)
         {
             if (USER_KEY_TYPE.CONSUMER_KEY == keyType)
             {
-                return KeyboardAssign.KEY_VOLUME_SETTING_TYPE.Default;
+                return KEY_VOLUME_SETTING_TYPE.Default;
             }
             else if (USER_KEY_TYPE.SPECIAL_KEY == keyType)
             {
@@ -395,16 +399,16 @@ namespace PCWidget.ViewModel
                 {
                     // INZONE volUpCode1, volDownCode1
                     case ((byte)SPECIAL_KEY.INZONEHUB_CONTROL1):
-                        return KeyboardAssign.KEY_VOLUME_SETTING_TYPE.INZONE_Volume;
+                        return KEY_VOLUME_SETTING_TYPE.INZONE_Volume;
                     // INZONE volUpCode3, volDownCode3
                     case ((byte)SPECIAL_KEY.INZONEHUB_CONTROL3):
-                        return KeyboardAssign.KEY_VOLUME_SETTING_TYPE.INZONE_Chat;
+                        return KEY_VOLUME_SETTING_TYPE.INZONE_Chat;
                     default:
                         // カスタム特殊キー(EDサイレントなど)
                         break;
                 }
             }
-            return KeyboardAssign.KEY_VOLUME_SETTING_TYPE.NoFunction;
+            return KEY_VOLUME_SETTING_TYPE.NoFunction;
         }
         private static bool ShouldKeyboardRegist(USB_KEY_LOCATION_TABLE target)
         {
@@ -444,7 +448,7 @@ namespace PCWidget.ViewModel
                 _ => false,
             };
         }
-        public override void DefaultAssignItem(PROFILE profile, AssignedKeySettingItem editingItem, KeyboardAssign.KEYBOARD_LAYER layer = KeyboardAssign.KEYBOARD_LAYER.STANDARD)
+        public override void DefaultAssignItem(PROFILE profile, AssignedKeySettingItem editingItem, KEYBOARD_LAYER layer = KEYBOARD_LAYER.STANDARD)
         {
             var defaultRow =
                 GetDefaultKeyboardKeySettings(layer, profile)
@@ -673,15 +677,15 @@ namespace PCWidget.ViewModel
             }
             return isChanged;
         }
-        private IEnumerable<AssignedKeySettingItem> GetAssignSettingItems(KeyboardAssign.KEYBOARD_LAYER target, KeyboardProfile currentProfile)
+        private IEnumerable<AssignedKeySettingItem> GetAssignSettingItems(KEYBOARD_LAYER target, KeyboardProfile currentProfile)
         {
             KeyboardParam.KeySettingInfoElement currentSettings;
             switch (target)
             {
-                case KeyboardAssign.KEYBOARD_LAYER.STANDARD:
+                case KEYBOARD_LAYER.STANDARD:
                     currentSettings = currentProfile.KeyAssignSettings;
                     break;
-                case KeyboardAssign.KEYBOARD_LAYER.FUNCTION:
+                case KEYBOARD_LAYER.FUNCTION:
                     currentSettings = currentProfile.WithFnKeyAssignSettings;
                     break;
                 default:
@@ -711,12 +715,12 @@ namespace PCWidget.ViewModel
                                 .Select(a => CreateAssignItemFromDeviceValue(target, a.assignedItem, currentProfile.Profile));
             return filtered;
         }
-        private AssignedKeySettingItem CreateAssignItemFromDeviceValue(KeyboardAssign.KEYBOARD_LAYER target, KeyValuePair<USB_KEY_LOCATION_TABLE, KeyboardParam.KeySettingInfoElementValue> assignedItem, PROFILE profile)
+        private AssignedKeySettingItem CreateAssignItemFromDeviceValue(KEYBOARD_LAYER target, KeyValuePair<USB_KEY_LOCATION_TABLE, KeyboardParam.KeySettingInfoElementValue> assignedItem, PROFILE profile)
         {
             var keyItem = target switch
             {
-                KeyboardAssign.KEYBOARD_LAYER.STANDARD => new KeyboardKeyItem(STANDARD_LAYOUT.MainLayout.Get(assignedItem.Key), true, false),
-                KeyboardAssign.KEYBOARD_LAYER.FUNCTION => new KeyboardKeyItem(FUNCTION_LAYOUT.MainLayout.Get(assignedItem.Key), true, false),
+                KEYBOARD_LAYER.STANDARD => new KeyboardKeyItem(STANDARD_LAYOUT.MainLayout.Get(assignedItem.Key), true, false),
+                KEYBOARD_LAYER.FUNCTION => new KeyboardKeyItem(FUNCTION_LAYOUT.MainLayout.Get(assignedItem.Key), true, false),
                 _ => throw new NotImplementedException(),
             };
             // The VOLUME_UP location is always shown as a volume pair, whatever its key type. Only
@@ -783,7 +787,7 @@ namespace PCWidget.ViewModel
                                                                                 new KeyLabelInfo(MacroAssignKeyItem.GetKeyLabel(macroKeyCode))
                                                                          ],
                                                                       KEYSIZE.LIST_LABEL,
-                                                                      layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                                      layer: KEYBOARD_LAYER.STANDARD,
                                                                       locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -800,7 +804,7 @@ namespace PCWidget.ViewModel
                                                                                 new KeyLabelInfo(mouseKeyCode.ToName())
                                                                          ],
                                                                       KEYSIZE.LIST_LABEL,
-                                                                      layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                                      layer: KEYBOARD_LAYER.STANDARD,
                                                                       locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -817,7 +821,7 @@ namespace PCWidget.ViewModel
                                                                                 new KeyLabelInfo(mediaKeyCode.ToName())
                                                                          ],
                                                                       KEYSIZE.LIST_LABEL,
-                                                                      layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                                      layer: KEYBOARD_LAYER.STANDARD,
                                                                       locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -833,7 +837,7 @@ namespace PCWidget.ViewModel
                                                                                                                         new KeyLabelInfo(string.Empty),
                                                                                                                ],
                                                                                                             KEYSIZE.KEY_E28,
-                                                                                                            layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                                                                            layer: KEYBOARD_LAYER.STANDARD,
                                                                                                             locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                                                                             keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                                                             functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -843,7 +847,7 @@ namespace PCWidget.ViewModel
                 default: throw new NotImplementedException();
             }
         }
-        public override object GetDefaultValue(KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo, Enum key)
+        public override object GetDefaultValue(KEYBOARD_LAYER layer, PROFILE currentProfileNo, Enum key)
         {
             if (key is USB_KEY_LOCATION_TABLE location)
             {
@@ -911,7 +915,7 @@ namespace PCWidget.ViewModel
                                          new KeyLabelInfo(key.ToName()),
                                          ],
                     KEYSIZE.KEY36,
-                    layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                    layer: KEYBOARD_LAYER.STANDARD,
                     locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                     keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                     functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
@@ -927,7 +931,7 @@ namespace PCWidget.ViewModel
                                                          assignKeySize: assignItem.AssignKeySize,
                                                          placement: new(placementType: PlacementType.EDIT),
                                                          locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
-                                                         layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                         layer: KEYBOARD_LAYER.STANDARD,
                                                          keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                          functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                          keyLabelOrientation: assignItem.KeyLabelOrientation);
@@ -941,7 +945,7 @@ namespace PCWidget.ViewModel
                                                          assignKeySize: assignItem.AssignKeySize,
                                                          placement: new(placementType: PlacementType.EDIT),
                                                          locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
-                                                         layer: KeyboardAssign.KEYBOARD_LAYER.STANDARD,
+                                                         layer: KEYBOARD_LAYER.STANDARD,
                                                          keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                          functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                          keyLabelOrientation: assignItem.KeyLabelOrientation);
@@ -1059,7 +1063,7 @@ namespace PCWidget.ViewModel
                 }
             });
         }
-        public override void SetDeviceUpdateItem(ref AssignedKeySettingItem updateItem, AssignedKeySettingItem updateMasterItem, KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo)
+        public override void SetDeviceUpdateItem(ref AssignedKeySettingItem updateItem, AssignedKeySettingItem updateMasterItem, KEYBOARD_LAYER layer, PROFILE currentProfileNo)
         {
             ArgumentNullException.ThrowIfNull(updateItem, nameof(updateItem));
             ArgumentNullException.ThrowIfNull(updateMasterItem, nameof(updateMasterItem));
@@ -1241,7 +1245,7 @@ namespace PCWidget.ViewModel
             }
         }
 
-        private static bool IsDefaultKeySetting(AssignedKeySettingItem updateMasterItem, KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo)
+        private static bool IsDefaultKeySetting(AssignedKeySettingItem updateMasterItem, KEYBOARD_LAYER layer, PROFILE currentProfileNo)
         {
             var isDefault = false;
             if (updateMasterItem.AssignItem is KeyAssignItem assignItem)
@@ -1257,7 +1261,7 @@ namespace PCWidget.ViewModel
             }
             return isDefault;
         }
-        public override bool IsVolumeDefaultSetting(AssignItem target, KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo)
+        public override bool IsVolumeDefaultSetting(AssignItem target, KEYBOARD_LAYER layer, PROFILE currentProfileNo)
         {
             var settingItem = GetDefaultKeyboardKeySettings(layer, currentProfileNo)
                                                 .FirstOrDefault(d => USB_KEY_LOCATION_TABLE.VOLUME_UP == d.Key);
@@ -1273,12 +1277,12 @@ namespace PCWidget.ViewModel
             }
             return isDefault;
         }
-        public override KeyboardLayout GetTargetLayout(KeyboardAssign.KEYBOARD_LAYER layer)
+        public override KeyboardLayout GetTargetLayout(KEYBOARD_LAYER layer)
         {
             return layer switch
             {
-                KeyboardAssign.KEYBOARD_LAYER.STANDARD => STANDARD_LAYOUT,
-                KeyboardAssign.KEYBOARD_LAYER.FUNCTION => FUNCTION_LAYOUT,
+                KEYBOARD_LAYER.STANDARD => STANDARD_LAYOUT,
+                KEYBOARD_LAYER.FUNCTION => FUNCTION_LAYOUT,
                 _ => null,
             };
         }

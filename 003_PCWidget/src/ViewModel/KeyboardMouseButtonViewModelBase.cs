@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Utility;
 using Image = System.Windows.Controls.Image;
 

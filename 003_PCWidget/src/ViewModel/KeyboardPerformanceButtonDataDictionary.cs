@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 
 namespace PCWidget.ViewModel
 {

@@ -1,4 +1,4 @@
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 
 namespace PCWidget.ViewModel
 {

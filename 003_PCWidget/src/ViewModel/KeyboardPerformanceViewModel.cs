@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Model;
 using PCWidget.Utility;
 

@@ -1,9 +1,8 @@
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
-using PCWidget.Microsoft.Extensions.Logging;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Utility;
 using PCWidget.View;
-using PCWidget.View.KeyboardAssign;
+using static PCWidget.View.KeyboardAssign;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,8 +1,7 @@
 namespace PCWidget.ViewModel;
 
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
-using PCWidget.Converter;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Model;
 using PCWidget.Properties;
 using PCWidget.Utility;

@@ -2,28 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using WPF.JoshSmith.ServiceProviders.UI;
 
-using PCWidget.ViewModel.Dragable;
-using PCWidget.ViewModel.Profiles;
-using PCWidget.ViewModel.Peripheral;
-using PCWidget.ViewModel.Peripheral.Oem;
 using Microsoft.Win32;
 using System.Windows.Input;
-using AppResource = PCWidget.Resources.Resources;
-using XojoResource = PCWidget.Resources.MyResource;
 using PCWidget.View;
-using PCWidget.ViewModel.Updater;
-using PCWidget.ViewModel.Dialog;
 using PCWidget.Communication;
-using System.Windows.MonitorPeripheral;
-using PCWidget.View.KeyboardAssign;
-using static PCWidget.View.KeyboardAssign.KeyboardAssignWindow;
-using PCWidget.ViewModel.Layout;
-using PCWidget.ViewModel.Util;
-using System.Management;
-using PCWidget.DisplayLanguge;
-using PCWidget.UsbDeviceRead;
+using static PCWidget.View.KeyboardAssign;
 
 namespace PCWidget.ViewModel
 {

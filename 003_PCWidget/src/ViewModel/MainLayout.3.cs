@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using PCWidget.Communication;
 using PCWidget.View;
-using PCWidget.Controls.KeyboardControl;
 
 namespace PCWidget.ViewModel
 {
@@ -15,7 +14,7 @@ namespace PCWidget.ViewModel
         /// here needs the same layer argument or it would be tagged with a different layer than the
         /// rest of the list.
         /// </summary>
-        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateKeyboardShortcutLayout(KeyboardAssign.KEYBOARD_LAYER userKeyType)
+        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateKeyboardShortcutLayout(KEYBOARD_LAYER userKeyType)
         {
             return new KeyboardLayouts<KeyboardLayoutInfo, Enum>(userKeyType, KEY_LIST_FUNCTION_TYPE.STANDARD)
             {

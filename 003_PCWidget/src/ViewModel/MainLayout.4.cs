@@ -1,6 +1,4 @@
 using PCWidget.Communication;
-using PCWidget.Factory;
-using PCWidget.Lighting;
 using System;
 using System.Text.Encodings;
 using System.Text.Json;
@@ -23,7 +21,7 @@ namespace PCWidget.ViewModel
         /// or shared between calls. The method reads no state, so the result depends only on the
         /// argument.
         /// </summary>
-        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateMouseShortcutLayout(KeyboardAssign.KEYBOARD_LAYER userKeyType)
+        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateMouseShortcutLayout(KEYBOARD_LAYER userKeyType)
         {
             return new KeyboardLayouts<KeyboardLayoutInfo, Enum>(userKeyType, KEY_LIST_FUNCTION_TYPE.STANDARD){
 

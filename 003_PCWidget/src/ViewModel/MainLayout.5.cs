@@ -2,19 +2,9 @@ using System;
 using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
-using System.Reactive.Linq;
 using System.Windows.Input;
 using PCWidget.Communication;
-using PCWidget.Commands;
-using PCWidget.Models;
 using PCWidget.View;
-using System.Management;
-using Jsons;
-using PCWidget.Functional.Debugger;
-using PCWidget.Device;
-using PCWidget.ViewModel.Dashboard;
-using PCWidget.Styles;
-using PCWidget.Functional;
 using InputLanguageInfo = System.Windows.Input.InputLanguageManager;
 
 namespace PCWidget.ViewModel
@@ -24,7 +14,7 @@ namespace PCWidget.ViewModel
   /// its widths, its Placement value and its entry in the USB_85KEY_LOCATION_TABLE horizontal
   /// table.
   /// </summary>
-  public class MainLayout
+  public partial class MainLayout
   {
     #region Main Key layout setting
 
@@ -33,7 +23,7 @@ namespace PCWidget.ViewModel
     /// on every call, and nothing is cached. A caller that edits the result therefore changes only
     /// its own copy, and two calls for the same layer give two separate objects.
     /// </summary>
-    private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateKeyboardLayout(KeyboardAssign.KEYBOARD_LAYER userKeyType)
+    private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateKeyboardLayout(KEYBOARD_LAYER userKeyType)
     {
             // The entries are added in the order written: the collection initializer calls Add
             // once per entry. They run row by row and left to right, with blank lines between the

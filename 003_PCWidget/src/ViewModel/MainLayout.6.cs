@@ -16,7 +16,7 @@ namespace PCWidget.ViewModel
         /// function type is STANDARD. Each ordinary key carries INHERITANCE and each KEYCODE_MODIFY
         /// key carries MK, so the type shown for a key comes from its own entry.
         /// </summary>
-        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateMouseKeyboardLayout(PCWidget.View.KeyboardAssign.KEYBOARD_LAYER userKeyType)
+        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateMouseKeyboardLayout(KEYBOARD_LAYER userKeyType)
         {
             return new KeyboardLayouts<KeyboardLayoutInfo, Enum>(userKeyType, KEY_LIST_FUNCTION_TYPE.STANDARD)
             {

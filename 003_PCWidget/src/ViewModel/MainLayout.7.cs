@@ -2,11 +2,6 @@ using PCWidget.Communication;
 using PCWidget.Utility;
 using PCWidget.View;
 using System.Windows.Controls;
-using FixedKeyboardRGBType = PCWidget.Utility.FixedKeyboardRGB.FixedKeyboardRGBType;
-using GamingLayerType = PCWidget.Communication.GamingLayer.GamingLayerType;
-using KeyboardSeries = PCWidget.Communication.UniversalKeyboard.KeyboardSeries;
-using LightingApplyMacroCharacter = PCWidget.View.KeyboardAssign.LightingApplyMacroCharacter;
-using LightingLightingEffect = PCWidget.Utility.LightingLighting.LightingEffect;
 using UtilityExtensions = PCWidget.Utility.Extensions;
 
 namespace PCWidget.ViewModel
@@ -15,7 +10,7 @@ namespace PCWidget.ViewModel
     /// Holds layout tables for the keyboard views; the method shown builds the list of extra keys
     /// that can be assigned beyond the main layout.
     /// </summary>
-    public class MainLayout
+    public partial class MainLayout
     {
         /// <summary>
         /// Builds the extra-key list for one keyboard layer, so each call returns a new collection
@@ -24,7 +19,7 @@ namespace PCWidget.ViewModel
         /// orientation. Only the key, its label, the second size and the USB location differ
         /// between entries.
         /// </summary>
-        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateIrregularLayout(KeyboardAssign.KEYBOARD_LAYER userKeyType)
+        private static KeyboardLayouts<KeyboardLayoutInfo, Enum> CreateIrregularLayout(KEYBOARD_LAYER userKeyType)
         {
             // The collection initializer adds entries one by one in the order written, so
             // reordering lines here reorders the list. The second size seems to follow the label:

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using PCWidget.Communication;
 using PCWidget.Model;
 using PCWidget.View;
-using PCWidget.View.KeyboardAssign;
+using static PCWidget.View.KeyboardAssign;
 
 namespace PCWidget.ViewModel
 {

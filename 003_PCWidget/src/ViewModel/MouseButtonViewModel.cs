@@ -1,5 +1,5 @@
 using PCWidget.Communication;
-using PCWidget.Communication.MouseParam;
+using static PCWidget.Communication.MouseParam;
 using PCWidget.Properties;
 using PCWidget.Utility;
 

@@ -1,12 +1,9 @@
 using PCWidget.Communication;
-using PCWidget.Devices;
 using PCWidget.Properties;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
-using static PCWidget.Communication.KeyboardMouseFWCommunicator;
-using static PCWidget.DialogCallbackParam;
 
 namespace PCWidget.ViewModel
 {

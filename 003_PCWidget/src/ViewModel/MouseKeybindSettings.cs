@@ -5,12 +5,11 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
 using PCWidget.Communication;
-using PCWidget.Communication.MouseParam;
+using static PCWidget.Communication.MouseParam;
 using PCWidget.Model;
-using PCWidget.MouseSetting.ViewModels;
 using PCWidget.View;
-using PCWidget.View.KeyboardAssign;
-using PCWidget.View.MouseAssign;
+using static PCWidget.View.KeyboardAssign;
+using static PCWidget.View.MouseAssign;
 using PCWidget.ViewModel;
 using PCWidget.Utility;
 
@@ -1387,7 +1386,7 @@ namespace PCWidget.ViewModel
         /// </summary>
         /// <param name="targetLayer">対象のレイヤー</param>
         /// <exception cref="ArgumentException"></exception>
-        public override void InitKeySettingStyle(PCWidget.View.KeyboardAssign.KEYBOARD_LAYER targetLayer)
+        public override void InitKeySettingStyle(KEYBOARD_LAYER targetLayer)
         {
             // Mice have no function layer, so that layer is rejected.
             if (KEYBOARD_LAYER.FUNCTION == targetLayer)
@@ -1428,7 +1427,7 @@ namespace PCWidget.ViewModel
         /// <param name="key">LocationNo</param>
         /// <returns>デフォルト設定値</returns>
         /// <exception cref="ArgumentException"></exception>
-        public override object GetDefaultValue(PCWidget.View.KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo, Enum key)
+        public override object GetDefaultValue(KEYBOARD_LAYER layer, PROFILE currentProfileNo, Enum key)
         {
             if (key is BUTTONS button)
             {

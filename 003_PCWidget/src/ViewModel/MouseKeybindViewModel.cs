@@ -138,7 +138,7 @@ namespace PCWidget.ViewModel
         public Placement Placement { get; set; }
         public int ZIndex { get; set; }
 
-        public static KeyboardAssign.KEYBOARD_LAYER TargetLayer => KeyboardAssign.KEYBOARD_LAYER.STANDARD;
+        public static KEYBOARD_LAYER TargetLayer => KEYBOARD_LAYER.STANDARD;
 
         [System.Text.Json.Serialization.JsonIgnore]
         public MouseKeyVisualImageInfo KeyVisualImageInfo => VisualImageInfomations[(BUTTONS)(byte)KeyCode];
@@ -240,12 +240,12 @@ namespace PCWidget.ViewModel
 
     class MouseLayout : MainLayout
     {
-        public MouseLayout() : base(KeybindDeviceType.Mouse, KeyboardAssign.KEYBOARD_LAYER.STANDARD)
+        public MouseLayout() : base(KeybindDeviceType.Mouse, KEYBOARD_LAYER.STANDARD)
         {
             // SIDE_BUTTON2 uses the MOUSE_SIDE_B image and SIDE_BUTTON1 the MOUSE_SIDE_A image,
             // the reverse of the lookup table above; the negative z-indexes put left, right and
             // middle behind the side buttons, with middle lowest.
-            this._mainLayout = new(KeyboardAssign.KEYBOARD_LAYER.STANDARD, KEY_LIST_FUNCTION_TYPE.STANDARD)
+            this._mainLayout = new(KEYBOARD_LAYER.STANDARD, KEY_LIST_FUNCTION_TYPE.STANDARD)
             {
                 new(BUTTONS.LEFT_BUTTON, "MOUSE_LEFT_DefaultRest", "❶", MOUSE_SELECT_TYPE.LEFT.ToName(), new(168, 09), new(0, 40, 0, 0), -1) ,
                 new(BUTTONS.RIGHT_BUTTON, "MOUSE_RIGHT_DefaultRest", "❷", MOUSE_SELECT_TYPE.RIGHT.ToName(), new(240, 09), new(0, 40, 0, 0), -2) ,

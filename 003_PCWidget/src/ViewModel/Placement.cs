@@ -5,7 +5,6 @@ using PCWidget.Communication;
 using PCWidget.View;
 using PCWidget.Utility;
 using PCWidget.Properties;
-using static PCWidget.View.PreviewMouseTab;
 
 namespace PCWidget.ViewModel
 {

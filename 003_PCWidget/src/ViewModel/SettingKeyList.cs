@@ -1,6 +1,6 @@
 using PCWidget.Utility;
 using PCWidget.View;
-using PCWidget.View.KeyboardAssign;
+using static PCWidget.View.KeyboardAssign;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

@@ -8,7 +8,6 @@ using PCWidget.Communication;
 using static PCWidget.Communication.MouseParam;
 using PCWidget.Model;
 using PCWidget.View;
-using static PCWidget.View.KeyboardAssign;
 using static PCWidget.View.MouseAssign;
 using PCWidget.ViewModel;
 using PCWidget.Utility;

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using static PCWidget.Communication.MouseParam;
-using static PCWidget.View.KeyboardAssign;
 using static PCWidget.View.MouseAssign;
 
 

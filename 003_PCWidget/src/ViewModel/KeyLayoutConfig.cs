@@ -35,7 +35,7 @@ namespace PCWidget.ViewModel
             Placement placement = null,
             KEYSIZE assignKeySize = KEYSIZE.KEY_E28,
             USB_KEY_LOCATION_TABLE locationNo = USB_KEY_LOCATION_TABLE.VOLUME_UP,
-            KEYBOARD_LAYER targetLayer = KEYBOARD_LAYER.STANDARD,
+            KEYBOARD_LAYER userkeytype = KEYBOARD_LAYER.STANDARD,
             KeybindDeviceType targetDevice = View.KeybindDeviceType.Keyboard | View.KeybindDeviceType.Mouse,
             KEY_LIST_FUNCTION_TYPE functionType = KEY_LIST_FUNCTION_TYPE.INHERITANCE,
             Orientation keyLabelOrientation =Orientation.Horizontal)
@@ -46,7 +46,7 @@ namespace PCWidget.ViewModel
             // Throws ArgumentException for a key enum type that GetKeyCode does not map.
             UserKeyType = GetKeyCode(keyCode);
             Order = order;
-            TargetLayer = targetLayer;
+            TargetLayer = userkeytype;
             _functionType = functionType;
             // The assign item holds this layout, so it must be created after the key fields are
             // set.
@@ -54,14 +54,14 @@ namespace PCWidget.ViewModel
         }
 
         public KeyboardLayoutInfo(Enum key,
-            IEnumerable<KeyLabelInfo> labels,
+            IEnumerable<KeyLabelInfo> keyLabels,
             KEYSIZE keysize,
-            KEYBOARD_LAYER targetLayer = KEYBOARD_LAYER.STANDARD,
+            KEYBOARD_LAYER layer = KEYBOARD_LAYER.STANDARD,
             USB_KEY_LOCATION_TABLE locationNo = USB_KEY_LOCATION_TABLE.VOLUME_UP,
-            KeybindDeviceType targetDevice = View.KeybindDeviceType.Keyboard | View.KeybindDeviceType.Mouse,
+            KeybindDeviceType keybindDeviceType = View.KeybindDeviceType.Keyboard | View.KeybindDeviceType.Mouse,
             KEY_LIST_FUNCTION_TYPE functionType = KEY_LIST_FUNCTION_TYPE.INHERITANCE,
             Orientation keyLabelOrientation = Orientation.Horizontal) 
-            : base(key, labels, targetDevice, keysize, keysize, keyLabelOrientation)
+            : base(key, keyLabels, keybindDeviceType, keysize, keysize, keyLabelOrientation)
         {
             LocationNo = Convert.ToByte(locationNo);
             UserKeyType = GetKeyCode(key);
@@ -71,7 +71,7 @@ namespace PCWidget.ViewModel
             // The base already received keysize for both sizes; this repeats it so both sizes stay
             // equal.
             AssignKeySize = keysize;
-            TargetLayer = targetLayer;
+            TargetLayer = layer;
             SetItem = new KeyAssignItem(new KeyboardKeyItem(this, false, false), KeyboardAssign.ASSIGN_TYPE.KEY);
             _functionType = functionType;
         }

@@ -60,7 +60,7 @@ namespace PCWidget.ViewModel
                     // carries a value in the target language.
                     keyCode1Content = new KeyboardMouseSilkObject(
                         (Enum)(source.KeyCode1Content.SilkEnum ?? FUNCTION_KEY.SLOT_INITIALIZED),
-                        source.KeyCode1Content.SilkType, lang: lang);
+                        source.KeyCode1Content.SilkType, language: lang);
 
                     keyCode2Content = source.KeyCode2Content;
                     keyCode3Content = source.KeyCode3Content;
@@ -71,7 +71,7 @@ namespace PCWidget.ViewModel
 
                     keyCode2Content = new KeyboardMouseSilkObject(
                         (Enum)(source.KeyCode2Content.SilkEnum ?? FUNCTION_KEY.SLOT_INITIALIZED),
-                        source.KeyCode2Content.SilkType, lang: lang);
+                        source.KeyCode2Content.SilkType, language: lang);
 
                     keyCode3Content = source.KeyCode3Content;
                     break;
@@ -82,7 +82,7 @@ namespace PCWidget.ViewModel
 
                     keyCode3Content = new KeyboardMouseSilkObject(
                         (Enum)(source.KeyCode3Content.SilkEnum ?? FUNCTION_KEY.SLOT_INITIALIZED),
-                        source.KeyCode3Content.SilkType, lang: lang);
+                        source.KeyCode3Content.SilkType, language: lang);
                     break;
                     
             }
@@ -131,7 +131,7 @@ namespace PCWidget.ViewModel
                 return new KeyboardMouseSilkObject(FUNCTION_KEY.SLOT_INITIALIZED, src.SilkType);
             }
 
-            if (SetSilkObject(src.SilkEnum, src, lang: src.MultiLanguage))
+            if (SetSilkObject(src.SilkEnum, src, language: src.MultiLanguage))
             {
                 return src;
             }

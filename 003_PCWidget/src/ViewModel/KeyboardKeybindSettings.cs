@@ -171,7 +171,7 @@ namespace PCWidget.ViewModel
                     // キーデフォルトの場合は、KeyItemEmptyをForbiddenではなしでセットする
                         new KeyAssignItem(KeyboardKeyItem.DefaultInstance(false), KeyboardAssign.ASSIGN_TYPE.KEY),
                 KeyboardAssign.ASSIGN_TYPE.SHORTCUT =>
-                      new ShortcutAssignItem(Combine: [KeyboardKeyItem.DefaultInstance(true)], LocationNo: 3),
+                      new ShortcutAssignItem(redefineds: [KeyboardKeyItem.DefaultInstance(true)], maxCount: 3),
                 KeyboardAssign.ASSIGN_TYPE.MACRO =>
                        new MacroAssignKeyItem(new KeyboardKeyItem(new KeyboardLayoutInfo(
                                                       key: MACRO_KEY.MACRO_KEY1,
@@ -185,7 +185,7 @@ namespace PCWidget.ViewModel
                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                                      isChanged: false, forbidden: false)),
+                                                      isChanged: false, isEditing: false)),
                 KeyboardAssign.ASSIGN_TYPE.MOUSE =>
                        new MouseButtonAssignItem(new KeyboardKeyItem(new KeyboardLayoutInfo(
                                                       key: KeyboardAssign.MOUSE_SELECT_TYPE.LEFT,
@@ -199,7 +199,7 @@ namespace PCWidget.ViewModel
                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                                      isChanged: false, forbidden: false)),
+                                                      isChanged: false, isEditing: false)),
                 KeyboardAssign.ASSIGN_TYPE.MEDIA =>
                        new MediaKeyAssignItem(new KeyboardKeyItem(new KeyboardLayoutInfo(
                                                       key: KeyboardAssign.MEDIA_SELECT_TYPE.PLAY_PAUSE,
@@ -213,7 +213,7 @@ namespace PCWidget.ViewModel
                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                                      isChanged: false, forbidden: false)),
+                                                      isChanged: false, isEditing: false)),
                 KeyboardAssign.ASSIGN_TYPE.DISABLE =>
                         // キーデフォルトの場合は、KeyItemEmptyをForbiddenではなしでセットする
                         new KeyAssignItem(KeyboardKeyItem.DefaultInstance(false), KeyboardAssign.ASSIGN_TYPE.DISABLE),
@@ -246,7 +246,7 @@ namespace PCWidget.ViewModel
                                             keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                             functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                             keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                      isChanged: false, forbidden: false),
+                                      isChanged: false, isEditing: false),
                                 KeyboardAssign.ASSIGN_TYPE.DEFAULT);
             }
             else
@@ -276,7 +276,7 @@ namespace PCWidget.ViewModel
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                        isChanged: false, forbidden: false);
+                                        isChanged: false, isEditing: false);
 
                     var key2 = (CONSUMER_KEY)(byte)CONSUMER_KEY.VOL_DEC;
                     down = new KeyboardKeyItem(new KeyboardLayoutInfo(key: key2,
@@ -290,7 +290,7 @@ namespace PCWidget.ViewModel
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                        isChanged: false, forbidden: false);
+                                        isChanged: false, isEditing: false);
                     break;
                 case KEY_VOLUME_SETTING_TYPE.INZONE_Volume:
                     var key3 = SPECIAL_KEY.INZONEHUB_CONTROL1;
@@ -305,7 +305,7 @@ namespace PCWidget.ViewModel
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                        isChanged: false, forbidden: false);
+                                        isChanged: false, isEditing: false);
 
 
                     var key4 = SPECIAL_KEY.INZONEHUB_CONTROL2;
@@ -320,7 +320,7 @@ namespace PCWidget.ViewModel
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                        isChanged: false, forbidden: false);
+                                        isChanged: false, isEditing: false);
                     break;
                 case KEY_VOLUME_SETTING_TYPE.INZONE_Chat:
                     var key5 = SPECIAL_KEY.INZONEHUB_CONTROL3;
@@ -335,7 +335,7 @@ namespace PCWidget.ViewModel
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                        isChanged: false, forbidden: false);
+                                        isChanged: false, isEditing: false);
 
 
                     var key6 = SPECIAL_KEY.INZONEHUB_CONTROL4;
@@ -350,7 +350,7 @@ namespace PCWidget.ViewModel
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                        isChanged: false, forbidden: false);
+                                        isChanged: false, isEditing: false);
                     // An unknown setting type gives a pair of NULL keys with empty labels.
                     break;
                 default:
@@ -366,7 +366,7 @@ namespace PCWidget.ViewModel
                                               keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                               functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                               keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                        isChanged: false, forbidden: false);
+                                        isChanged: false, isEditing: false);
                     down = new KeyboardKeyItem(new KeyboardLayoutInfo(key: (STANDARD_KEY)nullKey,
                                              keyLabels:
                                                 [
@@ -378,7 +378,7 @@ namespace PCWidget.ViewModel
                                              keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                              functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                              keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                       isChanged: false, forbidden: false);
+                                       isChanged: false, isEditing: false);
                     break;
             }
             return new VolumeAssignItem(up, down);
@@ -731,24 +731,21 @@ namespace PCWidget.ViewModel
                 var volumeSettingType = GetVolumeSettingType(assignedItem.Value.KeyType, assignedItem.Value.KeyCode1);
                 var volumedSettingItem = CreateVolumeAssignItem(volumeSettingType);
                 return new AssignedKeySettingItem(keyItem,
-                                                  volumedSettingItem,
-                                                  assignBeforeChangeItem: null);
+                                                  volumedSettingItem);
             }
             switch (assignedItem.Value.KeyType)
             {
                 case USER_KEY_TYPE.NO_FUNCTION:
                 case USER_KEY_TYPE.CONSUMER_KEY:
                     return new AssignedKeySettingItem(keyItem,
-                                                      assignItem: new KeyAssignItem(new KeyboardKeyItem(GetKeyboardLayoutInfo(assignedItem.Value.KeyCode1), false, false), KeyboardAssign.ASSIGN_TYPE.KEY),
-                                                      assignBeforeChangeItem: null
+                                                      editedItem: new KeyAssignItem(new KeyboardKeyItem(GetKeyboardLayoutInfo(assignedItem.Value.KeyCode1), false, false), KeyboardAssign.ASSIGN_TYPE.KEY)
                                                       );
                 case USER_KEY_TYPE.DEFAULT_FUNCTION:
                     // The shown key is resolved from the profile default for this location,
                     // because the stored entry has no key code of its own.
                     var defaultSettingItem = (KeyValuePair<USB_KEY_LOCATION_TABLE, KeyboardParam.KeySettingInfoElementValue>)GetDefaultValue(target, profile, assignedItem.Key);
                     return new AssignedKeySettingItem(keyItem,
-                                                      assignItem: new KeyAssignItem(new KeyboardKeyItem(GetKeyboardLayoutInfo(defaultSettingItem.Value.KeyCode1), false, false), KeyboardAssign.ASSIGN_TYPE.DEFAULT),
-                                                      assignBeforeChangeItem: null
+                                                      editedItem: new KeyAssignItem(new KeyboardKeyItem(GetKeyboardLayoutInfo(defaultSettingItem.Value.KeyCode1), false, false), KeyboardAssign.ASSIGN_TYPE.DEFAULT)
                                                       )
                     {   //　デフォルト時はチェック状態を変更
                         // A DEFAULT_FUNCTION entry is loaded with its deleting flag set, so
@@ -775,8 +772,7 @@ namespace PCWidget.ViewModel
                         list.Add(new KeyboardKeyItem(keyCode3, false, false));
                     }
                     return new AssignedKeySettingItem(keyItem,
-                                                      new ShortcutAssignItem(Combine: list, LocationNo: 3),
-                                                      assignBeforeChangeItem: null);
+                                                      new ShortcutAssignItem(redefineds: list, maxCount: 3));
                 case USER_KEY_TYPE.MACRO_KEY:
                     var macroKeyCode = (MACRO_KEY)assignedItem.Value.KeyCode1;
                     return new AssignedKeySettingItem(keyItem,
@@ -792,8 +788,7 @@ namespace PCWidget.ViewModel
                                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                                                      isChanged: false, forbidden: false)),
-                                                      assignBeforeChangeItem: null);
+                                                                      isChanged: false, isEditing: false)));
                 case USER_KEY_TYPE.MOUSE_KEY:
                     var mouseKeyCode = (MOUSE_SELECT_TYPE)assignedItem.Value.KeyCode1;
                     return new AssignedKeySettingItem(keyItem,
@@ -809,8 +804,7 @@ namespace PCWidget.ViewModel
                                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                                                      isChanged: false, forbidden: false)),
-                                                      assignBeforeChangeItem: null);
+                                                                      isChanged: false, isEditing: false)));
                 case USER_KEY_TYPE.CONSUMER_KEY_MEDIA_KEY:
                     var mediaKeyCode = (MEDIA_SELECT_TYPE)assignedItem.Value.KeyCode1;
                     return new AssignedKeySettingItem(keyItem,
@@ -826,12 +820,11 @@ namespace PCWidget.ViewModel
                                                                       keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
-                                                                      isChanged: false, forbidden: false)),
-                                                      assignBeforeChangeItem: null);
+                                                                      isChanged: false, isEditing: false)));
                 case USER_KEY_TYPE.DEVICE_CONTROL_FUNCTION:
                     //無効(NoAssignment)
                     return new AssignedKeySettingItem(keyItem,
-                                                      assignItem: new KeyAssignItem(new KeyboardKeyItem(new KeyboardLayoutInfo(key: STANDARD_KEY.RELEASE,
+                                                      editedItem: new KeyAssignItem(new KeyboardKeyItem(new KeyboardLayoutInfo(key: STANDARD_KEY.RELEASE,
                                                                                                             keyLabels:
                                                                                                                [
                                                                                                                         new KeyLabelInfo(string.Empty),
@@ -841,8 +834,7 @@ namespace PCWidget.ViewModel
                                                                                                             locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
                                                                                                             keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                                                                             functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
-                                                                                                            keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal), false, false), KeyboardAssign.ASSIGN_TYPE.DISABLE),
-                                                      assignBeforeChangeItem: null
+                                                                                                            keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal), false, false), KeyboardAssign.ASSIGN_TYPE.DISABLE)
                                                       );
                 default: throw new NotImplementedException();
             }
@@ -924,29 +916,29 @@ namespace PCWidget.ViewModel
             }
             if (key is STANDARD_KEY)
             {
-                return new KeyboardLayoutInfo(key: (STANDARD_KEY)(byte)assignItem.KeyCode,
-                                                         keyCode: 0,  //引数のkeyのKeyCodeではなく、取得したRowのKeyCodeを取り込む
-                                                         keyLabels: assignItem.KeyLabels,
-                                                         keySize: assignItem.KeySize,
+                return new KeyboardLayoutInfo(keyCode: (STANDARD_KEY)(byte)assignItem.KeyCode,
+                                                         order: 0,  //引数のkeyのKeyCodeではなく、取得したRowのKeyCodeを取り込む
+                                                         labels: assignItem.KeyLabels,
+                                                         keysize: assignItem.KeySize,
                                                          assignKeySize: assignItem.AssignKeySize,
                                                          placement: new(placementType: PlacementType.EDIT),
                                                          locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
-                                                         layer: KEYBOARD_LAYER.STANDARD,
-                                                         keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
+                                                         userkeytype: KEYBOARD_LAYER.STANDARD,
+                                                         targetDevice: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                          functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                          keyLabelOrientation: assignItem.KeyLabelOrientation);
             }
             if (key is SPECIAL_KEY)
             {
-                return new KeyboardLayoutInfo(key: (SPECIAL_KEY)(byte)assignItem.KeyCode,
-                                                         keyCode: 0, //引数のkeyのKeyCodeではなく、取得したRowのKeyCodeを取り込む
-                                                         keyLabels: assignItem.KeyLabels,
-                                                         keySize: assignItem.KeySize,
+                return new KeyboardLayoutInfo(keyCode: (SPECIAL_KEY)(byte)assignItem.KeyCode,
+                                                         order: 0, //引数のkeyのKeyCodeではなく、取得したRowのKeyCodeを取り込む
+                                                         labels: assignItem.KeyLabels,
+                                                         keysize: assignItem.KeySize,
                                                          assignKeySize: assignItem.AssignKeySize,
                                                          placement: new(placementType: PlacementType.EDIT),
                                                          locationNo: USB_KEY_LOCATION_TABLE.INZONE_HUB_CONTROL_1,
-                                                         layer: KEYBOARD_LAYER.STANDARD,
-                                                         keybindDeviceType: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
+                                                         userkeytype: KEYBOARD_LAYER.STANDARD,
+                                                         targetDevice: KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse,
                                                          functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                          keyLabelOrientation: assignItem.KeyLabelOrientation);
             }

@@ -50,7 +50,7 @@ namespace PCWidget.ViewModel
             // This is the only key with two label entries: the first is raised by an upper margin
             // of 4, the second is not. Every other key packs both legends into one string, such as
             // "1 !".
-            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.REVERSE_SINGLE_QUOTE, 15, new List<KeyLabelInfo> { new KeyLabelInfo("`", upperMargin: 4), new KeyLabelInfo(" ~"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x0F, userKeyType));
+            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.REVERSE_SINGLE_QUOTE, 15, new List<KeyLabelInfo> { new KeyLabelInfo("`", topMargin: 4), new KeyLabelInfo(" ~"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x0F, userKeyType));
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.ALPHANUMERIC_1, 16, new List<KeyLabelInfo> { new KeyLabelInfo("1 !"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x10, userKeyType));
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.ALPHANUMERIC_2, 17, new List<KeyLabelInfo> { new KeyLabelInfo("2 @"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x11, userKeyType));
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.ALPHANUMERIC_3, 18, new List<KeyLabelInfo> { new KeyLabelInfo("3 #"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x12, userKeyType));
@@ -65,7 +65,7 @@ namespace PCWidget.ViewModel
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.EQUALS, 27, new List<KeyLabelInfo> { new KeyLabelInfo("= +"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x1B, userKeyType));
             // Backspace draws an icon instead of text and uses a wider size than the
             // single-character keys.
-            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.BACKSPACE, 28, new List<KeyLabelInfo> { new KeyLabelInfo(icon: "KEYSILK_BACK_ICN"), }, KEYSIZE.KEY76, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x1C, userKeyType));
+            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.BACKSPACE, 28, new List<KeyLabelInfo> { new KeyLabelInfo(source: "KEYSILK_BACK_ICN"), }, KEYSIZE.KEY76, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x1C, userKeyType));
 
             // The enum value, the label text and the location code are three separate facts.
             // Changing the label alters only what is drawn. The assignment still goes to
@@ -127,7 +127,7 @@ namespace PCWidget.ViewModel
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.R_SHIFT, 70, new List<KeyLabelInfo> { new KeyLabelInfo("Shift"), }, KEYSIZE.KEY72, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x49, userKeyType));
             // Arrow and space icons get an upper margin of 2 so they sit lower than plain text
             // labels.
-            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.UP_ARROW, 71, new List<KeyLabelInfo> { new KeyLabelInfo(icon: "KEYSILK_KEY_UP", upperMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x4A, userKeyType));
+            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.UP_ARROW, 71, new List<KeyLabelInfo> { new KeyLabelInfo(source: "KEYSILK_KEY_UP", topMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x4A, userKeyType));
             // PD takes code 0x2F, the value skipped after Ins, while the keys around it continue
             // from 0x3E onward.
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.PGDN, 72, new List<KeyLabelInfo> { new KeyLabelInfo("PD"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x2F, userKeyType));
@@ -139,19 +139,19 @@ namespace PCWidget.ViewModel
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.L_ALT, 75, new List<KeyLabelInfo> { new KeyLabelInfo("Alt"), }, KEYSIZE.KEY48, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x4D, userKeyType));
             // Space is the widest key (KEY270). Code 0x4F after it is skipped, and R_ALT continues
             // at 0x50.
-            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.SPACE, 76, new List<KeyLabelInfo> { new KeyLabelInfo(icon: "KEYSILK_KEY_SPACE", upperMargin: 2), }, KEYSIZE.KEY270, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x4E, userKeyType));
+            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.SPACE, 76, new List<KeyLabelInfo> { new KeyLabelInfo(source: "KEYSILK_KEY_SPACE", topMargin: 2), }, KEYSIZE.KEY270, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x4E, userKeyType));
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.R_ALT, 77, new List<KeyLabelInfo> { new KeyLabelInfo("Alt"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x50, userKeyType));
 
             // Fn is the one entry taken from SPECIAL_KEY instead of STANDARD_KEY. It still gets a
             // location code in the same sequence as its neighbours (0x51).
             mainLayout.Add(new KeyboardLayoutInfo(SPECIAL_KEY.FN, 78, new List<KeyLabelInfo> { new KeyLabelInfo("Fn"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x51, userKeyType));
             mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.R_CTRL, 79, new List<KeyLabelInfo> { new KeyLabelInfo("Ctrl"), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x52, userKeyType));
-            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.L_ARROW, 80, new List<KeyLabelInfo> { new KeyLabelInfo(icon: "KEYSILK_KEY_LEFT", upperMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x53, userKeyType));
-            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.DN_ARROW, 81, new List<KeyLabelInfo> { new KeyLabelInfo(icon: "KEYSILK_KEY_DOWN", upperMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x54, userKeyType));
+            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.L_ARROW, 80, new List<KeyLabelInfo> { new KeyLabelInfo(source: "KEYSILK_KEY_LEFT", topMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x53, userKeyType));
+            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.DN_ARROW, 81, new List<KeyLabelInfo> { new KeyLabelInfo(source: "KEYSILK_KEY_DOWN", topMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x54, userKeyType));
             // Across the whole table, no two entries share a location code or an index. Any key
             // added or moved must keep both unique, since the code identifies the physical key
             // when assignments are sent to the device.
-            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.R_ARROW, 82, new List<KeyLabelInfo> { new KeyLabelInfo(icon: "KEYSILK_KEY_RIGHT", upperMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x55, userKeyType));
+            mainLayout.Add(new KeyboardLayoutInfo(STANDARD_KEY.R_ARROW, 82, new List<KeyLabelInfo> { new KeyLabelInfo(source: "KEYSILK_KEY_RIGHT", topMargin: 2), }, KEYSIZE.KEY36, null, KEYSIZE.KEY_E28, (USB_KEY_LOCATION_TABLE)0x55, userKeyType));
 
             // The table is assigned to the readonly field only once it is fully built, so
             // MainLayout never exposes a partly filled table from this constructor.

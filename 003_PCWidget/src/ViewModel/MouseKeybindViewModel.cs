@@ -93,7 +93,7 @@ namespace PCWidget.ViewModel
         public MouseLayoutInfo() { }
 
         public MouseLayoutInfo(BUTTONS mouseButton, string imageSource, string beforeLabel, string label, System.Drawing.Point point, Thickness margin, int zIndex = 0, bool isDefaultView = true, KeybindDeviceType targetDevice = KeybindDeviceType.Mouse) :
-            base(mouseButton, [new(label, imageSource, isDefaultView: isDefaultView)], targetDevice, assignSize: KEYSIZE.KEY36, assignKeySize: KEYSIZE.KEY_E28)
+            base(mouseButton, [new(label, imageSource, isDefaultView: isDefaultView)], targetDevice, keySize: KEYSIZE.KEY36, assignKeySize: KEYSIZE.KEY_E28)
         {
             BeforeLabel = beforeLabel;
             LayoutPoint = point;
@@ -101,7 +101,7 @@ namespace PCWidget.ViewModel
             ZIndex = zIndex;
         }
         public MouseLayoutInfo(Enum keyCode, string label, bool isDefaultView = false, KEYSIZE assignKeySize = KEYSIZE.KEY_E28, KeybindDeviceType targetDevice = KeybindDeviceType.Mouse) :
-            base(keyCode, [new(label, null, isDefaultView: isDefaultView)], targetDevice, assignSize: KEYSIZE.KEY36, assignKeySize: assignKeySize) { }
+            base(keyCode, [new(label, null, isDefaultView: isDefaultView)], targetDevice, keySize: KEYSIZE.KEY36, assignKeySize: assignKeySize) { }
 
         public MouseLayoutInfo(KeyboardKeyItem keyItem, bool isDefaultView = false) : this((KeyboardLayoutInfo)keyItem.KeyLayoutInfo, isDefaultView) { }
         /// <summary>

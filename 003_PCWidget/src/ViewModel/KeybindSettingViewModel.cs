@@ -1467,7 +1467,7 @@ namespace PCWidget.ViewModel
         /// <param name="beforeItem">編集前のキー</param>
         /// <param name="defaultValue">未設定時のキーコード</param>
         /// <returns>変更有無</returns>
-        internal static bool IsAssignKeyChanged(KeyItem editedItem, KeyItem beforeItem, byte defaultValue = 0)
+        internal static bool IsAssignKeyChanged(KeyItem editedItem, KeyItem beforeItem = null, byte defaultValue = 0)
         {
             // Compares against defaultValue, the code meaning "unset". A null edited key gives
             // null != defaultValue, which counts as changed unless beforeItem also decides

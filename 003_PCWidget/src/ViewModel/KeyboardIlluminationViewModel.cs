@@ -298,10 +298,10 @@ namespace PCWidget.ViewModel
             {
                 SetParam(
                     this.ButtonCollection,
-                    this.kbParam.defaultPaletteCustomColorSetting[this.KeySettingViewModel.CurrentProfile.Profile][effect],
-                    this.KeySettingViewModel.SavedProfile.CustomColorSettings[effect],
-                    this.KeySettingViewModel.CurrentProfile.CustomColorSettings[effect],
-                    null,
+                    [this.kbParam.defaultPaletteCustomColorSetting[this.KeySettingViewModel.CurrentProfile.Profile][effect]],
+                    [this.KeySettingViewModel.SavedProfile.CustomColorSettings[effect]],
+                    [this.KeySettingViewModel.CurrentProfile.CustomColorSettings[effect]],
+                    [null],
                     KeyboardUtility.IsValidKeyLocation,
                     (location, def, saved, cur, ex) => new KeyboardIlluminationButtonViewModel(location, new KeyboardIlluminationButtonStatusManagemant(def, saved, cur), null, this.kbParam.deviceInformation.MultiLanguage),
                     this.kbParam.deviceInformation.MultiLanguage);
@@ -310,10 +310,10 @@ namespace PCWidget.ViewModel
             {
                 SetParam(
                     this.ButtonCollection,
-                    null,
-                    null,
-                    NoCustomKeyColors,
-                    null,
+                    [null],
+                    [null],
+                    [NoCustomKeyColors],
+                    [null],
                     KeyboardUtility.IsValidKeyLocation,
                     (location, def, saved, cur, ex) => new KeyboardIlluminationButtonViewModel(location, new KeyboardIlluminationButtonStatusManagemant(def, saved, cur), null, this.kbParam.deviceInformation.MultiLanguage),
                     this.kbParam.deviceInformation.MultiLanguage);

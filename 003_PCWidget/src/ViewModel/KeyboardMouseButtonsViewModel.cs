@@ -127,10 +127,10 @@ public abstract class KeyboardMouseButtonsViewModel<T, U, V, W> : ViewModelBase
     private static Dictionary<BulkObservableCollection<U>, Queue<U>> buttonQueueDictionary = [];
 
     protected static void SetParam(BulkObservableCollection<U> dest,
-                                   IReadOnlyList<IDictionary<V, W>> defs,
-                                   IReadOnlyList<IDictionary<V, W>> saveds,
-                                   IReadOnlyList<IDictionary<V, W>> curs,
-                                   IReadOnlyList<object> exs,
+                                   VMKeyInfo<IDictionary<V, W>> defs,
+                                   VMKeyInfo<IDictionary<V, W>> saveds,
+                                   VMKeyInfo<IDictionary<V, W>> curs,
+                                   VMKeyInfo<object> exs,
                                    System.Func<V, MULTI_LANGUAGE?, bool> locationValidate,
                                    System.Func<V, W, W, W, object, U> buttonViewModelFactory,
                                    MULTI_LANGUAGE? language = null,

@@ -415,7 +415,7 @@ namespace PCWidget.ViewModel
                         KeySettingViewModel.CurrentProfile.RapidTriggerBreakPoints
                     )
                 ),
-                new VMKeyInfo<object>(null),
+                new VMKeyInfo<object>((object)null),
                 KeyboardUtility.IsValidKeyLocation,
                 (location, def, saved, cur, ex) => new KeyboardPerformanceButtonViewModel(
                     location,

@@ -486,6 +486,9 @@ namespace PCWidget.ViewModel
         private Color _uiHSBStart;
         private Color _uiHSBMiddle;
         private Color _uiHSBStop;
+        private byte _uiRValue;
+        private byte _uiGValue;
+        private byte _uiBValue;
         private string _stringUiRValue = "0";
         private string _stringUiGValue = "0";
         private string _stringUiBValue = "0";

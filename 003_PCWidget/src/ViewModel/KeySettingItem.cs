@@ -502,7 +502,7 @@ namespace PCWidget.ViewModel
         /// </summary>
         /// <param name="obj">更新対象のアサインアイテム</param>
         /// <param name="selectedMediaType">メディアタイプ情報</param>
-        internal static void UpdateMediaItem(this AssignItem obj, PCWidget.View.MediaInfo selectedMediaType)
+        internal static void UpdateMediaItem(this AssignItem obj, MediaInfo selectedMediaType)
         {
             //キーボード系処理
             if (obj is MediaKeyAssignItem mediatItem)

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Controls;
 
 using PCWidget.Communication;
+using PCWidget.Model;
 using PCWidget.Utility;
 
 namespace PCWidget.ViewModel;

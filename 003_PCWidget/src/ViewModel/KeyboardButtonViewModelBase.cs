@@ -205,7 +205,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// Range-selectable tiles always use the KEYBOARD_BASE silk type.
         /// </summary>
-        public KeyboardRangeSelectableButtonViewModelBase(USB_KEY_LOCATION_TABLE location, IKeyboardMouseButtonStatus status, MouseButtonImageContents imageContents = null, Communication.MULTI_LANGUAGE lang = Communication.MULTI_LANGUAGE.US) : base(location, status, KeyboardMouseSilkObject.SILK_TYPES.KEYBOARD_BASE, imageContents, lang) { }
+        public KeyboardRangeSelectableButtonViewModelBase(USB_KEY_LOCATION_TABLE location, IKeyboardMouseButtonStatus status, MouseButtonImageContents imageContents = null, Communication.MULTI_LANGUAGE lang = Communication.MULTI_LANGUAGE.US) : base(location, status, SILK_TYPES.KEYBOARD_BASE, imageContents, lang) { }
 
         public void Notify(View.RECTANGLE_SELECT_STATUS status)
         {

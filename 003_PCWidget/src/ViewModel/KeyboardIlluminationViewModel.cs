@@ -128,7 +128,7 @@ namespace PCWidget.ViewModel
             // Colour edits under a per-key effect recolour only the selected keys and return
             // early; preset, brightness and speed handling below does not run for them.
             if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.SINGLE_CUSTOM_COLOR or Communication.LIGHT_EFFECT.VALORANT_HIGHLIGHT &&
-                propertyName is nameof(KeyboardIlluminationContentModelBase.SingleCustomRedValue) or nameof(KeyboardIlluminationContentModelBase.SingleCustomGreenValue) or nameof(KeyboardIlluminationContentModelBase.SingleCustomBlueValue))
+                propertyName is nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomRedValue) or nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomGreenValue) or nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomBlueValue))
             {
                 this.IsKeyboardBaseEnabled = true;
                 Communication.KeyboardParam.RGBElement rgb = new(keyboardIlluminationContent.CurrentValueContent.SingleCustomRedValue, keyboardIlluminationContent.CurrentValueContent.SingleCustomGreenValue, keyboardIlluminationContent.CurrentValueContent.SingleCustomBlueValue);
@@ -173,7 +173,7 @@ namespace PCWidget.ViewModel
             Communication.KeyboardParam.LightingEffectInformationElementBase profile = this.KeySettingViewModel.CurrentProfile.PresetLightingEffectInfo[keyboardIlluminationContent.SelectedLightEffect];
             Communication.KeyboardParam.LightingEffectInformationElementBase saved = this.kbCom.KeyboardParam.allLightingEffectInformation[this.KeySettingViewModel.CurrentProfile.Profile][keyboardIlluminationContent.SelectedLightEffect];
 
-            if (propertyName is nameof(KeyboardIlluminationContentModelBase.SelectedLightEffect))
+            if (propertyName is nameof(KeyboardIlluminationContent.SelectedLightEffect))
             {
                 // Reversed because clearing IsSelected may remove the button from SelectedButtons
                 // while it is being enumerated.

@@ -22,7 +22,7 @@ namespace PCWidget.ViewModel
         /// other types.
         /// </summary>
         private new static readonly ReadOnlyCollection<EnumItem> CONTENT_TYPES = new ReadOnlyCollection<EnumItem>(
-            new()
+            new List<EnumItem>()
             {
                 new(){ Text = StringResources.STR_KEY_ASSIGNMENT_ACTION_DEFAULT, Value = USER_KEY_TYPE.DEFAULT_FUNCTION },
                 new(){ Text = StringResources.STR_KEY_ASSIGNMENT_ACTION_KEY, Value = USER_KEY_TYPE.STANDARD_KEY },
@@ -41,7 +41,7 @@ namespace PCWidget.ViewModel
         /// kept.
         /// </summary>
         protected static new readonly ReadOnlyCollection<KeyboardMouseSilkObject> MINI_KEYBOARD_KEYS = new ReadOnlyCollection<KeyboardMouseSilkObject>(
-            new()
+            new List<KeyboardMouseSilkObject>()
             {
                 new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ESC, STANDARD_KEY.ESC, SILK_TYPES.KEYBIND_MINIKEY), new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F1, STANDARD_KEY.F1, SILK_TYPES.KEYBIND_MINIKEY), new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F2, STANDARD_KEY.F2, SILK_TYPES.KEYBIND_MINIKEY), new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F3, STANDARD_KEY.F3, SILK_TYPES.KEYBIND_MINIKEY), new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F4,  STANDARD_KEY.F4, SILK_TYPES.KEYBIND_MINIKEY),
                 new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F5, STANDARD_KEY.F5, SILK_TYPES.KEYBIND_MINIKEY), new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F6, STANDARD_KEY.F6, SILK_TYPES.KEYBIND_MINIKEY), new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F7, STANDARD_KEY.F7, SILK_TYPES.KEYBIND_MINIKEY), new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F8, STANDARD_KEY.F8, SILK_TYPES.KEYBIND_MINIKEY),
@@ -69,7 +69,7 @@ namespace PCWidget.ViewModel
         );
 
         protected static readonly ReadOnlyCollection<KeyboardMouseSilkObject> SHORTCUT_KEYS = new ReadOnlyCollection<KeyboardMouseSilkObject>(
-            new()
+            new List<KeyboardMouseSilkObject>()
             {
                 new KeyboardMouseSilkObject(STANDARD_KEY.BACKSPACE, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.DEL, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.INSERT, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.HOME, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.END, SILK_TYPES.KEYBIND_KEY_LIST, true),
                 new KeyboardMouseSilkObject(STANDARD_KEY.PGUP, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.PGDN, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.PRINT, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.PAUSE, SILK_TYPES.KEYBIND_KEY_LIST, true),new KeyboardMouseSilkObject(STANDARD_KEY.TAB, SILK_TYPES.KEYBIND_KEY_LIST, true),
@@ -236,11 +236,11 @@ namespace PCWidget.ViewModel
                     {
                         // A null SilkEnum becomes 0 before the conversion. Convert.ToByte throws
                         // OverflowException for any enum value above 255.
-                        Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.FN, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? 0)));
+                        Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.FN, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? (object)0)));
                     }
                     else
                     {
-                        Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(SelectedContentType, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? 0)));
+                        Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(SelectedContentType, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? (object)0)));
                     }
                     break;
                 case USER_KEY_TYPE.NO_FUNCTION:
@@ -250,7 +250,7 @@ namespace PCWidget.ViewModel
                 case USER_KEY_TYPE.COMBINE_KEY:
                     // A shortcut always sends three key codes. Slots that are not filled in are
                     // sent as 0, so a two-key shortcut goes out as (k1, k2, 0).
-                    Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(SelectedContentType, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? 0), Convert.ToByte(CurrentValueContent.KeyCode2Content.SilkEnum ?? 0), Convert.ToByte(CurrentValueContent.KeyCode3Content.SilkEnum ?? 0)));
+                    Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(SelectedContentType, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? (object)0), Convert.ToByte(CurrentValueContent.KeyCode2Content.SilkEnum ?? (object)0), Convert.ToByte(CurrentValueContent.KeyCode3Content.SilkEnum ?? (object)0)));
                     break;
                 // MEDIA_PLAYER and MOUSE_MOVE leave the current parameter unchanged. They are not
                 // offered in CONTENT_TYPES.

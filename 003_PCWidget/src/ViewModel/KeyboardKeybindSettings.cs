@@ -354,7 +354,7 @@ namespace PCWidget.ViewModel
                     // An unknown setting type gives a pair of NULL keys with empty labels.
                     break;
                 default:
-                    var nullKey = (byte)STANDARD_KEY.NULL;
+                    var nullKey = (byte)STANDARD_KEY.RELEASE;
                     up = new KeyboardKeyItem(new KeyboardLayoutInfo(key: (STANDARD_KEY)nullKey,
                                               keyLabels:
                                                  [

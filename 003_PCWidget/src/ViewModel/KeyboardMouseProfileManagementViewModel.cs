@@ -47,7 +47,7 @@ namespace PCWidget.ViewModel
         /// </summary>
         private static readonly ReadOnlyCollection<string> dontImportLanguageDiffKeyboard =
             new ReadOnlyCollection<string>(
-                        new[] { nameof(KeyboardProfile.Macro), nameof(KeyboardProfile.WithFnMacro) });
+                        new[] { nameof(KeyboardProfile.Macro) });
 
 
         /// <remarks>
@@ -63,6 +63,14 @@ namespace PCWidget.ViewModel
             get => this.isWindowEnabled;
             set => this.SetProperty(ref this.isWindowEnabled, value);
         }
+
+        /// <summary>ダイアログの対象デバイス (the communication handed to the constructor)</summary>
+        private DEVICE_TYPE DialogTargetDevices => this.keyboardMouseCommunication switch
+        {
+            KeyboardCommunication => DEVICE_TYPE.Keyboard,
+            MouseCommunication => DEVICE_TYPE.Mouse,
+            _ => default,
+        };
 
         /// <summary>プロファイル</summary>
         public dynamic Profiles
@@ -327,7 +335,7 @@ namespace PCWidget.ViewModel
                             communication.KeyboardParam.profileInfo.ResetParam(this.selectedProfile.Profile);
                             // Only the ProfileName element is marked for saving, so the save-info
                             // command does not rewrite the other profile info fields.
-                            communication.KeyboardParam.profileInfo.SetProfileParam(this.selectedProfile.Profile, nameof(ProfileInfoAllElement.ProfileName), null);
+                            communication.KeyboardParam.profileInfo.SetProfileParam(this.selectedProfile.Profile, nameof(KeyboardParam.ProfileInfoElement.ProfileName), null);
                             communication.Send(KEYBOARD_COMMAND.SET_SAVE_PROFILE_INFO, this.selectedProfile.Profile);
                             break;
                         // Replies for macro keys 01 to 10 each store one key's data and then ask

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Controls;
 
 using PCWidget.Communication;
 using PCWidget.Model;

@@ -1,3 +1,4 @@
+using System;
 using PCWidget.Communication;
 using PCWidget.Utility;
 using PCWidget.View;

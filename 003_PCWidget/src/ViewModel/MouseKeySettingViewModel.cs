@@ -77,7 +77,7 @@ namespace PCWidget.ViewModel
             {
                 // Runs after the base class has handled the packet, so the colour value read from
                 // MouseParam is the one this packet just set.
-                case MOUSE_COMMAND.GET_KEY_ASSING_INFO:                   // キー設定情報取得
+                case MOUSE_COMMAND.GET_DEVICE_INFOMATION:                  // キー設定情報取得
                     // マウスの色情報をキーバインド設定に反映する
                     KeybindSettingViewModel.MouseColorSku = MouseParam.deviceInformation.MouseColorSku;
                     break;
@@ -136,8 +136,8 @@ namespace PCWidget.ViewModel
                 return true;
 
             // Lボタンが押されなくなるため保存できないようにする
-            if (!CurrentProfile.KeyAssignSettings.Any(k => ((k.Value.KeyType == KEY_TYPE.DEFAULT)
-                                                            && k.Value.KeyCode1 == (ushort)MOUSE_KEYS.LEFT)
+            if (!CurrentProfile.KeyAssignSettings.Any(k => ((k.Value.KeyType == KEYCODE_TYPE.MOUSE)
+                                                            && k.Value.KeyCode1 == (ushort)KEYCODE_MOUSE.MOUSE_CLICK_LEFT)
                                                         || (k.Key == BUTTONS.LEFT_BUTTON
                                                             && k.Value.TypeDifinition == TYPE_DEFINITION.DEFAULT)))
             {
@@ -184,7 +184,7 @@ namespace PCWidget.ViewModel
                         {
                             // 保存ボタンを押下不可にする
                             IsProfileSaveButtonEnabled = false;
-                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseKeyItem.TypeDifinition));
+                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseParam.KeyInfoElement.TypeDifinition));
                             OnCurrentProfileChanged();
                         });
                     }
@@ -199,9 +199,9 @@ namespace PCWidget.ViewModel
                         {
                             // 保存ボタンを押下不可にする
                             IsProfileSaveButtonEnabled = false;
-                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseKeyItem.KeyType));
-                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseKeyItem.KeyCode1));
-                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseKeyItem.KeyCode2));
+                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseParam.KeyInfoElement.KeyType));
+                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseParam.KeyInfoElement.KeyCode1));
+                            SaveProfile(Profiles.FirstOrDefault(p => (byte)p.Profile == e.Packet.Packet.HighByte), nameof(MouseProfile.KeyAssignSettings), nameof(MouseParam.KeyInfoElement.KeyCode2));
                             // Raised once after all three fields are written, so listeners receive
                             // the profile with every field updated.
                             OnCurrentProfileChanged();

@@ -75,7 +75,7 @@ namespace PCWidget.ViewModel
         /// <param name="status"></param>
         /// <param name="action"></param>
         public MouseKeybindContent(BUTTONS location, IKeyboardMouseButtonStatus status, Action<DialogCallbackParam> action)
-            : base(new KeyboardMouseSilkObject(location, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_TARGET),
+            : base(new KeyboardMouseSilkObject(location, SILK_TYPES.KEYBIND_TARGET),
                   status, CONTENT_TYPES, action, GetKeybindTileKeysContent)
         {
             // Attaches OnSilkEnumChanged to the three key-code slots of the edit value the base
@@ -114,14 +114,14 @@ namespace PCWidget.ViewModel
                 // from Key to Media and back therefore restores the earlier key choice instead of
                 // starting over.
                 CurrentValueContent = new MouseKeybindTileKeysContent(SelectedContentType,
-                                                                    KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE, keys);
+                                                                    SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE, keys);
             }
             else                                            // 初回はターゲットでのデフォルト値の情報で作り直す。
             {
                 // Used the first time this content type is opened in this dialog. The tile content
                 // starts from the target's default for that type.
                 CurrentValueContent = new MouseKeybindTileKeysContent(SelectedContentType,
-                                                                      KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE);
+                                                                      SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE);
             }
         }
 
@@ -258,7 +258,7 @@ namespace PCWidget.ViewModel
                 // because a default mouse button cannot be set to disabled per slot.
                 if (keyStatus.TypeDifinition == TYPE_DEFINITION.DEFAULT) // マウスでデフォルトはSOCでは無効に設定できないので、Slotを無視する
                 {
-                    return new MouseKeybindTileKeysContent(status.GetDefaultParam(), KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE);
+                    return new MouseKeybindTileKeysContent(status.GetDefaultParam(), SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE);
                 }
                 // For a keyboard assignment with earlier tile content, that content is rebuilt for
                 // the selected slot. This keeps the user's multi-key edit instead of rereading the
@@ -270,7 +270,7 @@ namespace PCWidget.ViewModel
             }
             // Used for non-KeyInfoElement parameters, for non-keyboard assignments, and for
             // keyboard assignments with no previous content.
-            return new MouseKeybindTileKeysContent(status.GetCurrentParam(), KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE);
+            return new MouseKeybindTileKeysContent(status.GetCurrentParam(), SILK_TYPES.KEYBIND_CURRENT_EDIT_VALUE);
         }
 
         /// <summary>
@@ -313,111 +313,111 @@ namespace PCWidget.ViewModel
             // ショートカットキー タイル数は確定なので最初に生成
             SHORTCUT_KEYS = new ReadOnlyCollection<KeyboardMouseSilkObject>(new KeyboardMouseSilkObject[]
             {
-                new KeyboardMouseSilkObject(STANDARD_KEY.BACKSPACE, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // BackSpace
-                new KeyboardMouseSilkObject(STANDARD_KEY.DEL, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Delete (SOFが無いので一旦SOCでの名前のまま)
-                new KeyboardMouseSilkObject(STANDARD_KEY.INSERT, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Insert
-                new KeyboardMouseSilkObject(STANDARD_KEY.HOME, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Home
-                new KeyboardMouseSilkObject(STANDARD_KEY.END, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // End
-                new KeyboardMouseSilkObject(STANDARD_KEY.PGUP, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Page Up
-                new KeyboardMouseSilkObject(STANDARD_KEY.PGDN, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Page Down (SOFに無いのでSOCでの名前のまま)
-                new KeyboardMouseSilkObject(STANDARD_KEY.PRINT, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Print Screen (SOF無いので一旦SOCの名前使用)
-                new KeyboardMouseSilkObject(STANDARD_KEY.PAUSE, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Pause
-                new KeyboardMouseSilkObject(STANDARD_KEY.TAB, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Tab (タブ)
-                new KeyboardMouseSilkObject(STANDARD_KEY.CAP, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Caps (大文字)
-                new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_SHIFT, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // L_Shift
-				new KeyboardMouseSilkObject(KEYCODE_MODIFY.R_SHIFT, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // R_Shift
-				new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_CTRL, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Ctrl (SOFに無いのでSOCでの名前のまま)
-				new KeyboardMouseSilkObject(KEYCODE_MODIFY.R_CTRL, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Ctrl (SOFに無いのでSOCでの名前のまま)
-				new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_ALT, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Alt (SOFに無いのでSOCでの名前のまま)
-                new KeyboardMouseSilkObject(KEYCODE_MODIFY.R_ALT, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Alt (SOFに無いのでSOCでの名前のまま)
-                new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_WIN, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Win (SOFに無いのでSOCでの名前のまま)
-                new KeyboardMouseSilkObject(STANDARD_KEY.NUM_LOCK, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Num Lock
-                new KeyboardMouseSilkObject(STANDARD_KEY.ENTER, KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_KEY_LIST), // Enter
+                new KeyboardMouseSilkObject(STANDARD_KEY.BACKSPACE, SILK_TYPES.KEYBIND_KEY_LIST), // BackSpace
+                new KeyboardMouseSilkObject(STANDARD_KEY.DEL, SILK_TYPES.KEYBIND_KEY_LIST), // Delete (SOFが無いので一旦SOCでの名前のまま)
+                new KeyboardMouseSilkObject(STANDARD_KEY.INSERT, SILK_TYPES.KEYBIND_KEY_LIST), // Insert
+                new KeyboardMouseSilkObject(STANDARD_KEY.HOME, SILK_TYPES.KEYBIND_KEY_LIST), // Home
+                new KeyboardMouseSilkObject(STANDARD_KEY.END, SILK_TYPES.KEYBIND_KEY_LIST), // End
+                new KeyboardMouseSilkObject(STANDARD_KEY.PGUP, SILK_TYPES.KEYBIND_KEY_LIST), // Page Up
+                new KeyboardMouseSilkObject(STANDARD_KEY.PGDN, SILK_TYPES.KEYBIND_KEY_LIST), // Page Down (SOFに無いのでSOCでの名前のまま)
+                new KeyboardMouseSilkObject(STANDARD_KEY.PRINT, SILK_TYPES.KEYBIND_KEY_LIST), // Print Screen (SOF無いので一旦SOCの名前使用)
+                new KeyboardMouseSilkObject(STANDARD_KEY.PAUSE, SILK_TYPES.KEYBIND_KEY_LIST), // Pause
+                new KeyboardMouseSilkObject(STANDARD_KEY.TAB, SILK_TYPES.KEYBIND_KEY_LIST), // Tab (タブ)
+                new KeyboardMouseSilkObject(STANDARD_KEY.CAP, SILK_TYPES.KEYBIND_KEY_LIST), // Caps (大文字)
+                new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_SHIFT, SILK_TYPES.KEYBIND_KEY_LIST), // L_Shift
+				new KeyboardMouseSilkObject(KEYCODE_MODIFY.R_SHIFT, SILK_TYPES.KEYBIND_KEY_LIST), // R_Shift
+				new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_CTRL, SILK_TYPES.KEYBIND_KEY_LIST), // Ctrl (SOFに無いのでSOCでの名前のまま)
+				new KeyboardMouseSilkObject(KEYCODE_MODIFY.R_CTRL, SILK_TYPES.KEYBIND_KEY_LIST), // Ctrl (SOFに無いのでSOCでの名前のまま)
+				new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_ALT, SILK_TYPES.KEYBIND_KEY_LIST), // Alt (SOFに無いのでSOCでの名前のまま)
+                new KeyboardMouseSilkObject(KEYCODE_MODIFY.R_ALT, SILK_TYPES.KEYBIND_KEY_LIST), // Alt (SOFに無いのでSOCでの名前のまま)
+                new KeyboardMouseSilkObject(KEYCODE_MODIFY.L_WIN, SILK_TYPES.KEYBIND_KEY_LIST), // Win (SOFに無いのでSOCでの名前のまま)
+                new KeyboardMouseSilkObject(STANDARD_KEY.NUM_LOCK, SILK_TYPES.KEYBIND_KEY_LIST), // Num Lock
+                new KeyboardMouseSilkObject(STANDARD_KEY.ENTER, SILK_TYPES.KEYBIND_KEY_LIST), // Enter
             });
 
             // ミニキーボード
             MINI_KEYBOARD_KEYS = new ReadOnlyCollection<KeyboardMouseSilkObject>(new KeyboardMouseSilkObject[]
             {
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ESC             , STANDARD_KEY.ESC            , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY),// ESC
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F1              , STANDARD_KEY.F1             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F1
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F2              , STANDARD_KEY.F2             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F2
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F3              , STANDARD_KEY.F3             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F3
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F4              , STANDARD_KEY.F4             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F4
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F5              , STANDARD_KEY.F5             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F5
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F6              , STANDARD_KEY.F6             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F6
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F7              , STANDARD_KEY.F7             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F7
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F8              , STANDARD_KEY.F8             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F8
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F9              , STANDARD_KEY.F9             , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F9
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F10             , STANDARD_KEY.F10            , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F10
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F11             , STANDARD_KEY.F11            , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F11
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F12             , STANDARD_KEY.F12            , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F12
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.TILDE           , STANDARD_KEY.REVERSE_SINGLE_QUOTE          , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Tile ~(SOCは、`〜)
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_1           , STANDARD_KEY.ALPHANUMERIC_1 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 1
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_2           , STANDARD_KEY.ALPHANUMERIC_2 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 2
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_3           , STANDARD_KEY.ALPHANUMERIC_3 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 3
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_4           , STANDARD_KEY.ALPHANUMERIC_4 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 4
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_5           , STANDARD_KEY.ALPHANUMERIC_5 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 5
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_6           , STANDARD_KEY.ALPHANUMERIC_6 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 6
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_7           , STANDARD_KEY.ALPHANUMERIC_7 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 7
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_8           , STANDARD_KEY.ALPHANUMERIC_8 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 8
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_9           , STANDARD_KEY.ALPHANUMERIC_9 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 9
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_0           , STANDARD_KEY.ALPHANUMERIC_0 , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Num 0
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.MINUS           , STANDARD_KEY.MINUS                , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // -
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PLUS            , STANDARD_KEY.EQUALS               , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // + SOFないので+指定
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BACKSPACE       , STANDARD_KEY.BACKSPACE      , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // BackSpace
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.DELETE          , STANDARD_KEY.DEL            , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Delete SOCではDEL
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.TAB             , STANDARD_KEY.TAB            , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Tab
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.Q               , STANDARD_KEY.Q              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Q
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.W               , STANDARD_KEY.W              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // W
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.E               , STANDARD_KEY.E              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // E
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.R               , STANDARD_KEY.R              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // R
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.T               , STANDARD_KEY.T              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // T
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.Y               , STANDARD_KEY.Y              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Y
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.U               , STANDARD_KEY.U              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // U
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.I               , STANDARD_KEY.I              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // I
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.O               , STANDARD_KEY.O              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // O
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.P               , STANDARD_KEY.P              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // P
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BRACKET_LEFT    , STANDARD_KEY.BRACKET_LEFT   ,  KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // [
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BRACKET_RIGHT   , STANDARD_KEY.BRACKET_RIGHT , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // ]
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BACK_SLASH      , STANDARD_KEY.BACK_SLASH    , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // ＼（¥）
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.INSERT          , STANDARD_KEY.INSERT         , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Insert
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.CAP             , STANDARD_KEY.CAP            , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Caps
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.A               , STANDARD_KEY.A              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // A
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.S               , STANDARD_KEY.S              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // S
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.D               , STANDARD_KEY.D              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // D
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F               , STANDARD_KEY.F              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // F
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.G               , STANDARD_KEY.G              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // G
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.H               , STANDARD_KEY.H              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // H
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.J               , STANDARD_KEY.J              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // J
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.K               , STANDARD_KEY.K              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // K
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.L               , STANDARD_KEY.L              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // L
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SEMICOLON       , STANDARD_KEY.SEMICOLON      , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), //;
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.QUOTE           , STANDARD_KEY.QUOTE          , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // '
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ENTER           , STANDARD_KEY.ENTER          , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Enter
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PAGE_UP         , STANDARD_KEY.PGUP           , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // PgUp SOCのキー取る
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SHIFT_L         , KEYCODE_MODIFY.L_SHIFT      , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // L_Shift
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.Z               , STANDARD_KEY.Z              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Z
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.X               , STANDARD_KEY.X              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // X
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.C               , STANDARD_KEY.C              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // C
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.V               , STANDARD_KEY.V              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // V
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.B               , STANDARD_KEY.B              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // B
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.N               , STANDARD_KEY.N              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // N
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.M               , STANDARD_KEY.M              , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // M
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.COMMA           , STANDARD_KEY.COMMA          , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // ,
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PERIOD          , STANDARD_KEY.PERIOD         , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // .
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SLASH           , STANDARD_KEY.SLASH          , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // /
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SHIFT_R         , KEYCODE_MODIFY.R_SHIFT      , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // R_Shift
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_UP        , STANDARD_KEY.UP_ARROW       , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Up
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PAGE_DOWN       , STANDARD_KEY.PGDN           , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // PgDn SOCのキー取る
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.CTRL_L          , KEYCODE_MODIFY.L_CTRL       , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Ctrl (SOFに無いのでSOCでの名前のまま)
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.WIN_L           , KEYCODE_MODIFY.L_WIN        , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Win (SOFに無いのでSOCでの名前のまま)
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ALT_L           , KEYCODE_MODIFY.L_ALT        , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Alt (SOFに無いのでSOCでの名前のまま)
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SPACE           , STANDARD_KEY.SPACE          , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Space
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ALT_R           , KEYCODE_MODIFY.R_ALT        , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Alt (SOFに無いのでSOCでの名前のまま)
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.CTRL_R          , KEYCODE_MODIFY.R_CTRL       , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Ctrl (SOFに無いのでSOCでの名前のまま)
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_LEFT      , STANDARD_KEY.L_ARROW      , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Left
-				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_DOWN      , STANDARD_KEY.DN_ARROW       , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Down
-                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_RIGHT     , STANDARD_KEY.R_ARROW        , KeyboardMouseSilkObjects.SILK_TYPES.KEYBIND_MINIKEY), // Right
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ESC             , STANDARD_KEY.ESC            , SILK_TYPES.KEYBIND_MINIKEY),// ESC
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F1              , STANDARD_KEY.F1             , SILK_TYPES.KEYBIND_MINIKEY), // F1
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F2              , STANDARD_KEY.F2             , SILK_TYPES.KEYBIND_MINIKEY), // F2
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F3              , STANDARD_KEY.F3             , SILK_TYPES.KEYBIND_MINIKEY), // F3
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F4              , STANDARD_KEY.F4             , SILK_TYPES.KEYBIND_MINIKEY), // F4
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F5              , STANDARD_KEY.F5             , SILK_TYPES.KEYBIND_MINIKEY), // F5
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F6              , STANDARD_KEY.F6             , SILK_TYPES.KEYBIND_MINIKEY), // F6
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F7              , STANDARD_KEY.F7             , SILK_TYPES.KEYBIND_MINIKEY), // F7
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F8              , STANDARD_KEY.F8             , SILK_TYPES.KEYBIND_MINIKEY), // F8
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F9              , STANDARD_KEY.F9             , SILK_TYPES.KEYBIND_MINIKEY), // F9
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F10             , STANDARD_KEY.F10            , SILK_TYPES.KEYBIND_MINIKEY), // F10
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F11             , STANDARD_KEY.F11            , SILK_TYPES.KEYBIND_MINIKEY), // F11
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F12             , STANDARD_KEY.F12            , SILK_TYPES.KEYBIND_MINIKEY), // F12
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.TILDE           , STANDARD_KEY.REVERSE_SINGLE_QUOTE          , SILK_TYPES.KEYBIND_MINIKEY), // Tile ~(SOCは、`〜)
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_1           , STANDARD_KEY.ALPHANUMERIC_1 , SILK_TYPES.KEYBIND_MINIKEY), // Num 1
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_2           , STANDARD_KEY.ALPHANUMERIC_2 , SILK_TYPES.KEYBIND_MINIKEY), // Num 2
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_3           , STANDARD_KEY.ALPHANUMERIC_3 , SILK_TYPES.KEYBIND_MINIKEY), // Num 3
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_4           , STANDARD_KEY.ALPHANUMERIC_4 , SILK_TYPES.KEYBIND_MINIKEY), // Num 4
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_5           , STANDARD_KEY.ALPHANUMERIC_5 , SILK_TYPES.KEYBIND_MINIKEY), // Num 5
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_6           , STANDARD_KEY.ALPHANUMERIC_6 , SILK_TYPES.KEYBIND_MINIKEY), // Num 6
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_7           , STANDARD_KEY.ALPHANUMERIC_7 , SILK_TYPES.KEYBIND_MINIKEY), // Num 7
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_8           , STANDARD_KEY.ALPHANUMERIC_8 , SILK_TYPES.KEYBIND_MINIKEY), // Num 8
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_9           , STANDARD_KEY.ALPHANUMERIC_9 , SILK_TYPES.KEYBIND_MINIKEY), // Num 9
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.NUM_0           , STANDARD_KEY.ALPHANUMERIC_0 , SILK_TYPES.KEYBIND_MINIKEY), // Num 0
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.MINUS           , STANDARD_KEY.MINUS                , SILK_TYPES.KEYBIND_MINIKEY), // -
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PLUS            , STANDARD_KEY.EQUALS               , SILK_TYPES.KEYBIND_MINIKEY), // + SOFないので+指定
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BACKSPACE       , STANDARD_KEY.BACKSPACE      , SILK_TYPES.KEYBIND_MINIKEY), // BackSpace
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.DELETE          , STANDARD_KEY.DEL            , SILK_TYPES.KEYBIND_MINIKEY), // Delete SOCではDEL
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.TAB             , STANDARD_KEY.TAB            , SILK_TYPES.KEYBIND_MINIKEY), // Tab
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.Q               , STANDARD_KEY.Q              , SILK_TYPES.KEYBIND_MINIKEY), // Q
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.W               , STANDARD_KEY.W              , SILK_TYPES.KEYBIND_MINIKEY), // W
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.E               , STANDARD_KEY.E              , SILK_TYPES.KEYBIND_MINIKEY), // E
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.R               , STANDARD_KEY.R              , SILK_TYPES.KEYBIND_MINIKEY), // R
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.T               , STANDARD_KEY.T              , SILK_TYPES.KEYBIND_MINIKEY), // T
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.Y               , STANDARD_KEY.Y              , SILK_TYPES.KEYBIND_MINIKEY), // Y
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.U               , STANDARD_KEY.U              , SILK_TYPES.KEYBIND_MINIKEY), // U
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.I               , STANDARD_KEY.I              , SILK_TYPES.KEYBIND_MINIKEY), // I
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.O               , STANDARD_KEY.O              , SILK_TYPES.KEYBIND_MINIKEY), // O
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.P               , STANDARD_KEY.P              , SILK_TYPES.KEYBIND_MINIKEY), // P
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BRACKET_LEFT    , STANDARD_KEY.BRACKET_LEFT   ,  SILK_TYPES.KEYBIND_MINIKEY), // [
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BRACKET_RIGHT   , STANDARD_KEY.BRACKET_RIGHT , SILK_TYPES.KEYBIND_MINIKEY), // ]
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.BACK_SLASH      , STANDARD_KEY.BACK_SLASH    , SILK_TYPES.KEYBIND_MINIKEY), // ＼（¥）
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.INSERT          , STANDARD_KEY.INSERT         , SILK_TYPES.KEYBIND_MINIKEY), // Insert
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.CAP             , STANDARD_KEY.CAP            , SILK_TYPES.KEYBIND_MINIKEY), // Caps
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.A               , STANDARD_KEY.A              , SILK_TYPES.KEYBIND_MINIKEY), // A
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.S               , STANDARD_KEY.S              , SILK_TYPES.KEYBIND_MINIKEY), // S
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.D               , STANDARD_KEY.D              , SILK_TYPES.KEYBIND_MINIKEY), // D
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.F               , STANDARD_KEY.F              , SILK_TYPES.KEYBIND_MINIKEY), // F
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.G               , STANDARD_KEY.G              , SILK_TYPES.KEYBIND_MINIKEY), // G
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.H               , STANDARD_KEY.H              , SILK_TYPES.KEYBIND_MINIKEY), // H
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.J               , STANDARD_KEY.J              , SILK_TYPES.KEYBIND_MINIKEY), // J
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.K               , STANDARD_KEY.K              , SILK_TYPES.KEYBIND_MINIKEY), // K
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.L               , STANDARD_KEY.L              , SILK_TYPES.KEYBIND_MINIKEY), // L
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SEMICOLON       , STANDARD_KEY.SEMICOLON      , SILK_TYPES.KEYBIND_MINIKEY), //;
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.QUOTE           , STANDARD_KEY.QUOTE          , SILK_TYPES.KEYBIND_MINIKEY), // '
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ENTER           , STANDARD_KEY.ENTER          , SILK_TYPES.KEYBIND_MINIKEY), // Enter
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PAGE_UP         , STANDARD_KEY.PGUP           , SILK_TYPES.KEYBIND_MINIKEY), // PgUp SOCのキー取る
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SHIFT_L         , KEYCODE_MODIFY.L_SHIFT      , SILK_TYPES.KEYBIND_MINIKEY), // L_Shift
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.Z               , STANDARD_KEY.Z              , SILK_TYPES.KEYBIND_MINIKEY), // Z
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.X               , STANDARD_KEY.X              , SILK_TYPES.KEYBIND_MINIKEY), // X
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.C               , STANDARD_KEY.C              , SILK_TYPES.KEYBIND_MINIKEY), // C
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.V               , STANDARD_KEY.V              , SILK_TYPES.KEYBIND_MINIKEY), // V
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.B               , STANDARD_KEY.B              , SILK_TYPES.KEYBIND_MINIKEY), // B
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.N               , STANDARD_KEY.N              , SILK_TYPES.KEYBIND_MINIKEY), // N
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.M               , STANDARD_KEY.M              , SILK_TYPES.KEYBIND_MINIKEY), // M
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.COMMA           , STANDARD_KEY.COMMA          , SILK_TYPES.KEYBIND_MINIKEY), // ,
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PERIOD          , STANDARD_KEY.PERIOD         , SILK_TYPES.KEYBIND_MINIKEY), // .
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SLASH           , STANDARD_KEY.SLASH          , SILK_TYPES.KEYBIND_MINIKEY), // /
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SHIFT_R         , KEYCODE_MODIFY.R_SHIFT      , SILK_TYPES.KEYBIND_MINIKEY), // R_Shift
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_UP        , STANDARD_KEY.UP_ARROW       , SILK_TYPES.KEYBIND_MINIKEY), // Up
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.PAGE_DOWN       , STANDARD_KEY.PGDN           , SILK_TYPES.KEYBIND_MINIKEY), // PgDn SOCのキー取る
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.CTRL_L          , KEYCODE_MODIFY.L_CTRL       , SILK_TYPES.KEYBIND_MINIKEY), // Ctrl (SOFに無いのでSOCでの名前のまま)
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.WIN_L           , KEYCODE_MODIFY.L_WIN        , SILK_TYPES.KEYBIND_MINIKEY), // Win (SOFに無いのでSOCでの名前のまま)
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ALT_L           , KEYCODE_MODIFY.L_ALT        , SILK_TYPES.KEYBIND_MINIKEY), // Alt (SOFに無いのでSOCでの名前のまま)
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.SPACE           , STANDARD_KEY.SPACE          , SILK_TYPES.KEYBIND_MINIKEY), // Space
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ALT_R           , KEYCODE_MODIFY.R_ALT        , SILK_TYPES.KEYBIND_MINIKEY), // Alt (SOFに無いのでSOCでの名前のまま)
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.CTRL_R          , KEYCODE_MODIFY.R_CTRL       , SILK_TYPES.KEYBIND_MINIKEY), // Ctrl (SOFに無いのでSOCでの名前のまま)
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_LEFT      , STANDARD_KEY.L_ARROW      , SILK_TYPES.KEYBIND_MINIKEY), // Left
+				new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_DOWN      , STANDARD_KEY.DN_ARROW       , SILK_TYPES.KEYBIND_MINIKEY), // Down
+                new MiniKeyboardSilkObject(USB_KEY_LOCATION_TABLE.ARROW_RIGHT     , STANDARD_KEY.R_ARROW        , SILK_TYPES.KEYBIND_MINIKEY), // Right
             });
 
             // マウスボタン編集用

@@ -127,7 +127,7 @@ namespace PCWidget.ViewModel
             switch (settings.Value.TypeDifinition)
             {
                 case TYPE_DEFINITION.OFF:
-                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((KEYCODE)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
+                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((STANDARD_KEY)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
                 case TYPE_DEFINITION.DEFAULT:
                     // For DEFAULT, the button's own layout key code is read as the mouse action it
                     // performs.
@@ -193,7 +193,7 @@ namespace PCWidget.ViewModel
                     }
                     else if (byte.MaxValue != settings.Value.KeyCode2)
                     {
-                        KEYCODE keyCode = (KEYCODE)settings.Value.KeyCode2;
+                        STANDARD_KEY keyCode = (STANDARD_KEY)settings.Value.KeyCode2;
                         // The device code goes through byte before it becomes STANDARD_KEY, so
                         // only the low 8 bits are used for the lookup.
                         STANDARD_KEY standardKey = (STANDARD_KEY)(byte)keyCode;
@@ -243,7 +243,7 @@ namespace PCWidget.ViewModel
 
                     return new MouseMediaKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo(mediaType, mediaType.ToName(), false, KEYSIZE.LIST_LABEL, KeybindDeviceType.Mouse), false, false));
                 case KEYCODE_TYPE.EMPTY:
-                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((KEYCODE)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
+                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((STANDARD_KEY)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
                 default:
                     throw new NotImplementedException();
             }

@@ -129,9 +129,9 @@ namespace PCWidget.ViewModel
             if (doSend)
             {
                 // プロファイル番号変更をログに記録する
-                Logger.Current.MouseSetting(Logger.TRIGGER_CHANGING, MouseSettingItem.profileStatus, MouseParam, PROFILE.P1);
+                Logger.Current.MouseSetting(Logger.TRIGGER_CHANGING, MouseSettingItem.profileStatus, MouseParam, PROFILE.ONE);
                 // 送信する
-                MouseCommunication.Send(MOUSE_COMMAND.SET_PROFILE_NUMBER, PROFILE.P1);
+                MouseCommunication.Send(MOUSE_COMMAND.SET_PROFILE_NUMBER, PROFILE.ONE);
             }
         }
 

@@ -49,22 +49,15 @@ namespace PCWidget.ViewModel
             {
                 switch (CurrentValueContent.LightEffectColorType)
                 {
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.NONE:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.FIXED_COLOR_RED:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.FIXED_COLOR_GREEN:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.FIXED_COLOR_YELLOW:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.FIXED_COLOR_BLUE:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.FIXED_COLOR_PURPLE:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.FIXED_COLOR_CYAN:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.FIXED_COLOR_WHITE:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.NO_COLOR:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_COLOR_RED:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_COLOR_GREEN:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_COLOR_YELLOW:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_COLOR_BLUE:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_COLOR_PURPLE:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_COLOR_CYAN:
+                    case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_COLOR_WHITE:
                         return true;
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.GROUP_COLOR:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.PRESET_COLOR1:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.PRESET_COLOR2:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.PRESET_COLOR3:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.PRESET_COLOR4:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.PRESET_COLOR5:
-                    case Communication.LIGHT_EFFECT_COLOR_TYPE.PRESET_COLOR6:
                     case Communication.LIGHT_EFFECT_COLOR_TYPE.SEVEN_COLOR_CYCLE:
                     case Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_CUSTOM_COLOR:
                     default:
@@ -489,12 +482,12 @@ namespace PCWidget.ViewModel
             {
                 isColorChanged = CurrentValueContent.LightEffectColorType != colorPickerPalette.LightEffectColorType || !isUniqueColor;
                 // The palette's NONE entry is stored as SINGLE_CUSTOM_COLOR.
-                CurrentValueContent.LightEffectColorType = colorPickerPalette.LightEffectColorType == Communication.LIGHT_EFFECT_COLOR_TYPE.NONE ?
+                CurrentValueContent.LightEffectColorType = colorPickerPalette.LightEffectColorType == Communication.LIGHT_EFFECT_COLOR_TYPE.NO_COLOR ?
                     Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_CUSTOM_COLOR : colorPickerPalette.LightEffectColorType;
                 // Palette RGB is copied for single custom colours, custom effects, and Breath with
                 // a real palette entry.
                 if (colorPickerPalette.LightEffectColorType == Communication.LIGHT_EFFECT_COLOR_TYPE.SINGLE_CUSTOM_COLOR || IsCustom ||
-                    (SelectedLightEffect == Communication.LIGHT_EFFECT.BREATH && colorPickerPalette.LightEffectColorType != Communication.LIGHT_EFFECT_COLOR_TYPE.NONE))
+                    (SelectedLightEffect == Communication.LIGHT_EFFECT.BREATH && colorPickerPalette.LightEffectColorType != Communication.LIGHT_EFFECT_COLOR_TYPE.NO_COLOR))
                 {
                     // ここではスライダーは変更しない
                     isColorChanged |= CurrentValueContent.SingleCustomRedValue != colorPickerPalette.UIColorPaletteBrush.Color.R ||
@@ -505,7 +498,7 @@ namespace PCWidget.ViewModel
                     CurrentValueContent.SingleCustomBlueValue = colorPickerPalette.UIColorPaletteBrush.Color.B;
                 }
                 else if (SelectedLightEffect != Communication.LIGHT_EFFECT.BREATH ||
-                    colorPickerPalette.LightEffectColorType == Communication.LIGHT_EFFECT_COLOR_TYPE.NONE)
+                    colorPickerPalette.LightEffectColorType == Communication.LIGHT_EFFECT_COLOR_TYPE.NO_COLOR)
                 {
                     // 従来のCustomのでは前回の値が残る仕様
                     // ここではスライダーの値をリセットするだけでトリガを出す

@@ -127,7 +127,7 @@ namespace PCWidget.ViewModel
 
             // Colour edits under a per-key effect recolour only the selected keys and return
             // early; preset, brightness and speed handling below does not run for them.
-            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.SINGLE_CUSTOM_COLOR or Communication.LIGHT_EFFECT.VALORANT_HIGHLIGHT &&
+            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR1 or Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR2 &&
                 propertyName is nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomRedValue) or nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomGreenValue) or nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomBlueValue))
             {
                 this.IsKeyboardBaseEnabled = true;
@@ -166,7 +166,7 @@ namespace PCWidget.ViewModel
 
                 // One palette command is sent for the whole effect after every key is updated,
                 // rather than one per key.
-                this.kbCom.Send(Communication.KeyboardParam.PaletteCustomColorSettingElement.GetCommandIndexFromLightEffect(keyboardIlluminationContent.SelectedLightEffect), this.KeySettingViewModel.CurrentProfile.Profile, false);
+                this.kbCom.Send(Communication.KeyboardParam.PaletteCustomColorSettingElement.GetCommandIndexFromLightEffect(keyboardIlluminationContent.SelectedLightEffect, Communication.COMMAND.SET, false), this.KeySettingViewModel.CurrentProfile.Profile, false);
                 return;
             }
 
@@ -194,7 +194,7 @@ namespace PCWidget.ViewModel
             Action<Communication.KeyboardParam.LightingEffectInformationElementBase> profileSetMethod, savedSetMethod;
             // Per-key effects keep colours in the per-key palette, so only the non-RGB fields are
             // copied; copying RGB would overwrite the single-colour values.
-            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.SINGLE_CUSTOM_COLOR or Communication.LIGHT_EFFECT.VALORANT_HIGHLIGHT)
+            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR1 or Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR2)
             {
                 this.IsKeyboardBaseEnabled = true;
                 profileSetMethod = profile.SetParamNotRGB;
@@ -339,7 +339,7 @@ namespace PCWidget.ViewModel
         /// Only these two effects store a colour per key; all other effects use one colour set for
         /// the whole keyboard.
         /// </summary>
-        private static bool IsCustom(Communication.LIGHT_EFFECT effect) => effect is Communication.LIGHT_EFFECT.SINGLE_CUSTOM_COLOR or Communication.LIGHT_EFFECT.VALORANT_HIGHLIGHT;
+        private static bool IsCustom(Communication.LIGHT_EFFECT effect) => effect is Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR1 or Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR2;
 
         #endregion Utility
     }

@@ -228,7 +228,7 @@ namespace PCWidget.ViewModel
                 case USER_KEY_TYPE.CONSUMER_KEY:
                 case USER_KEY_TYPE.MACRO_KEY:
                 case USER_KEY_TYPE.SPECIAL_KEY:
-                    // A SPECIAL_KEY chosen from the key list is stored with key type FN, not with
+                    // A SPECIAL_KEY chosen from the key list is stored with key type SPECIAL_KEY, not with
                     // the selected content type. GetSelectedContentType turns SPECIAL_KEY back
                     // into STANDARD_KEY, so this is the only place the special type reaches the
                     // device parameter.
@@ -236,7 +236,7 @@ namespace PCWidget.ViewModel
                     {
                         // A null SilkEnum becomes 0 before the conversion. Convert.ToByte throws
                         // OverflowException for any enum value above 255.
-                        Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.FN, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? (object)0)));
+                        Status.SetCurrentParam(new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.SPECIAL_KEY, Convert.ToByte(CurrentValueContent.KeyCode1Content.SilkEnum ?? (object)0)));
                     }
                     else
                     {

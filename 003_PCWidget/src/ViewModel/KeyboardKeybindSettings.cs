@@ -789,7 +789,7 @@ namespace PCWidget.ViewModel
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
                                                                       isChanged: false, isEditing: false)));
-                case USER_KEY_TYPE.MOUSE_KEY:
+                case USER_KEY_TYPE.MOUSE_BUTTON:
                     var mouseKeyCode = (MOUSE_SELECT_TYPE)assignedItem.Value.KeyCode1;
                     return new AssignedKeySettingItem(keyItem,
                                                       new MouseButtonAssignItem(new KeyboardKeyItem(new KeyboardLayoutInfo(
@@ -1164,7 +1164,7 @@ namespace PCWidget.ViewModel
                         if (mouseItem.KeyItem1 != null && !mouseItem.KeyItem1.IsEmpty(true))
                         {
                             mouseItem.EditedSettings.Clear();
-                            var setting = new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.MOUSE_KEY,
+                            var setting = new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.MOUSE_BUTTON,
                                     (byte)mouseItem.KeyItem1.KeyLayoutInfo.KeyCode,
                                     0,
                                     0);

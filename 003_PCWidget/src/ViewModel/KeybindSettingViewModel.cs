@@ -1888,7 +1888,7 @@ namespace PCWidget.ViewModel
         {
             // Only a result that needs no dialog applies the edit here. Other results are handled
             // elsewhere.
-            if ((int)e.UpdateResult == (int)KeybindSettingUpdateCheckEventArgs.UPDATE_RESULT.NODIALOG_UPDATE)
+            if ((int)e.UpdateResult == (int)ProfileUpdateResult.OK)
             {
                 // While the type list is shown, the assignment takes the chosen type. The volume
                 // key hides the list and keeps its own type.

@@ -31,7 +31,7 @@ namespace PCWidget.ViewModel
                 // changed.
                 if (SetProperty(ref KeyboardParam.gameModeFunctionEnableDisable.gameMode, value))
                 {
-                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableSpecificKey, KeyboardParam, KeyboardCommunication.CurrentProfile, save: false);
+                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableSpecificKey, KeyboardParam, KeyboardCommunication.CurrentProfile);
                     KeyboardCommunication.Send(KEYBOARD_COMMAND.SET_GAME_MODE_FUNCTION_ENABLE_DISABLE, KeyboardCommunication.CurrentProfile);
                 }
             }
@@ -44,7 +44,7 @@ namespace PCWidget.ViewModel
             {
                 if (SetProperty(ref KeyboardParam.gameModeFunctionEnableDisable.professionalMode, value))
                 {
-                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.ultraLowLatencyMode, KeyboardParam, KeyboardCommunication.CurrentProfile, save: false);
+                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.ultraLowLatencyMode, KeyboardParam, KeyboardCommunication.CurrentProfile);
                     KeyboardCommunication.Send(KEYBOARD_COMMAND.SET_GAME_MODE_FUNCTION_ENABLE_DISABLE, KeyboardCommunication.CurrentProfile);
                 }
             }
@@ -57,7 +57,7 @@ namespace PCWidget.ViewModel
             {
                 if (SetProperty(ref KeyboardParam.gameModeFunctionEnableDisable.disableAlt_TabKey, value))
                 {
-                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableAltTab, KeyboardParam, KeyboardCommunication.CurrentProfile, save: false);
+                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableAltTab, KeyboardParam, KeyboardCommunication.CurrentProfile);
                     KeyboardCommunication.Send(KEYBOARD_COMMAND.SET_GAME_MODE_FUNCTION_ENABLE_DISABLE, KeyboardCommunication.CurrentProfile);
                 }
             }
@@ -70,7 +70,7 @@ namespace PCWidget.ViewModel
             {
                 if (SetProperty(ref KeyboardParam.gameModeFunctionEnableDisable.disableAlt_F4Key, value))
                 {
-                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableAltF4, KeyboardParam, KeyboardCommunication.CurrentProfile, save: false);
+                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableAltF4, KeyboardParam, KeyboardCommunication.CurrentProfile);
                     KeyboardCommunication.Send(KEYBOARD_COMMAND.SET_GAME_MODE_FUNCTION_ENABLE_DISABLE, KeyboardCommunication.CurrentProfile);
                 }
             }
@@ -83,7 +83,7 @@ namespace PCWidget.ViewModel
             {
                 if (SetProperty(ref KeyboardParam.gameModeFunctionEnableDisable.disableWinKey, value))
                 {
-                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableWindowsKey, KeyboardParam, KeyboardCommunication.CurrentProfile, save: false);
+                    Logger.Current.KeyboardSetting(Logger.TRIGGER_CHANGING, KeyboardSettingItem.disableWindowsKey, KeyboardParam, KeyboardCommunication.CurrentProfile);
                     KeyboardCommunication.Send(KEYBOARD_COMMAND.SET_GAME_MODE_FUNCTION_ENABLE_DISABLE, KeyboardCommunication.CurrentProfile);
                 }
             }

@@ -728,7 +728,7 @@ namespace PCWidget.ViewModel
                     if (c != null)
                     {
                         //親ListBoxItemを探す
-                        var lbi = c.GetVisualTreeParent(typeof(ListBoxItem)) as ListBoxItem;
+                        var lbi = FindFrameworkElement.GetVisualTreeParent(c, typeof(ListBoxItem)) as ListBoxItem;
                         if (lbi != null)
                         {
                             lbi.IsSelected = true;

@@ -299,7 +299,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
                 };
                 if (x is ListBoxItem item)
                 {
-                    if (item.GetVisualTreeParent(typeof(ListBox)) is ListBox listBox)
+                    if (FindFrameworkElement.GetVisualTreeParent(item, typeof(ListBox)) is ListBox listBox)
                     {
                         // The new step goes in before the item whose button was clicked, and focus
                         // then moves to that new item's add button.
@@ -331,7 +331,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
             {
                 if (x is ListBoxItem item)
                 {
-                    if (item.GetVisualTreeParent(typeof(ListBox)) is ListBox listBox)
+                    if (FindFrameworkElement.GetVisualTreeParent(item, typeof(ListBox)) is ListBox listBox)
                     {
                         var index = listBox.ItemContainerGenerator.IndexFromContainer(item);
 
@@ -506,7 +506,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
             {
                 if (listBox.ItemContainerGenerator.ContainerFromIndex(index) is ListBoxItem listBoxItem)
                 {
-                    var element = listBoxItem.FindChildByName<FrameworkElement>(name);
+                    var element = FindFrameworkElement.FindChildByName<FrameworkElement>(listBoxItem, name);
                     element!.Focus();
                 }
 

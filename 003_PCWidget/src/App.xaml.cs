@@ -111,6 +111,8 @@ namespace PCWidget
                 return;
             }
 
+            ParseDebugArguments(e.Args);
+
             // Startup stops only when all three signs of an installed driver are absent.
             if (string.IsNullOrEmpty(headsetModel) && string.IsNullOrEmpty(AudioDeviceEnumerator.DummyPort) && !RegistryData.Installed)
             {
@@ -138,7 +140,7 @@ namespace PCWidget
                     splashView.Closed += (o, args) => Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
                     splashView.Show();
                     apngDrawing = new AnimationPngDrawing();
-                    apngDrawing.StartAnimation(SplashView_Completed, splashView.logo, Resources.INZONE_LOGO_ANIME);
+                    apngDrawing.StartAnimation(SplashView_Completed, splashView.logo, PCWidget.Properties.Resources.INZONE_LOGO_ANIME);
                     Dispatcher.Run();
                 })
                 {
@@ -185,7 +187,7 @@ namespace PCWidget
             notifyIcon = new System.Windows.Forms.NotifyIcon
             {
                 ContextMenuStrip = new System.Windows.Forms.ContextMenuStrip(),
-                Icon = Resources.APP_ICON,
+                Icon = PCWidget.Properties.Resources.APP_ICON,
                 Text = StringResources.STR_APP_NAME,
                 Visible = false
             };
@@ -207,6 +209,48 @@ namespace PCWidget
 
             // Subscribed last so the handler never sees a null mainViewModel.
             NetworkInformation.NetworkStatusChanged += NetworkInformation_NetworkStatusChanged;
+        }
+
+        /// <summary>
+        /// Debug switches: /headset, /mouse and /keyboard name a model whose real device search is
+        /// skipped, /dummyport names a headset port, /monitor adds a demo monitor model (for
+        /// example /monitor SDM_U27M90) and /allmonitor lists monitors of every maker.
+        /// </summary>
+        private void ParseDebugArguments(string[] args)
+        {
+            for (int i = 0; i < args.Length; ++i)
+            {
+                string value = i + 1 < args.Length ? args[i + 1] : null;
+                switch (args[i].ToLowerInvariant())
+                {
+                    case "/headset":
+                        headsetModel = value;
+                        ++i;
+                        break;
+                    case "/mouse":
+                        mouseModel = value;
+                        ++i;
+                        break;
+                    case "/keyboard":
+                        keyboardModel = value;
+                        ++i;
+                        break;
+                    case "/dummyport":
+                        AudioDeviceEnumerator.DummyPort = value;
+                        ++i;
+                        break;
+                    case "/monitor":
+                        if (Enum.TryParse(value, out CAPABILITY_STRING_MODEL model))
+                        {
+                            MonitorDeviceEnumerator.DEMO_MODEL.Add(model);
+                        }
+                        ++i;
+                        break;
+                    case "/allmonitor":
+                        MonitorDeviceEnumerator.IS_ALL_MONITOR = true;
+                        break;
+                }
+            }
         }
 
         public static bool IsNetworkConnected()

@@ -21,9 +21,6 @@ using Microsoft.Win32;
 using KeyboardMouseFwUpdateDll;
 using static PCWidget.Communication.FwUpdaterDownloader;
 using static PCWidget.ViewModel.SoundQualitySettingsViewModel;
-using static PCWidget.Widget.INZONEHubApp;
-using PCWidget.Pages;
-using PCWidget.ViewModel.Device;
 
 namespace PCWidget.ViewModel
 {
@@ -347,7 +344,7 @@ namespace PCWidget.ViewModel
 
             hd.fwVersion.Clear();
 
-            deviceDisconnected?.Invoke(this, DEVICE_TYPE.Headset);
+            deviceDisconnected?.Invoke(this, DEVICE_TYPE.HeadsetRX | DEVICE_TYPE.HeadsetTX);
 
             // The handler is unhooked before the control is dropped. Otherwise the enumerator
             // would keep the old AudioControl alive and keep calling it.
@@ -682,7 +679,7 @@ namespace PCWidget.ViewModel
                     Logger.Current.HeadsetInfo = null;
                     hciCommunication.headsetParam.fwVersion.Clear();
                     ShowHsDisconnectedPage();
-                    deviceDisconnected?.Invoke(this, DEVICE_TYPE.Speaker);
+                    deviceDisconnected?.Invoke(this, DEVICE_TYPE.HeadsetRX);
                     break;
                 // The first enumeration step has answered, so the error page returns to the
                 // enumerating state before the second step starts. This keeps RetryHsEnumeration

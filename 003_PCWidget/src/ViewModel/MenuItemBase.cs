@@ -9,6 +9,7 @@ namespace PCWidget.ViewModel
         private bool isVisible = true;
         private bool isNotifyIconVisible = false;
         private bool isSystemSettings = false;
+        private bool isBottomItem = false;
 
         /// <summary>
         /// Reports the runtime subclass name, so each derived menu entry yields its own value
@@ -21,6 +22,7 @@ namespace PCWidget.ViewModel
         public bool IsVisible { get => isVisible; set => SetProperty(ref isVisible, value); }
         public bool IsNotifyIconVisible { get => isNotifyIconVisible; set => SetProperty(ref isNotifyIconVisible, value); }
         public bool IsSystemSettings { get => isSystemSettings; set => SetProperty(ref isSystemSettings, value); }
+        public bool IsBottomItem { get => isBottomItem; set => SetProperty(ref isBottomItem, value); }
 
 
         /// <summary>
@@ -31,6 +33,16 @@ namespace PCWidget.ViewModel
         {
             this.text = text;
             isSystemSettings = IsSystemSettings;
+        }
+
+        /// <summary>
+        /// Menu entry with a label, placed at the bottom of the menu when isBottomItem is set. The
+        /// icon name is left to the derived entries that draw an icon.
+        /// </summary>
+        protected MenuItemBase(string text, string iconName = null, bool isBottomItem = false)
+        {
+            this.text = text;
+            this.isBottomItem = isBottomItem;
         }
 
         /// <summary>

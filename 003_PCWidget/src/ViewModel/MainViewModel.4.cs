@@ -230,13 +230,14 @@ namespace PCWidget.ViewModel
         /// </summary>
         private void ApplyMonitorDevices(List<MonitorDeviceChangedArgs> found)
         {
+            List<MonitorDeviceTab> added;
             headSetAndMonitorExclusive.WaitOne();
             try
             {
                 var removed = connectedMonitorDevices
                     .Where(tab => !found.Any(a => a.Handle == tab.Handle && a.Index == tab.Index && a.Model == tab.Model))
                     .ToList();
-                var added = found
+                added = found
                     .Where(a => !connectedMonitorDevices.Any(tab => a.Handle == tab.Handle && a.Index == tab.Index && a.Model == tab.Model))
                     .Select(a => new MonitorDeviceTab(a))
                     .ToList();

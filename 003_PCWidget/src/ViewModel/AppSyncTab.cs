@@ -1,4 +1,5 @@
 using PCWidget.Communication;
+using PCWidget.Properties;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -26,6 +27,16 @@ namespace PCWidget.ViewModel
         public override void RefleshStatusContents(params object[] args)
         {
 
+        }
+    }
+
+    /// <summary>
+    /// Tab data of the App Sync menu, which stands for no device.
+    /// </summary>
+    internal class AppSyncTabArgs : DeviceChangedEventArgsBase
+    {
+        public AppSyncTabArgs() : base(DeviceTabMenuType.AppSync, "MENU_APPSYNC", StringResources.STR_APP_SYNC, string.Empty)
+        {
         }
     }
 }

@@ -410,6 +410,7 @@ namespace PCWidget.ViewModel
                     monitorDeviceEnumerator.HdrStatusChanged += MonitorDeviceEnumerator_HdrStatusChanged;
                 }
                 AppSyncData.Load();
+                AddDeviceTab(new AppSyncTab(new AppSyncTabArgs()));
                 // An anonymous lambda, so this subscription cannot be removed later.
                 soundQualitySettingsViewModel.SoundProfiles.CollectionChanged += (s, e) => AppSyncData.SoundProfileCollectionChanged();
             }

@@ -719,7 +719,7 @@ namespace PCWidget.ViewModel
                 case Communication.RESULT.CHECK_SUM_ERROR:
                 case Communication.RESULT.ENUMERATION_ERROR:
                 case Communication.RESULT.TIMEOUT_ERROR:
-                    connectionDestinationModeChanged?.Invoke(this, CONNECTION_DESTINATION_MODE.Bluetooth);
+                    connectionDestinationModeChanged?.Invoke(this, CONNECTION_DESTINATION_MODE.BT);
                     headsetErrorMessageViewModel.ErrorTitle = Properties.StringResources.STR_ERROR_TITLE_MODE_IS_BLUETOOTH;
                     headsetErrorMessageViewModel.ErrorContent = Properties.StringResources.STR_ERROR_MODE_IS_BLUETOOTH;
                     HeadsetDevice.IsMenuTabVisible = false;

@@ -189,7 +189,7 @@ namespace PCWidget.ViewModel
         #endregion
 
         #region monitor
-        private void MonitorDeviceEnumerator_MonitorDeviceChanged(object? sender, MonitorDeviceChangedArgs e)
+        private void MonitorDeviceEnumerator_MonitorDeviceChanged(object sender, MonitorDeviceChangedArgs e)
         {
             switch (e.Status)
             {
@@ -306,12 +306,12 @@ namespace PCWidget.ViewModel
             }
         }
 
-        private void MonitorDeviceEnumerator_HdrStatusChanged(object? sender, EventArgs e)
+        private void MonitorDeviceEnumerator_HdrStatusChanged(object sender, EventArgs e)
         {
             Application.Current?.Dispatcher?.InvokeAsync(new Action(AppSyncData.MonitorHdrStatusChanged));
         }
 
-        private void ShowPictureModeSettingsView(MonitorDeviceTab? monitor)
+        private void ShowPictureModeSettingsView(MonitorDeviceTab monitor)
         {
             if (monitor == null)
             {
@@ -341,7 +341,7 @@ namespace PCWidget.ViewModel
             }
         }
 
-        private void ShowMonitorSettingsView(MonitorDeviceTab? monitor)
+        private void ShowMonitorSettingsView(MonitorDeviceTab monitor)
         {
             if (monitor == null)
             {
@@ -418,7 +418,7 @@ namespace PCWidget.ViewModel
         #endregion
 
         #region mouse
-        private void MouseDeviceChanged(object? sender, MouseDeviceChangedEventArgs e)
+        private void MouseDeviceChanged(object sender, MouseDeviceChangedEventArgs e)
         {
             mouseUpdateNotification = true;
             CloseDeviceMouse();
@@ -469,7 +469,7 @@ namespace PCWidget.ViewModel
         #endregion
 
         #region keyboard
-        private void KeyboardDeviceChanged(object? sender, KeyboardDeviceChangedEventArgs e)
+        private void KeyboardDeviceChanged(object sender, KeyboardDeviceChangedEventArgs e)
         {
             keyboardUpdateNotification = true;
             CloseDeviceKeyboard();
@@ -518,7 +518,7 @@ namespace PCWidget.ViewModel
             }
         }
 
-        private void KeyboardVolumeDeviceChanged(object? sender, KeyboardVolumeDeviceChangedEventArgs e)
+        private void KeyboardVolumeDeviceChanged(object sender, KeyboardVolumeDeviceChangedEventArgs e)
         {
             keyboardVolumeCommunication.ClosePort();
             if (!string.IsNullOrEmpty(e.ID))
@@ -537,7 +537,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// The knob set to the INZONE volume steps the volume of the headset's output.
         /// </summary>
-        private void VolumeDataReceived(object? sender, VolumeKnobDataEventArgs e)
+        private void VolumeDataReceived(object sender, VolumeKnobDataEventArgs e)
         {
             var output = currentAudioEndpoint?.AudioEndpoints?.FirstOrDefault(x => x.DataFlow == DataFlow.Render && !x.DeviceFriendlyName.Contains(" - Chat"));
             if (output == null || HeadsetDevice == null)
@@ -569,7 +569,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// The tab's menus open once every profile has been read from the device.
         /// </summary>
-        private void HidGetProfileCompleted(object? sender, HidGetProfileCompletedArgs e)
+        private void HidGetProfileCompleted(object sender, HidGetProfileCompletedArgs e)
         {
             if (!e.AllGetProfile)
             {
@@ -611,7 +611,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// Mouse packets may carry the battery or charge state shown on the tab.
         /// </summary>
-        private void HidDataReceived(object? sender, HidDataEventArgs e)
+        private void HidDataReceived(object sender, HidDataEventArgs e)
         {
             if (ReferenceEquals(sender, mouseCommunication))
             {
@@ -623,7 +623,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// A device that stops answering shows its error page.
         /// </summary>
-        private void HidError(object? sender, HidErrorEventArgs e)
+        private void HidError(object sender, HidErrorEventArgs e)
         {
             if (e.Result != Communication.RESULT.TIMEOUT_ERROR)
             {

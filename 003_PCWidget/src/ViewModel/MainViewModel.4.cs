@@ -257,7 +257,7 @@ namespace PCWidget.ViewModel
                 }
                 if (added.Count > 0)
                 {
-                    AddDeviceTab(added, added.First());
+                    AddDeviceTab(added);
                 }
                 AppSyncData.MonitorDeviceChanged(connectedMonitorDevices.ToList());
 
@@ -602,7 +602,7 @@ namespace PCWidget.ViewModel
             }
             tab.IsMenuTabVisible = true;
             tab.IsDeviceStatusVisible = true;
-            SetSelectedDevice(IsUnsavedDeviceView ? null : tab);
+            SetSelectedDevice();
             CheckQuestionnaire();
             RetryCheckUpdate();
             settingViewModel.CheckShowProductResistDialog(modelName, true, type);

@@ -567,14 +567,10 @@ namespace PCWidget.ViewModel
 
         #region mouse and keyboard
         /// <summary>
-        /// The tab's menus open once every profile has been read from the device.
+        /// The tab's menus open once the first profile has been read from the device.
         /// </summary>
         private void HidGetProfileCompleted(object sender, HidGetProfileCompletedArgs e)
         {
-            if (!e.AllGetProfile)
-            {
-                return;
-            }
             Application.Current?.Dispatcher?.InvokeAsync(() =>
             {
                 if (ReferenceEquals(sender, mouseCommunication) && MouseDevice is MouseDeviceTab mouse)
@@ -593,6 +589,10 @@ namespace PCWidget.ViewModel
 
         private void OpenDeviceMenus(DeviceTabItemBase tab, string modelName, string modelName2nd, DEVICE_TYPE type)
         {
+            if (tab.MenuTabItems.Any(x => x.IsVisible))
+            {
+                return;
+            }
             tab.Text = modelName;
             tab.Text2nd = modelName2nd;
             tab.NameForQuestionaire = modelName;

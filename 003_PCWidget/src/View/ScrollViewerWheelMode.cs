@@ -10,5 +10,11 @@ namespace PCWidget.View
 
         // Customized ScrollViewer wheel behavior.
         Auto,
+
+        // Used by ScrollViewerAttachmentBehavior: the wheel does not scroll, scrolls vertically
+        // only, or scrolls horizontally only.
+        None,
+        VerticalOnly,
+        HorizontalOnly,
     }
 }

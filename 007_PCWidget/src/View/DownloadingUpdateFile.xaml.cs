@@ -8,6 +8,11 @@ namespace PCWidget.View
     /// </summary>
     public partial class DownloadingUpdateFile : UserControl
     {
+        public DownloadingUpdateFile()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// ダイアログを閉じる
         /// </summary>

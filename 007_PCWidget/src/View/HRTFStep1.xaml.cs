@@ -7,5 +7,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class HRTFStep1 : UserControl
     {
+        public HRTFStep1()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -7,5 +7,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class HRTFStep2 : UserControl
     {
+        public HRTFStep2()
+        {
+            InitializeComponent();
+        }
     }
 }

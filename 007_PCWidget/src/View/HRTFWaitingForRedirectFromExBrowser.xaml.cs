@@ -7,5 +7,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class HRTFWaitingForRedirectFromExBrowser : UserControl
     {
+        public HRTFWaitingForRedirectFromExBrowser()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,6 +1,3 @@
-using Microsoft.Web.WebView2.Core;
-using PCWidget.Common;
-using PCWidget.Models;
 using PCWidget.ViewModel;
 using System.Runtime.CompilerServices;
 using System.Security.Policy;
@@ -13,5 +10,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class HRTFWindow : Window
     {
+        public HRTFWindow()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -7,5 +7,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class License : UserControl
     {
+        public License()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,4 +1,3 @@
-using PCWidget.Common;
 using PCWidget.ViewModel;
 using System;
 using System.Windows;
@@ -6,11 +5,11 @@ using System.Windows;
 namespace PCWidget.View
 {
     /// <summary>
-    /// Attached properties that only describe a dialog: its window type, its view model type, the
-    /// view placed inside it, and a callback that receives the dialog result and a
-    /// DialogCallbackParam. None of them has a change handler, so setting them opens nothing by
-    /// itself. Whatever reads them decides when the dialog is shown. All of them default to null,
-    /// so each one a caller relies on has to be set explicitly.
+    /// Attached properties that describe a dialog: its window type, its view model type, the
+    /// view placed inside it, the extra data handed to it, and a callback that receives the dialog
+    /// result, a DialogCallbackParam and the extra data handed back. Setting the callback to a
+    /// non-null value opens the dialog modally; the callback is called after it has closed. All
+    /// of them default to null, so each one a caller relies on has to be set explicitly.
     /// </summary>
     public sealed class OpenDialogBehavior
     {
@@ -50,7 +49,17 @@ namespace PCWidget.View
         public static readonly DependencyProperty CallbackProperty =
              DependencyProperty.RegisterAttached(
                 "Callback", // 添付プロパティとして定義すべくRegisterAttached();
-                typeof( Action<bool?, DialogCallbackParam> ),
+                typeof( Action<bool?, DialogCallbackParam, object> ),
+                typeof( OpenDialogBehavior ),
+                new PropertyMetadata( null, OnCallbackChanged ) );
+
+        /// <summary>
+        /// ダイアログのViewModelに渡すExParam
+        /// </summary>
+        public static readonly DependencyProperty ExParamProperty =
+             DependencyProperty.RegisterAttached(
+                "ExParam", // 添付プロパティとして定義すべくRegisterAttached();
+                typeof( object ),
                 typeof( OpenDialogBehavior ),
                 new PropertyMetadata( null ) );
 
@@ -101,13 +110,77 @@ namespace PCWidget.View
         /// </summary>
         /// <param name="target"></param>
         /// <returns></returns>
-        public static Action<bool?, DialogCallbackParam> GetCallback( DependencyObject target ) => (Action<bool?, DialogCallbackParam>)target.GetValue( CallbackProperty );
+        public static Action<bool?, DialogCallbackParam, object> GetCallback( DependencyObject target ) => (Action<bool?, DialogCallbackParam, object>)target.GetValue( CallbackProperty );
 
         /// <summary>
         /// 指定したViewModelにウィンドウが閉じるときのコールバックを指定する
         /// </summary>
         /// <param name="target"></param>
         /// <param name="value"></param>
-        public static void SetCallback( DependencyObject target, Action<bool?, DialogCallbackParam> value ) => target.SetValue( CallbackProperty, value );
+        public static void SetCallback( DependencyObject target, Action<bool?, DialogCallbackParam, object> value ) => target.SetValue( CallbackProperty, value );
+
+        /// <summary>
+        /// ExParam取得
+        /// </summary>
+        /// <param name="target"></param>
+        /// <returns></returns>
+        public static object GetExParam( DependencyObject target ) => target.GetValue( ExParamProperty );
+
+        /// <summary>
+        /// ExParam設定
+        /// </summary>
+        /// <param name="target"></param>
+        /// <param name="value"></param>
+        public static void SetExParam( DependencyObject target, object value ) => target.SetValue( ExParamProperty, value );
+
+        /// <summary>
+        /// コールバックが設定されたらダイアログを開く
+        /// </summary>
+        private static void OnCallbackChanged( DependencyObject target, DependencyPropertyChangedEventArgs e )
+        {
+            if( e.NewValue is Action<bool?, DialogCallbackParam, object> callback )
+            {
+                // Opened once the current work is done, so a callback that arms the next dialog
+                // opens it after the current one has closed.
+                target.Dispatcher.BeginInvoke( new Action( () => OpenDialog( target, callback ) ) );
+            }
+        }
+
+        /// <summary>
+        /// Window + ViewModel + Viewを生成してモーダル表示し、閉じたらコールバックを呼ぶ
+        /// </summary>
+        private static void OpenDialog( DependencyObject target, Action<bool?, DialogCallbackParam, object> callback )
+        {
+            // Cleared or re-armed in the meantime.
+            if( !Equals( GetCallback( target ), callback ) )
+            {
+                return;
+            }
+
+            var window = (Window)Activator.CreateInstance( GetWindowType( target ) );
+            var exParam = GetExParam( target );
+            var viewModelType = GetViewModelType( target );
+            // View models without a parameterless constructor take their arguments as params object[].
+            var viewModel = (DialogViewModelBase)( viewModelType.GetConstructor( Type.EmptyTypes ) != null
+                ? Activator.CreateInstance( viewModelType )
+                : Activator.CreateInstance( viewModelType, new object[] { exParam as object[] ?? new[] { exParam } } ) );
+            viewModel.ExParam = exParam;
+            viewModel.DialogPage = (UIElement)Activator.CreateInstance( GetDialogType( target ) );
+            window.DataContext = viewModel;
+            var owner = Window.GetWindow( target );
+            if( owner != null && owner.IsVisible )
+            {
+                window.Owner = owner;
+            }
+            viewModel.OnDialogOpening();
+            window.ShowDialog();
+
+            // Closed by the window itself rather than by the view model: end it the same way.
+            if( !viewModel.CloseWindow )
+            {
+                viewModel.CloseWindow = true;
+            }
+            callback( viewModel.Result, viewModel.CallbackParam, viewModel.ExParam );
+        }
     }
 }

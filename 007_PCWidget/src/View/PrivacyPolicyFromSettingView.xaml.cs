@@ -7,5 +7,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class PrivacyPolicyFromSettingView : UserControl
     {
+        public PrivacyPolicyFromSettingView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -7,5 +7,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class SoftwareUpdateCompleted : UserControl
     {
+        public SoftwareUpdateCompleted()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,4 +1,3 @@
-using PCWidget.Common;
 using System.Windows;
 
 namespace PCWidget.View
@@ -8,5 +7,9 @@ namespace PCWidget.View
     /// </summary>
     public partial class SystemDialogWindow : Window
     {
+        public SystemDialogWindow()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -80,5 +80,13 @@ namespace PCWidget.View
                 mainViewModel.RenderSizeChanged();
             }
         }
+
+        private void MenuListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (mainViewModel != null)
+            {
+                mainViewModel.MenuSelectionChanged(sender, e);
+            }
+        }
     }
 }

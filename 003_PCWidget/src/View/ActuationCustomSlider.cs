@@ -1,14 +1,12 @@
 using PCWidget.UIAdorner;
 using PCWidget.Utility;
 using PCWidget.ViewModel;
-using Microsoft.Xaml.Behaviors.Media;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
-using PCWidget.Control;
 
 namespace PCWidget.View
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using PCWidget.Communication;
-using PCWidget.DataAccess;
 using PCWidget.Model;
 using PCWidget.ViewModel;
 using Button = System.Windows.Controls.Button;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using PCWidget.Message;
 
 namespace PCWidget.View;
 

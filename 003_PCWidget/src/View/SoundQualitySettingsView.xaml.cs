@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ManagedCommon;
-using PCWidget.Message;
 using PCWidget.Model;
 using PCWidget.Utility;
 

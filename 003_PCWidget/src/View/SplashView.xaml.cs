@@ -1,6 +1,5 @@
 using System.Windows;
 using PCWidget.Model;
-using Settings = PCWidget.Utility.Settings;
 
 namespace PCWidget.View;
 

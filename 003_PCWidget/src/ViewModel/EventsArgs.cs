@@ -1,6 +1,6 @@
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
-using PCWidget.View.KeyboardAssign;
+using static PCWidget.Communication.KeyboardParam;
+using static PCWidget.View.KeyboardAssign;
 using System;
 using System.Collections.Generic;
 

@@ -105,7 +105,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementBaseObject
+    public class ManagementBaseObject : IDisposable
     {
         private readonly PropertyDataCollection properties = new PropertyDataCollection();
 
@@ -119,6 +119,15 @@ namespace System.Management
         public virtual PropertyDataCollection Properties
         {
             get { return properties; }
+        }
+
+        public object this[string propertyName]
+        {
+            get { return properties[propertyName].Value; }
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -5,12 +5,10 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
 using PCWidget.Communication;
-using PCWidget.Communication.MouseParam;
+using static PCWidget.Communication.MouseParam;
 using PCWidget.Model;
-using PCWidget.MouseSetting.ViewModels;
 using PCWidget.View;
-using PCWidget.View.KeyboardAssign;
-using PCWidget.View.MouseAssign;
+using static PCWidget.View.MouseAssign;
 using PCWidget.ViewModel;
 using PCWidget.Utility;
 
@@ -129,7 +127,7 @@ namespace PCWidget.ViewModel
             switch (settings.Value.TypeDifinition)
             {
                 case TYPE_DEFINITION.OFF:
-                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((KEYCODE)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
+                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((STANDARD_KEY)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
                 case TYPE_DEFINITION.DEFAULT:
                     // For DEFAULT, the button's own layout key code is read as the mouse action it
                     // performs.
@@ -195,7 +193,7 @@ namespace PCWidget.ViewModel
                     }
                     else if (byte.MaxValue != settings.Value.KeyCode2)
                     {
-                        KEYCODE keyCode = (KEYCODE)settings.Value.KeyCode2;
+                        STANDARD_KEY keyCode = (STANDARD_KEY)settings.Value.KeyCode2;
                         // The device code goes through byte before it becomes STANDARD_KEY, so
                         // only the low 8 bits are used for the lookup.
                         STANDARD_KEY standardKey = (STANDARD_KEY)(byte)keyCode;
@@ -245,7 +243,7 @@ namespace PCWidget.ViewModel
 
                     return new MouseMediaKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo(mediaType, mediaType.ToName(), false, KEYSIZE.LIST_LABEL, KeybindDeviceType.Mouse), false, false));
                 case KEYCODE_TYPE.EMPTY:
-                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((KEYCODE)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
+                    return new MouseKeyAssignItem(new MouseKeyItem(new MouseLayoutInfo((STANDARD_KEY)settings.Value.KeyCode1, string.Empty, false, KEYSIZE.KEY_E28, KeybindDeviceType.Mouse), false, false), ASSIGN_TYPE.DISABLE);
                 default:
                     throw new NotImplementedException();
             }
@@ -1387,7 +1385,7 @@ namespace PCWidget.ViewModel
         /// </summary>
         /// <param name="targetLayer">対象のレイヤー</param>
         /// <exception cref="ArgumentException"></exception>
-        public override void InitKeySettingStyle(PCWidget.View.KeyboardAssign.KEYBOARD_LAYER targetLayer)
+        public override void InitKeySettingStyle(KEYBOARD_LAYER targetLayer)
         {
             // Mice have no function layer, so that layer is rejected.
             if (KEYBOARD_LAYER.FUNCTION == targetLayer)
@@ -1428,7 +1426,7 @@ namespace PCWidget.ViewModel
         /// <param name="key">LocationNo</param>
         /// <returns>デフォルト設定値</returns>
         /// <exception cref="ArgumentException"></exception>
-        public override object GetDefaultValue(PCWidget.View.KeyboardAssign.KEYBOARD_LAYER layer, PROFILE currentProfileNo, Enum key)
+        public override object GetDefaultValue(KEYBOARD_LAYER layer, PROFILE currentProfileNo, Enum key)
         {
             if (key is BUTTONS button)
             {

@@ -13,7 +13,7 @@ namespace PCWidget.Communication
 {
 	public class UpdaterBase
 	{
-		protected readonly HttpClient hClient = new HttpClient();
+		protected readonly HttpClient hClient = new HttpClient(new CustomHttpClientHandler());
 		protected static readonly string EncryptKey = "ENCRYPT_KEY_HERE";
 
 		protected string ServiceID = "";

@@ -23,7 +23,8 @@ namespace PCWidget.Utility
                 return false;
 
             // Each layout excludes the locations it lacks. Other values pass only if they are
-            // defined enum members, so a cast integer outside the enum is rejected.
+            // defined key locations (ESC to RESERVED_7), so a cast integer outside the table and
+            // the enum's non-key members are rejected.
             return (lang) switch
             {
                 MULTI_LANGUAGE.US => (location) switch
@@ -37,7 +38,7 @@ namespace PCWidget.Utility
                     USB_KEY_LOCATION_TABLE.VOLUME_DOWN or
                     USB_KEY_LOCATION_TABLE.RESERVED_6 or
                     USB_KEY_LOCATION_TABLE.RESERVED_7 => false,
-                    _ => Enum.IsDefined(location),
+                    _ => Enum.IsDefined(location) && location <= USB_KEY_LOCATION_TABLE.RESERVED_7,
                 },
                 MULTI_LANGUAGE.JP => (location) switch
                 {
@@ -46,7 +47,7 @@ namespace PCWidget.Utility
                     USB_KEY_LOCATION_TABLE.MUTE or
                     USB_KEY_LOCATION_TABLE.VOLUME_DOWN or
                     USB_KEY_LOCATION_TABLE.RESERVED_7 => false,
-                    _ => Enum.IsDefined(location),
+                    _ => Enum.IsDefined(location) && location <= USB_KEY_LOCATION_TABLE.RESERVED_7,
                 },
                 MULTI_LANGUAGE.UK or
                 MULTI_LANGUAGE.FR or
@@ -61,7 +62,7 @@ namespace PCWidget.Utility
                     USB_KEY_LOCATION_TABLE.RESERVED_5 or
                     USB_KEY_LOCATION_TABLE.MUTE or
                     USB_KEY_LOCATION_TABLE.VOLUME_DOWN => false,
-                    _ => Enum.IsDefined<USB_KEY_LOCATION_TABLE>(location),
+                    _ => Enum.IsDefined<USB_KEY_LOCATION_TABLE>(location) && location <= USB_KEY_LOCATION_TABLE.RESERVED_7,
                 },
                 _ => false,
             };

@@ -240,7 +240,7 @@ namespace PCWidget.Communication
             // The command goes through the main window's view model, not this instance's, because
             // the static tick handler has no instance.
             if (Application.Current.MainWindow?.DataContext is MainViewModel mainViewModel)
-            { mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.WEARING_STATUS_DETECTOR_STATUS); }
+            { mainViewModel.SendHciCommand(EVENT_TYPE.GET, EVENT_ID.WEARING_STATUS_DETECTOR_STATUS); }
         }
         #endregion
 
@@ -888,7 +888,7 @@ namespace PCWidget.Communication
         {
             headsetParam.impressInfo.side = (byte)side;
             mainViewModel.hsImpressInfoRetWaiting.Reset();
-            mainViewModel.SendHciCommand(EVENT_TYPE.COMMAND, EVENT_ID.IMPRESS_INFO);
+            mainViewModel.SendHciCommand(EVENT_TYPE.GET, EVENT_ID.IMPRESS_INFO);
             if (await WaitingForResponse(mainViewModel.hsImpressInfoRetWaiting, RESPONSE_WAIT_MS) == false
                 && IsImpressForcely == false)
             {

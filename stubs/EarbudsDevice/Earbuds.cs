@@ -357,11 +357,10 @@ namespace EarbudsDevice
                 case EID_MODEL_INFO:
                     {
                         // Model, destination, serial number, colour, status, then the serial
-                        // numbers of dongle, left and right and the colour IDs of left and right;
-                        // the serial numbers of this unit were never written.
-                        var info = new List<byte> { MODEL_GTW, 0x03, 0xFF, 0xFF, 0xFF, 0x00 };
-                        info.AddRange(Encoding.ASCII.GetBytes("000000000000000000000000"));
-                        info.AddRange(new byte[] { 0x00, 0x00 });
+                        // numbers of dongle, left and right and the colour IDs of left and right.
+                        var info = new List<byte> { MODEL_GTW, 0x01, 0x17, 0x2A, 0x00, 0x00 };
+                        info.AddRange(Encoding.ASCII.GetBytes("D1230457L1230458R1230459"));
+                        info.AddRange(new byte[] { 0x01, 0x01 });
                         return info.ToArray();
                     }
                 case EID_FW_VERSION:

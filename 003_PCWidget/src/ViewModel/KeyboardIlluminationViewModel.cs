@@ -127,8 +127,8 @@ namespace PCWidget.ViewModel
 
             // Colour edits under a per-key effect recolour only the selected keys and return
             // early; preset, brightness and speed handling below does not run for them.
-            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.SINGLE_CUSTOM_COLOR or Communication.LIGHT_EFFECT.VALORANT_HIGHLIGHT &&
-                propertyName is nameof(KeyboardIlluminationContentModelBase.SingleCustomRedValue) or nameof(KeyboardIlluminationContentModelBase.SingleCustomGreenValue) or nameof(KeyboardIlluminationContentModelBase.SingleCustomBlueValue))
+            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR1 or Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR2 &&
+                propertyName is nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomRedValue) or nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomGreenValue) or nameof(Communication.KeyboardParam.LightingEffectInformationElementBase.SingleCustomBlueValue))
             {
                 this.IsKeyboardBaseEnabled = true;
                 Communication.KeyboardParam.RGBElement rgb = new(keyboardIlluminationContent.CurrentValueContent.SingleCustomRedValue, keyboardIlluminationContent.CurrentValueContent.SingleCustomGreenValue, keyboardIlluminationContent.CurrentValueContent.SingleCustomBlueValue);
@@ -166,14 +166,14 @@ namespace PCWidget.ViewModel
 
                 // One palette command is sent for the whole effect after every key is updated,
                 // rather than one per key.
-                this.kbCom.Send(Communication.KeyboardParam.PaletteCustomColorSettingElement.GetCommandIndexFromLightEffect(keyboardIlluminationContent.SelectedLightEffect), this.KeySettingViewModel.CurrentProfile.Profile, false);
+                this.kbCom.Send(Communication.KeyboardParam.PaletteCustomColorSettingElement.GetCommandIndexFromLightEffect(keyboardIlluminationContent.SelectedLightEffect, Communication.COMMAND.SET, false), this.KeySettingViewModel.CurrentProfile.Profile, false);
                 return;
             }
 
             Communication.KeyboardParam.LightingEffectInformationElementBase profile = this.KeySettingViewModel.CurrentProfile.PresetLightingEffectInfo[keyboardIlluminationContent.SelectedLightEffect];
             Communication.KeyboardParam.LightingEffectInformationElementBase saved = this.kbCom.KeyboardParam.allLightingEffectInformation[this.KeySettingViewModel.CurrentProfile.Profile][keyboardIlluminationContent.SelectedLightEffect];
 
-            if (propertyName is nameof(KeyboardIlluminationContentModelBase.SelectedLightEffect))
+            if (propertyName is nameof(KeyboardIlluminationContent.SelectedLightEffect))
             {
                 // Reversed because clearing IsSelected may remove the button from SelectedButtons
                 // while it is being enumerated.
@@ -194,7 +194,7 @@ namespace PCWidget.ViewModel
             Action<Communication.KeyboardParam.LightingEffectInformationElementBase> profileSetMethod, savedSetMethod;
             // Per-key effects keep colours in the per-key palette, so only the non-RGB fields are
             // copied; copying RGB would overwrite the single-colour values.
-            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.SINGLE_CUSTOM_COLOR or Communication.LIGHT_EFFECT.VALORANT_HIGHLIGHT)
+            if (keyboardIlluminationContent.SelectedLightEffect is Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR1 or Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR2)
             {
                 this.IsKeyboardBaseEnabled = true;
                 profileSetMethod = profile.SetParamNotRGB;
@@ -298,10 +298,10 @@ namespace PCWidget.ViewModel
             {
                 SetParam(
                     this.ButtonCollection,
-                    this.kbParam.defaultPaletteCustomColorSetting[this.KeySettingViewModel.CurrentProfile.Profile][effect],
-                    this.KeySettingViewModel.SavedProfile.CustomColorSettings[effect],
-                    this.KeySettingViewModel.CurrentProfile.CustomColorSettings[effect],
-                    null,
+                    [this.kbParam.defaultPaletteCustomColorSetting[this.KeySettingViewModel.CurrentProfile.Profile][effect]],
+                    [this.KeySettingViewModel.SavedProfile.CustomColorSettings[effect]],
+                    [this.KeySettingViewModel.CurrentProfile.CustomColorSettings[effect]],
+                    [null],
                     KeyboardUtility.IsValidKeyLocation,
                     (location, def, saved, cur, ex) => new KeyboardIlluminationButtonViewModel(location, new KeyboardIlluminationButtonStatusManagemant(def, saved, cur), null, this.kbParam.deviceInformation.MultiLanguage),
                     this.kbParam.deviceInformation.MultiLanguage);
@@ -310,10 +310,10 @@ namespace PCWidget.ViewModel
             {
                 SetParam(
                     this.ButtonCollection,
-                    null,
-                    null,
-                    NoCustomKeyColors,
-                    null,
+                    [null],
+                    [null],
+                    [NoCustomKeyColors],
+                    [null],
                     KeyboardUtility.IsValidKeyLocation,
                     (location, def, saved, cur, ex) => new KeyboardIlluminationButtonViewModel(location, new KeyboardIlluminationButtonStatusManagemant(def, saved, cur), null, this.kbParam.deviceInformation.MultiLanguage),
                     this.kbParam.deviceInformation.MultiLanguage);
@@ -339,7 +339,7 @@ namespace PCWidget.ViewModel
         /// Only these two effects store a colour per key; all other effects use one colour set for
         /// the whole keyboard.
         /// </summary>
-        private static bool IsCustom(Communication.LIGHT_EFFECT effect) => effect is Communication.LIGHT_EFFECT.SINGLE_CUSTOM_COLOR or Communication.LIGHT_EFFECT.VALORANT_HIGHLIGHT;
+        private static bool IsCustom(Communication.LIGHT_EFFECT effect) => effect is Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR1 or Communication.LIGHT_EFFECT.PALETTE_CUSTOM_COLOR2;
 
         #endregion Utility
     }

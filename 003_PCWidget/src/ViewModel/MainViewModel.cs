@@ -10,14 +10,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using PCWidget.AppSync;
 using PCWidget.Communication;
-using PCWidget.Resources;
 using PCWidget.Utility;
 using PCWidget.View;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
-using PCWidget.Logger;
 using PCWidget.Model;
 using System.Collections.ObjectModel;
 using Microsoft.Toolkit.Uwp.Notifications;
@@ -79,7 +76,7 @@ namespace PCWidget.ViewModel
 
         private ManualResetEventSlim discordCommunicationThreadLaunched = new ManualResetEventSlim(false);
 
-        private WelcomeToInzoneHubView welcomeToInzoneHubView = new WelcomeToInzoneHubView();
+        private WelcomeToTelveNorView welcomeToInzoneHubView = new WelcomeToTelveNorView();
         private SoundQualitySettingsView soundQualitySettingsView = new SoundQualitySettingsView();
         private HeadsetSettingsView headsetSettingsView = new HeadsetSettingsView();
         private HeadsetErrorMessageView headsetErrorMessageView = new HeadsetErrorMessageView();
@@ -413,6 +410,7 @@ namespace PCWidget.ViewModel
                     monitorDeviceEnumerator.HdrStatusChanged += MonitorDeviceEnumerator_HdrStatusChanged;
                 }
                 AppSyncData.Load();
+                AddDeviceTab(new AppSyncTab(new AppSyncTabArgs()));
                 // An anonymous lambda, so this subscription cannot be removed later.
                 soundQualitySettingsViewModel.SoundProfiles.CollectionChanged += (s, e) => AppSyncData.SoundProfileCollectionChanged();
             }

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using static PCWidget.Communication.MouseParam;
-using static PCWidget.View.KeyboardAssign;
 using static PCWidget.View.MouseAssign;
 
 
@@ -94,7 +93,7 @@ namespace PCWidget.ViewModel
         public MouseLayoutInfo() { }
 
         public MouseLayoutInfo(BUTTONS mouseButton, string imageSource, string beforeLabel, string label, System.Drawing.Point point, Thickness margin, int zIndex = 0, bool isDefaultView = true, KeybindDeviceType targetDevice = KeybindDeviceType.Mouse) :
-            base(mouseButton, [new(label, imageSource, isDefaultView: isDefaultView)], targetDevice, assignSize: KEYSIZE.KEY36, assignKeySize: KEYSIZE.KEY_E28)
+            base(mouseButton, [new(label, imageSource, isDefaultView: isDefaultView)], targetDevice, keySize: KEYSIZE.KEY36, assignKeySize: KEYSIZE.KEY_E28)
         {
             BeforeLabel = beforeLabel;
             LayoutPoint = point;
@@ -102,7 +101,7 @@ namespace PCWidget.ViewModel
             ZIndex = zIndex;
         }
         public MouseLayoutInfo(Enum keyCode, string label, bool isDefaultView = false, KEYSIZE assignKeySize = KEYSIZE.KEY_E28, KeybindDeviceType targetDevice = KeybindDeviceType.Mouse) :
-            base(keyCode, [new(label, null, isDefaultView: isDefaultView)], targetDevice, assignSize: KEYSIZE.KEY36, assignKeySize: assignKeySize) { }
+            base(keyCode, [new(label, null, isDefaultView: isDefaultView)], targetDevice, keySize: KEYSIZE.KEY36, assignKeySize: assignKeySize) { }
 
         public MouseLayoutInfo(KeyboardKeyItem keyItem, bool isDefaultView = false) : this((KeyboardLayoutInfo)keyItem.KeyLayoutInfo, isDefaultView) { }
         /// <summary>
@@ -138,7 +137,7 @@ namespace PCWidget.ViewModel
         public Placement Placement { get; set; }
         public int ZIndex { get; set; }
 
-        public static KeyboardAssign.KEYBOARD_LAYER TargetLayer => KeyboardAssign.KEYBOARD_LAYER.STANDARD;
+        public static KEYBOARD_LAYER TargetLayer => KEYBOARD_LAYER.STANDARD;
 
         [System.Text.Json.Serialization.JsonIgnore]
         public MouseKeyVisualImageInfo KeyVisualImageInfo => VisualImageInfomations[(BUTTONS)(byte)KeyCode];
@@ -240,12 +239,12 @@ namespace PCWidget.ViewModel
 
     class MouseLayout : MainLayout
     {
-        public MouseLayout() : base(KeybindDeviceType.Mouse, KeyboardAssign.KEYBOARD_LAYER.STANDARD)
+        public MouseLayout() : base(KeybindDeviceType.Mouse, KEYBOARD_LAYER.STANDARD)
         {
             // SIDE_BUTTON2 uses the MOUSE_SIDE_B image and SIDE_BUTTON1 the MOUSE_SIDE_A image,
             // the reverse of the lookup table above; the negative z-indexes put left, right and
             // middle behind the side buttons, with middle lowest.
-            this._mainLayout = new(KeyboardAssign.KEYBOARD_LAYER.STANDARD, KEY_LIST_FUNCTION_TYPE.STANDARD)
+            this._mainLayout = new(KEYBOARD_LAYER.STANDARD, KEY_LIST_FUNCTION_TYPE.STANDARD)
             {
                 new(BUTTONS.LEFT_BUTTON, "MOUSE_LEFT_DefaultRest", "❶", MOUSE_SELECT_TYPE.LEFT.ToName(), new(168, 09), new(0, 40, 0, 0), -1) ,
                 new(BUTTONS.RIGHT_BUTTON, "MOUSE_RIGHT_DefaultRest", "❷", MOUSE_SELECT_TYPE.RIGHT.ToName(), new(240, 09), new(0, 40, 0, 0), -2) ,

@@ -80,7 +80,7 @@ namespace EarbudsFwUpdate
             this.hciInstanceID = args.InstanceID;
             // The RACE port is looked up by VID/PID and replaces the caller's InstanceID, which is
             // kept as the HCI port; null if no port is found.
-            this.raceInstanceID = (HidDeviceBase.StandIn?.GetPortNames(this.idString) ?? RaceHidDevice.GetPortNames(this.idString))?.FirstOrDefault();
+            this.raceInstanceID = RaceHidDevice.GetPortNames(this.idString)?.FirstOrDefault();
             args.InstanceID = this.raceInstanceID;
 
             CallBackMessageLog.OutputLogExcute("Race：" + this.raceInstanceID);

@@ -202,7 +202,7 @@ namespace EarbudsFwUpdate
                     Thread.Sleep(100);
                 }
                 // RX再接続時にインスタンスIDが変わっているので、取り直す
-                instanceID = (HidDeviceBase.StandIn?.GetPortNames(idString) ?? RaceHidDevice.GetPortNames(idString))?.FirstOrDefault();
+                instanceID = RaceHidDevice.GetPortNames(idString)?.FirstOrDefault();
                 Open();
             }
         }

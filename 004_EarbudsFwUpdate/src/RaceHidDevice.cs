@@ -34,6 +34,7 @@ namespace EarbudsFwUpdate
         public static new string[] GetPortNames(string vidPid)
         {
             var portList = new List<string>();
+            if (StandIn != null) return StandIn.GetPortNames(vidPid);
             if (OperatingSystem.IsWindows())
             {
                 // WMI lists HID PnP devices; each is opened to read its capabilities, and only ids

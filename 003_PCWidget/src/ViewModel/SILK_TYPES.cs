@@ -14,6 +14,7 @@ namespace PCWidget.ViewModel
         KEYBIND_CURRENT_EDIT_VALUE,
         KEYBIND_KEY_LIST,
         KEYBIND_MINIKEY,
-        MACRO_EDIT
+        MACRO_EDIT,
+        KEYBIND_ASSIGN_CURRENT
     }
 }

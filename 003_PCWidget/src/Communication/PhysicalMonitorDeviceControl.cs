@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
+using PCWidget.ViewModel;
 using static PCWidget.ViewModel.Win32API;
 using PCWidget.Model;
 using Microsoft.Toolkit.Uwp.Notifications;
@@ -158,7 +159,7 @@ namespace PCWidget.Communication
         /// the method is called. A failure in a query or lookup logs the error and yields false for
         /// that path, or yields nothing at all if the path query fails.
         /// </summary>
-        public static IEnumerable<(string DisplayCoreLogicalName, bool Status)> EnumerateHDRStatus()
+        public static IEnumerable<(string DeviceName, bool IsHDR)> EnumerateHDRStatus()
         {
             uint nFlags = QDC_DATABASE_CURRENT;
             int numPathArrayElements = 0;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using PCWidget.Common;
 using PCWidget.Model;
 using PCWidget.ViewModel;
 using System.Windows.Threading;
@@ -176,7 +175,7 @@ namespace PCWidget.Communication
         /// <summary>
         /// Every write failure is logged and reported as a timeout, whatever the exception was.
         /// </summary>
-        protected RESULT Write(UsbPacket writeData, int offset)
+        protected RESULT Write(UsbPacket writeData, int offset = 0)
         {
             byte[] buf = writeData.ToArray();
             try

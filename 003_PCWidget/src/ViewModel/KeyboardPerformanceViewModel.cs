@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Model;
 using PCWidget.Utility;
 
@@ -415,7 +415,7 @@ namespace PCWidget.ViewModel
                         KeySettingViewModel.CurrentProfile.RapidTriggerBreakPoints
                     )
                 ),
-                new VMKeyInfo<object>(null),
+                new VMKeyInfo<object>((object)null),
                 KeyboardUtility.IsValidKeyLocation,
                 (location, def, saved, cur, ex) => new KeyboardPerformanceButtonViewModel(
                     location,

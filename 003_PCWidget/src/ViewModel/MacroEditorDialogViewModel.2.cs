@@ -1,8 +1,7 @@
 namespace PCWidget.ViewModel;
 
 using PCWidget.Communication;
-using PCWidget.Communication.KeyboardParam;
-using PCWidget.Converter;
+using static PCWidget.Communication.KeyboardParam;
 using PCWidget.Model;
 using PCWidget.Properties;
 using PCWidget.Utility;
@@ -27,69 +26,69 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
 
     private static readonly Dictionary<ScanCodeInfo, STANDARD_KEY> scanCodes = new()
     {
-        { new(0x01, 0), STANDARD_KEY.ESCAPE },
-        { new(0x02, 0), STANDARD_KEY.KEY_1 },
-        { new(0x03, 0), STANDARD_KEY.KEY_2 },
-        { new(0x04, 0), STANDARD_KEY.KEY_3 },
-        { new(0x05, 0), STANDARD_KEY.KEY_4 },
-        { new(0x06, 0), STANDARD_KEY.KEY_5 },
-        { new(0x07, 0), STANDARD_KEY.KEY_6 },
-        { new(0x08, 0), STANDARD_KEY.KEY_7 },
-        { new(0x09, 0), STANDARD_KEY.KEY_8 },
-        { new(0x0a, 0), STANDARD_KEY.KEY_9 },
-        { new(0x0b, 0), STANDARD_KEY.KEY_0 },
+        { new(0x01, 0), STANDARD_KEY.ESC },
+        { new(0x02, 0), STANDARD_KEY.ALPHANUMERIC_1 },
+        { new(0x03, 0), STANDARD_KEY.ALPHANUMERIC_2 },
+        { new(0x04, 0), STANDARD_KEY.ALPHANUMERIC_3 },
+        { new(0x05, 0), STANDARD_KEY.ALPHANUMERIC_4 },
+        { new(0x06, 0), STANDARD_KEY.ALPHANUMERIC_5 },
+        { new(0x07, 0), STANDARD_KEY.ALPHANUMERIC_6 },
+        { new(0x08, 0), STANDARD_KEY.ALPHANUMERIC_7 },
+        { new(0x09, 0), STANDARD_KEY.ALPHANUMERIC_8 },
+        { new(0x0a, 0), STANDARD_KEY.ALPHANUMERIC_9 },
+        { new(0x0b, 0), STANDARD_KEY.ALPHANUMERIC_0 },
         { new(0x0c, 0), STANDARD_KEY.MINUS },
-        { new(0x0d, 0), STANDARD_KEY.EQUAL },
+        { new(0x0d, 0), STANDARD_KEY.EQUALS },
         { new(0x0e, 0), STANDARD_KEY.BACKSPACE },
         { new(0x0f, 0), STANDARD_KEY.TAB },
-        { new(0x10, 0), STANDARD_KEY.KEY_Q },
-        { new(0x11, 0), STANDARD_KEY.KEY_W },
-        { new(0x12, 0), STANDARD_KEY.KEY_E },
-        { new(0x13, 0), STANDARD_KEY.KEY_R },
-        { new(0x14, 0), STANDARD_KEY.KEY_T },
-        { new(0x15, 0), STANDARD_KEY.KEY_Y },
-        { new(0x16, 0), STANDARD_KEY.KEY_U },
-        { new(0x17, 0), STANDARD_KEY.KEY_I },
-        { new(0x18, 0), STANDARD_KEY.KEY_O },
-        { new(0x19, 0), STANDARD_KEY.KEY_P },
+        { new(0x10, 0), STANDARD_KEY.Q },
+        { new(0x11, 0), STANDARD_KEY.W },
+        { new(0x12, 0), STANDARD_KEY.E },
+        { new(0x13, 0), STANDARD_KEY.R },
+        { new(0x14, 0), STANDARD_KEY.T },
+        { new(0x15, 0), STANDARD_KEY.Y },
+        { new(0x16, 0), STANDARD_KEY.U },
+        { new(0x17, 0), STANDARD_KEY.I },
+        { new(0x18, 0), STANDARD_KEY.O },
+        { new(0x19, 0), STANDARD_KEY.P },
         { new(0x1a, 0), STANDARD_KEY.BRACKET_LEFT },
         { new(0x1b, 0), STANDARD_KEY.BRACKET_RIGHT },
         { new(0x1c, 0), STANDARD_KEY.ENTER },
-        { new(0x1c, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.NUMPAD_ENTER },
-        { new(0x1d, 0), STANDARD_KEY.LEFT_CTRL },
-        { new(0x1d, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.RIGHT_CTRL },
-        { new(0x1e, 0), STANDARD_KEY.KEY_A },
-        { new(0x1f, 0), STANDARD_KEY.KEY_S },
-        { new(0x20, 0), STANDARD_KEY.KEY_D },
-        { new(0x21, 0), STANDARD_KEY.KEY_F },
-        { new(0x22, 0), STANDARD_KEY.KEY_G },
-        { new(0x23, 0), STANDARD_KEY.KEY_H },
-        { new(0x24, 0), STANDARD_KEY.KEY_J },
-        { new(0x25, 0), STANDARD_KEY.KEY_K },
-        { new(0x26, 0), STANDARD_KEY.KEY_L },
+        { new(0x1c, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.NUM_ENTER },
+        { new(0x1d, 0), STANDARD_KEY.L_CTRL },
+        { new(0x1d, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.R_CTRL },
+        { new(0x1e, 0), STANDARD_KEY.A },
+        { new(0x1f, 0), STANDARD_KEY.S },
+        { new(0x20, 0), STANDARD_KEY.D },
+        { new(0x21, 0), STANDARD_KEY.F },
+        { new(0x22, 0), STANDARD_KEY.G },
+        { new(0x23, 0), STANDARD_KEY.H },
+        { new(0x24, 0), STANDARD_KEY.J },
+        { new(0x25, 0), STANDARD_KEY.K },
+        { new(0x26, 0), STANDARD_KEY.L },
         { new(0x27, 0), STANDARD_KEY.SEMICOLON },
         { new(0x28, 0), STANDARD_KEY.QUOTE },
-        { new(0x29, 0), STANDARD_KEY.BACK_QUOTE },
-        { new(0x2a, 0), STANDARD_KEY.LEFT_SHIFT },
+        { new(0x29, 0), STANDARD_KEY.REVERSE_SINGLE_QUOTE },
+        { new(0x2a, 0), STANDARD_KEY.L_SHIFT },
         { new(0x2b, 0), STANDARD_KEY.BACK_SLASH },
-        { new(0x2c, 0), STANDARD_KEY.KEY_Z },
-        { new(0x2d, 0), STANDARD_KEY.KEY_X },
-        { new(0x2e, 0), STANDARD_KEY.KEY_C },
-        { new(0x2f, 0), STANDARD_KEY.KEY_V },
-        { new(0x30, 0), STANDARD_KEY.KEY_B },
-        { new(0x31, 0), STANDARD_KEY.KEY_N },
-        { new(0x32, 0), STANDARD_KEY.KEY_M },
+        { new(0x2c, 0), STANDARD_KEY.Z },
+        { new(0x2d, 0), STANDARD_KEY.X },
+        { new(0x2e, 0), STANDARD_KEY.C },
+        { new(0x2f, 0), STANDARD_KEY.V },
+        { new(0x30, 0), STANDARD_KEY.B },
+        { new(0x31, 0), STANDARD_KEY.N },
+        { new(0x32, 0), STANDARD_KEY.M },
         { new(0x33, 0), STANDARD_KEY.COMMA },
         { new(0x34, 0), STANDARD_KEY.PERIOD },
         { new(0x35, 0), STANDARD_KEY.SLASH },
-        { new(0x35, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.NUMPAD_SLASH },
-        { new(0x36, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.RIGHT_SHIFT },
-        { new(0x37, 0), STANDARD_KEY.NUMPAD_ASTERISK },
-        { new(0x37, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PRINT_SCREEN },
-        { new(0x38, 0), STANDARD_KEY.LEFT_ALT },
-        { new(0x38, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.RIGHT_ALT },
+        { new(0x35, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.NUM_SLASH },
+        { new(0x36, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.R_SHIFT },
+        { new(0x37, 0), STANDARD_KEY.NUM_ASTERISK },
+        { new(0x37, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PRINT },
+        { new(0x38, 0), STANDARD_KEY.L_ALT },
+        { new(0x38, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.R_ALT },
         { new(0x39, 0), STANDARD_KEY.SPACE },
-        { new(0x3a, 0), STANDARD_KEY.CAPS_LOCK },
+        { new(0x3a, 0), STANDARD_KEY.CAP },
         { new(0x3b, 0), STANDARD_KEY.F1 },
         { new(0x3c, 0), STANDARD_KEY.F2 },
         { new(0x3d, 0), STANDARD_KEY.F3 },
@@ -102,36 +101,36 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
         { new(0x44, 0), STANDARD_KEY.F10 },
         { new(0x45, 0), STANDARD_KEY.PAUSE },
         { new(0x45, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.NUM_LOCK },
-        { new(0x46, 0), STANDARD_KEY.SCROLL_LOCK },
+        { new(0x46, 0), STANDARD_KEY.SCROLL },
         { new(0x46, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PAUSE },
-        { new(0x47, 0), STANDARD_KEY.NUMPAD_7 },
+        { new(0x47, 0), STANDARD_KEY.NUM_7 },
         { new(0x47, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.HOME },
-        { new(0x48, 0), STANDARD_KEY.NUMPAD_8 },
-        { new(0x48, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.ARROW_UP },
-        { new(0x49, 0), STANDARD_KEY.NUMPAD_9 },
-        { new(0x49, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PAGE_UP },
-        { new(0x4a, 0), STANDARD_KEY.NUMPAD_SUBTRACT },
-        { new(0x4b, 0), STANDARD_KEY.NUMPAD_4 },
-        { new(0x4b, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.ARROW_LEFT },
-        { new(0x4c, 0), STANDARD_KEY.NUMPAD_5 },
-        { new(0x4d, 0), STANDARD_KEY.NUMPAD_6 },
-        { new(0x4d, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.ARROW_RIGHT },
-        { new(0x4e, 0), STANDARD_KEY.NUMPAD_ADD },
-        { new(0x4f, 0), STANDARD_KEY.NUMPAD_1 },
+        { new(0x48, 0), STANDARD_KEY.NUM_8 },
+        { new(0x48, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.UP_ARROW },
+        { new(0x49, 0), STANDARD_KEY.NUM_9 },
+        { new(0x49, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PGUP },
+        { new(0x4a, 0), STANDARD_KEY.NUM_MINUS },
+        { new(0x4b, 0), STANDARD_KEY.NUM_4 },
+        { new(0x4b, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.L_ARROW },
+        { new(0x4c, 0), STANDARD_KEY.NUM_5 },
+        { new(0x4d, 0), STANDARD_KEY.NUM_6 },
+        { new(0x4d, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.R_ARROW },
+        { new(0x4e, 0), STANDARD_KEY.NUM_PLUS },
+        { new(0x4f, 0), STANDARD_KEY.NUM_1 },
         { new(0x4f, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.END },
-        { new(0x50, 0), STANDARD_KEY.NUMPAD_2 },
-        { new(0x50, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.ARROW_DOWN },
-        { new(0x51, 0), STANDARD_KEY.NUMPAD_3 },
-        { new(0x51, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PAGE_DOWN },
-        { new(0x52, 0), STANDARD_KEY.NUMPAD_0 },
+        { new(0x50, 0), STANDARD_KEY.NUM_2 },
+        { new(0x50, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.DN_ARROW },
+        { new(0x51, 0), STANDARD_KEY.NUM_3 },
+        { new(0x51, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PGDN },
+        { new(0x52, 0), STANDARD_KEY.NUM_0 },
         { new(0x52, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.INSERT },
-        { new(0x53, 0), STANDARD_KEY.NUMPAD_DECIMAL },
-        { new(0x53, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.DELETE },
-        { new(0x54, 0), STANDARD_KEY.PRINT_SCREEN },
+        { new(0x53, 0), STANDARD_KEY.NUM_PERIOD },
+        { new(0x53, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.DEL },
+        { new(0x54, 0), STANDARD_KEY.PRINT },
         { new(0x56, 0), STANDARD_KEY.RESERVE_2 },
         { new(0x57, 0), STANDARD_KEY.F11 },
         { new(0x58, 0), STANDARD_KEY.F12 },
-        { new(0x5b, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.LEFT_GUI },
+        { new(0x5b, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.L_WIN },
         { new(0x64, 0), STANDARD_KEY.F13 },
         { new(0x65, 0), STANDARD_KEY.F14 },
         { new(0x66, 0), STANDARD_KEY.F15 },
@@ -143,12 +142,12 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
         { new(0x6c, 0), STANDARD_KEY.F21 },
         { new(0x6d, 0), STANDARD_KEY.F22 },
         { new(0x6e, 0), STANDARD_KEY.F23 },
-        { new(0x70, 0), STANDARD_KEY.JP_KANA },
-        { new(0x73, 0), STANDARD_KEY.JP_4 },
+        { new(0x70, 0), STANDARD_KEY.RESERVE_23 },
+        { new(0x73, 0), STANDARD_KEY.RESERVE_22 },
         { new(0x76, 0), STANDARD_KEY.F24 },
-        { new(0x79, 0), STANDARD_KEY.JP_CONVERT },
-        { new(0x7b, 0), STANDARD_KEY.JP_NON_CONVERT },
-        { new(0x7d, 0), STANDARD_KEY.JP_YEN },
+        { new(0x79, 0), STANDARD_KEY.RESERVE_25 },
+        { new(0x7b, 0), STANDARD_KEY.RESERVE_26 },
+        { new(0x7d, 0), STANDARD_KEY.RESERVE_24 },
     };
 
     /// <summary>
@@ -300,7 +299,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
                 };
                 if (x is ListBoxItem item)
                 {
-                    if (item.GetVisualTreeParent(typeof(ListBox)) is ListBox listBox)
+                    if (FindFrameworkElement.GetVisualTreeParent(item, typeof(ListBox)) is ListBox listBox)
                     {
                         // The new step goes in before the item whose button was clicked, and focus
                         // then moves to that new item's add button.
@@ -332,7 +331,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
             {
                 if (x is ListBoxItem item)
                 {
-                    if (item.GetVisualTreeParent(typeof(ListBox)) is ListBox listBox)
+                    if (FindFrameworkElement.GetVisualTreeParent(item, typeof(ListBox)) is ListBox listBox)
                     {
                         var index = listBox.ItemContainerGenerator.IndexFromContainer(item);
 
@@ -507,7 +506,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
             {
                 if (listBox.ItemContainerGenerator.ContainerFromIndex(index) is ListBoxItem listBoxItem)
                 {
-                    var element = listBoxItem.FindChildByName<FrameworkElement>(name);
+                    var element = FindFrameworkElement.FindChildByName<FrameworkElement>(listBoxItem, name);
                     element!.Focus();
                 }
 
@@ -729,11 +728,11 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
 
                         break;
 
-                    case STANDARD_KEY.JP_4:
-                    case STANDARD_KEY.JP_KANA:
-                    case STANDARD_KEY.JP_YEN:
-                    case STANDARD_KEY.JP_CONVERT:
-                    case STANDARD_KEY.JP_NON_CONVERT:
+                    case STANDARD_KEY.RESERVE_22:
+                    case STANDARD_KEY.RESERVE_23:
+                    case STANDARD_KEY.RESERVE_24:
+                    case STANDARD_KEY.RESERVE_25:
+                    case STANDARD_KEY.RESERVE_26:
                         if (param.Language != MULTI_LANGUAGE.JP)
                         {
                             return null;

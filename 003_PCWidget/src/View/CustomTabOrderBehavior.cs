@@ -7,6 +7,7 @@ using System.Windows.Media;
 using PCWidget.Utility;
 using PCWidget.Communication;
 using PCWidget.ViewModel;
+using ComboBoxItem = System.Windows.Controls.ComboBoxItem;
 
 namespace PCWidget.View;
 

@@ -12,13 +12,13 @@ namespace PCWidget.View
 
         static JPKeyboardPanel()
         {
-            // Built once per type in enum order from ESC to K_SLASH; GetRect reads entries already
+            // Built once per type in enum order from ESC to RESERVED_7; GetRect reads entries already
             // added here, so every key must be added before any later key is placed.
             locationTable = new();
             locationTable.Clear();
             // Iterates every enum value in the range, so keys not valid for JP are still added,
             // with an empty Rect.
-            for (var k = USB_KEY_LOCATION_TABLE.ESC; k <= USB_KEY_LOCATION_TABLE.K_SLASH; k++)
+            for (var k = USB_KEY_LOCATION_TABLE.ESC; k <= USB_KEY_LOCATION_TABLE.RESERVED_7; k++)
             {
                 Rect rect = GetRect(k);
                 locationTable.Add(k, rect);
@@ -57,7 +57,7 @@ namespace PCWidget.View
             {
                 width = 72.0;
             }
-            else if ((location == USB_KEY_LOCATION_TABLE.ENTER) || (location == USB_KEY_LOCATION_TABLE.RIGHT_CTRL))
+            else if ((location == USB_KEY_LOCATION_TABLE.ENTER) || (location == USB_KEY_LOCATION_TABLE.CTRL_R))
             {
                 width = 56.0;
             }

@@ -19,7 +19,7 @@ namespace PCWidget.View
         /// Changing a child's Location re-arranges its parent panel. Children not yet parented are
         /// picked up on the next arrange.
         /// </summary>
-        public static readonly DependencyProperty LocationProperty = DependencyProperty.RegisterAttached("Location", typeof(USB_KEY_LOCATION_TABLE), typeof(KeyboardPanel), new FrameworkPropertyMetadata(USB_KEY_LOCATION_TABLE.INVAILD, OnLocationChanged));
+        public static readonly DependencyProperty LocationProperty = DependencyProperty.RegisterAttached("Location", typeof(USB_KEY_LOCATION_TABLE), typeof(KeyboardPanel), new FrameworkPropertyMetadata(USB_KEY_LOCATION_TABLE.UNDEFINED, OnLocationChanged));
 
         /// <summary>
         /// The outer size less the border on both sides, for example 756 - (2 + 2) = 752 by 294 - 4

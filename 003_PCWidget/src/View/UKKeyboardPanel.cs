@@ -16,7 +16,7 @@ namespace PCWidget.View
             // 1, so the order of Add calls matters.
             locationTable = new();
             locationTable.Clear();
-            for (var k = USB_KEY_LOCATION_TABLE.ESC; k <= USB_KEY_LOCATION_TABLE.K_SLASH; k++)
+            for (var k = USB_KEY_LOCATION_TABLE.ESC; k <= USB_KEY_LOCATION_TABLE.RESERVED_7; k++)
             {
                 Rect rect = GetRect(k);
                 locationTable.Add(k, rect);
@@ -51,7 +51,7 @@ namespace PCWidget.View
             {
                 width = 72.0;
             }
-            else if ((location == USB_KEY_LOCATION_TABLE.ENTER) || (location == USB_KEY_LOCATION_TABLE.RIGHT_CTRL))
+            else if ((location == USB_KEY_LOCATION_TABLE.ENTER) || (location == USB_KEY_LOCATION_TABLE.CTRL_R))
             {
                 width = 56.0;
             }

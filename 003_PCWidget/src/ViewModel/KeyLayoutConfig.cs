@@ -132,9 +132,9 @@ namespace PCWidget.ViewModel
             {
                 // All three dial locations share one name so the narrator reads one setting for
                 // the whole dial.
-                case USB_KEY_LOCATION_TABLE.VOLUME_DIAL_LEFT:
-                case USB_KEY_LOCATION_TABLE.VOLUME_DIAL:
-                case USB_KEY_LOCATION_TABLE.VOLUME_DIAL_RIGHT:
+                case USB_KEY_LOCATION_TABLE.VOLUME_DOWN:
+                case USB_KEY_LOCATION_TABLE.MUTE:
+                case USB_KEY_LOCATION_TABLE.VOLUME_UP:
                     return StringResources.STR_VOLUME_DIAL_SETTINGS;
                 default:
                     return base.ToString();

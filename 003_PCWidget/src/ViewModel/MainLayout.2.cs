@@ -39,7 +39,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("-")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D26,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.MINUS,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // スラッシュ
@@ -49,7 +49,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("/")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D72,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.SLASH,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // バックスラッシュ
@@ -59,7 +59,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("\\")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D45,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.BACK_SLASH,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // コンマ
@@ -69,7 +69,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo(",")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D70,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.COMMA,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // ピリオド
@@ -79,7 +79,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo(".")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D71,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.PERIOD,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // セミコロン
@@ -89,7 +89,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo(";")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D59,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.SEMICOLON,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // 左ブラケット
@@ -99,7 +99,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("[")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D43,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.BRACKET_LEFT,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // 右ブラケット
@@ -109,7 +109,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("]")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D44,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.BRACKET_RIGHT,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // クォート
@@ -119,7 +119,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("'")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D60,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.QUOTE,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
                 // バッククォート
@@ -129,7 +129,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("`")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D15,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.TILDE,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 ),
             };
@@ -156,7 +156,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F1")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D1,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F1,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -168,7 +168,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F2")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D2,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F2,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -180,7 +180,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F3")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D3,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F3,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -192,7 +192,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F4")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D4,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F4,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -204,7 +204,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F5")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D5,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F5,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -216,7 +216,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F6")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D6,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F6,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -228,7 +228,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F7")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D7,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F7,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -240,7 +240,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F8")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D8,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F8,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -252,7 +252,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F9")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D9,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F9,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -264,7 +264,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F10")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D10,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F10,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -276,7 +276,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F11")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D11,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F11,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -288,7 +288,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F12")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D12,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F12,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -300,7 +300,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F13")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D1,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F1,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -312,7 +312,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F14")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D2,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F2,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -324,7 +324,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F15")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D3,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F3,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -336,7 +336,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F16")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT, 0),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D4,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F4,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -348,7 +348,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F17")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D5,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F5,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -360,7 +360,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F18")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D6,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F6,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -372,7 +372,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F19")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D7,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F7,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -384,7 +384,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F20")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D8,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F8,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -396,7 +396,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F21")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D9,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F9,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -408,7 +408,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F22")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D10,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F10,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -420,7 +420,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F23")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D11,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F11,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -432,7 +432,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("F24")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D12,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.F12,
                     userKeyType, KeybindDeviceType.Keyboard | KeybindDeviceType.Mouse
                 )
             );
@@ -444,7 +444,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo("Fn+\r\nTab")
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D13,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.RESERVED_1,
                     userKeyType, KeybindDeviceType.Keyboard
                 )
             );
@@ -456,7 +456,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo(null, "KEYSILK_KEY_UP",false, -2.0d)
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D14,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.RESERVED_2,
                     userKeyType, KeybindDeviceType.Keyboard,KEY_LIST_FUNCTION_TYPE.INHERITANCE,Orientation.Vertical
                 )
             );
@@ -468,7 +468,7 @@ namespace PCWidget.ViewModel
                         new KeyLabelInfo(null, "KEYSILK_KEY_DOWN",false, -2.0d)
                     },
                     KEYSIZE.KEY_E28, new Placement(PlacementType.EDIT),
-                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.D31,
+                    KEYSIZE.KEY_E28, USB_KEY_LOCATION_TABLE.RESERVED_3,
                     userKeyType, KeybindDeviceType.Keyboard, KEY_LIST_FUNCTION_TYPE.INHERITANCE, Orientation.Vertical
                 )
             );

@@ -373,7 +373,7 @@ namespace PCWidget.Communication
                 {
                     Logger.Current.Exception(ex);
                     // PCPDコントローラからのコマンドだった場合は、HDMI変板切り替え時のリトライを行わず続行する
-                    if (!command.TargetDevice.IsPELROVANMonitor) break;
+                    if (!command.TargetDevice.IsINZONEMonitor) break;
                 }
                 // Waits between retries but wakes immediately when cancelled.
                 if (cancelEvent?.Wait(RETRY_COMMAND_INTERVAL) ?? true)

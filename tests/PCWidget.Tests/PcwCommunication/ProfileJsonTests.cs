@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json;
 using PCWidget.Communication;
 using PCWidget.Model;
 using Xunit;
@@ -29,6 +30,28 @@ namespace PCWidget.Tests.PcwCommunication
             var source = new KeyboardProfileCollection { new KeyboardProfile { Profile = PROFILE.TWO, Model = model, CurrentPreset = LIGHT_EFFECT.COLOR_CYCLE } };
             Assert.True(source.Export(path, PROFILE.TWO));
             return path;
+        }
+
+        [Fact]
+        public void SoundProfilesAreSavedAsAJsonArray()
+        {
+            var path = Path.Combine(folder, "sound", "SoundProfile.json");
+
+            new SoundProfileCollection { new SoundProfile { ProfileName = "Night", EQGain_125Hz = 4 } }.Export(path);
+
+            using var json = JsonDocument.Parse(File.ReadAllText(path));
+            var profile = Assert.Single(json.RootElement.EnumerateArray());
+            Assert.Equal("Night", profile.GetProperty("ProfileName").GetString());
+            Assert.Equal(4, profile.GetProperty("EQGain_125Hz").GetInt32());
+        }
+
+        [Fact]
+        public void SoundProfilesCannotBeSavedWhereAFileBlocksTheFolder()
+        {
+            var blocker = Path.Combine(folder, "sound");
+            File.WriteAllText(blocker, string.Empty);
+
+            Assert.ThrowsAny<IOException>(() => new SoundProfileCollection { new SoundProfile() }.Export(Path.Combine(blocker, "SoundProfile.json")));
         }
 
         [Fact]

@@ -955,7 +955,7 @@ namespace PCWidget.ViewModel
             NormalIcon = new BitmapImage(new Uri($"{iconFolderDir}PM_TAB_FPSPRO+_NORMAL.png", UriKind.Relative)),
             HoverIcon = new BitmapImage(new Uri($"{iconFolderDir}PM_TAB_FPSPRO+_NORMAL_HOVER.png", UriKind.Relative)),
             SelectedIcon = new BitmapImage(new Uri($"{iconFolderDir}PM_TAB_FPSPRO+_SELECTED.png", UriKind.Relative)),
-            SelectedHoverIcon = new BitmapImage(new Uri($"{iconFolderDir}PM_TAB_FPSPRO_SELECTED+_HOVER.png", UriKind.Relative)),
+            SelectedHoverIcon = new BitmapImage(new Uri($"{iconFolderDir}PM_TAB_FPSPRO+_SELECTED_HOVER.png", UriKind.Relative)),
             Tag = PRESET_MODES.FPS_PLUS
         };
         private static readonly PresetItem fpsPro = new PresetItem()

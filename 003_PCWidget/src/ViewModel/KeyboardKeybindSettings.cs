@@ -736,7 +736,8 @@ namespace PCWidget.ViewModel
             switch (assignedItem.Value.KeyType)
             {
                 case USER_KEY_TYPE.NO_FUNCTION:
-                case USER_KEY_TYPE.CONSUMER_KEY:
+                case USER_KEY_TYPE.STANDARD_KEY:
+                case USER_KEY_TYPE.SPECIAL_KEY:
                     return new AssignedKeySettingItem(keyItem,
                                                       editedItem: new KeyAssignItem(new KeyboardKeyItem(GetKeyboardLayoutInfo(assignedItem.Value.KeyCode1), false, false), KeyboardAssign.ASSIGN_TYPE.KEY)
                                                       );
@@ -805,7 +806,7 @@ namespace PCWidget.ViewModel
                                                                       functionType: KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                                                       keyLabelOrientation: System.Windows.Controls.Orientation.Horizontal),
                                                                       isChanged: false, isEditing: false)));
-                case USER_KEY_TYPE.CONSUMER_KEY_MEDIA_KEY:
+                case USER_KEY_TYPE.CONSUMER_KEY:
                     var mediaKeyCode = (MEDIA_SELECT_TYPE)assignedItem.Value.KeyCode1;
                     return new AssignedKeySettingItem(keyItem,
                                                       new MediaKeyAssignItem(new KeyboardKeyItem(new KeyboardLayoutInfo(
@@ -1178,7 +1179,7 @@ namespace PCWidget.ViewModel
                         if (mediaItem.KeyItem1 != null && !mediaItem.KeyItem1.IsEmpty(true))
                         {
                             mediaItem.EditedSettings.Clear();
-                            var setting = new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.CONSUMER_KEY_MEDIA_KEY,
+                            var setting = new KeyboardParam.KeySettingInfoElementValue(USER_KEY_TYPE.CONSUMER_KEY,
                                     (byte)mediaItem.KeyItem1.KeyLayoutInfo.KeyCode,
                                     0,
                                     0);

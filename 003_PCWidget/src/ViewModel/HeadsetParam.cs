@@ -263,7 +263,7 @@ namespace PCWidget.ViewModel
 
             private static void Unpack(byte[] param, int offset, out byte major, out ushort minor, out ushort build)
             {
-                uint value = BitConverter.ToUInt32(param, offset);
+                uint value = (uint)(param[offset] | (param[offset + 1] << 8) | (param[offset + 2] << 16) | (param[offset + 3] << 24));
                 major = (byte)(value & 0xFF);
                 minor = (ushort)((value >> 8) & 0xFFF);
                 build = (ushort)((value >> 20) & 0xFFF);

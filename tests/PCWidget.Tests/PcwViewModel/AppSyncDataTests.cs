@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -54,6 +53,15 @@ namespace PCWidget.Tests.PcwViewModel
             return path;
         }
 
+        private static bool IsForegroundApp(string foreground, string appPath, out AppSyncAppSetting found)
+        {
+            typeof(AppSyncData).GetField("foregroundAppPath", Private).SetValue(null, foreground);
+            var args = new object[] { appPath, null };
+            var result = (bool)typeof(AppSyncData).GetMethod("IsForegroundApp", Private).Invoke(null, args);
+            found = (AppSyncAppSetting)args[1];
+            return result;
+        }
+
         private static AppSyncSaveData[] ReadAsLoadDoes(string json)
         {
             var options = (JsonSerializerOptions)typeof(AppSyncData).GetField("jsonOptions", Private).GetValue(null);
@@ -72,21 +80,15 @@ namespace PCWidget.Tests.PcwViewModel
             AppSyncData.Current.Add(otherCopy);
             AppSyncData.Current.Add(byExeName);
             AppSyncData.Current.Add(exact);
-            typeof(AppSyncData).GetField("foregroundAppPath", Private).SetValue(null, foreground);
 
-            var args = new object[] { foreground, null };
-            var found = (bool)typeof(AppSyncData).GetMethod("IsForegroundApp", Private).Invoke(null, args);
-
-            Assert.True(found);
-            Assert.Same(byExeName, args[1]);
+            Assert.True(IsForegroundApp(foreground, foreground, out var found));
+            Assert.Same(byExeName, found);
 
             // Not the foreground app, or not running: no link applies.
-            typeof(AppSyncData).GetField("foregroundAppPath", Private).SetValue(null, Path.Combine(appData.Path, "desktop.exe"));
-            Assert.False((bool)typeof(AppSyncData).GetMethod("IsForegroundApp", Private).Invoke(null, new object[] { foreground, null }));
+            Assert.False(IsForegroundApp(Path.Combine(appData.Path, "desktop.exe"), foreground, out _));
             var notRunning = Path.Combine(appData.Path, "games", "not-running-" + Guid.NewGuid().ToString("N") + ".exe");
             AppSyncData.Current.Add(Entry(notRunning, notRunning));
-            typeof(AppSyncData).GetField("foregroundAppPath", Private).SetValue(null, notRunning);
-            Assert.False((bool)typeof(AppSyncData).GetMethod("IsForegroundApp", Private).Invoke(null, new object[] { notRunning, null }));
+            Assert.False(IsForegroundApp(notRunning, notRunning, out _));
         }
 
         [Theory]
@@ -105,6 +107,21 @@ namespace PCWidget.Tests.PcwViewModel
                 .Invoke(null, new object[] { foreground, Entry(appPath, appExePath) });
 
             Assert.Equal(expected, matches);
+        }
+
+        [Fact]
+        public void ChangedProfileListReselectsTheLinkedProfileOrFallsBackToNone()
+        {
+            MouseProfile Profile(PROFILE number) => new() { ProfileName = new KeyboardParam.ProfileNameElement { ProfileName = number.ToString() }, Profile = number, Model = string.Empty };
+            var link = Entry("/games/a/game.exe", "/games/a/game.exe", PROFILE.THREE);
+            AppSyncData.Current.Add(link);
+            var three = Profile(PROFILE.THREE);
+
+            AppSyncData.KeyboardMouseProfileCollectionChanged(new MouseProfileCollection { Profile(PROFILE.ONE), three }, null);
+            Assert.Same(three, link.SelectedMouseProfile);
+
+            AppSyncData.KeyboardMouseProfileCollectionChanged(new MouseProfileCollection { Profile(PROFILE.ONE) }, null);
+            Assert.Same(AppSyncData.DEFAULT_MOUSE_PROFILE, link.SelectedMouseProfile);
         }
 
         [Fact]

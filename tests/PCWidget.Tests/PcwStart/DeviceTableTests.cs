@@ -111,6 +111,24 @@ namespace PCWidget.Tests.PcwStart
             Assert.Null(left.ID);
         }
 
+        [Fact]
+        public void LatestMouseTakesTheTabAndTheEarlierOneComesBackWhenItLeaves()
+        {
+            const string mouse = @"HID\VID_054C&PID_0FB1\7&2A21&0&0000";
+            const string dongle = @"HID\VID_054C&PID_0FB2\7&2A22&0&0000";
+            var enumerator = NewInitializedEnumerator(out var events);
+            Call(enumerator, "AddHid", mouse);
+            events.Clear();
+
+            Call(enumerator, "AddHid", dongle);
+
+            Assert.Equal(new string[] { null, dongle }, events.ConvertAll(e => e.Item2.PortName));
+            events.Clear();
+            Call(enumerator, "RemoveHid", dongle);
+
+            Assert.Equal(new string[] { null, mouse }, events.ConvertAll(e => e.Item2.PortName));
+        }
+
         [Theory]
         [InlineData(@"HID\VID_054C&PID_0FFF\7&2A1F&0&0000")]
         [InlineData(@"HID\VID_046D&PID_0FB1\7&2A20&0&0000")]

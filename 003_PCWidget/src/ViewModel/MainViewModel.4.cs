@@ -535,11 +535,13 @@ namespace PCWidget.ViewModel
         }
 
         /// <summary>
-        /// The knob set to the INZONE volume steps the volume of the headset's output.
+        /// The knob set to the INZONE volume steps the volume of the headset's output; set to the
+        /// INZONE chat (up/down codes CONTROL3/CONTROL4), that of its chat output.
         /// </summary>
         private void VolumeDataReceived(object sender, VolumeKnobDataEventArgs e)
         {
-            var output = currentAudioEndpoint?.AudioEndpoints?.FirstOrDefault(x => x.DataFlow == DataFlow.Render && !x.DeviceFriendlyName.Contains(" - Chat"));
+            bool isChat = e.Volume is SPECIAL_KEY.INZONEHUB_CONTROL3 or SPECIAL_KEY.INZONEHUB_CONTROL4;
+            var output = currentAudioEndpoint?.AudioEndpoints?.FirstOrDefault(x => x.DataFlow == DataFlow.Render && x.DeviceFriendlyName.Contains(" - Chat") == isChat);
             if (output == null || HeadsetDevice == null)
             {
                 return;
@@ -551,9 +553,11 @@ namespace PCWidget.ViewModel
                 switch (e.Volume)
                 {
                     case SPECIAL_KEY.INZONEHUB_CONTROL1:
+                    case SPECIAL_KEY.INZONEHUB_CONTROL3:
                         device.AudioEndpointVolume.VolumeStepUp();
                         break;
                     case SPECIAL_KEY.INZONEHUB_CONTROL2:
+                    case SPECIAL_KEY.INZONEHUB_CONTROL4:
                         device.AudioEndpointVolume.VolumeStepDown();
                         break;
                 }

@@ -418,6 +418,12 @@ namespace PCWidget.ViewModel
         #endregion
 
         #region mouse
+        /// <summary>
+        /// The mouse or keyboard tab whose device came up in its boot loader: its page is the
+        /// not-completed update page, which offers the update again.
+        /// </summary>
+        private DeviceTabItemBase updateNotCompletedTab;
+
         private void MouseDeviceChanged(object sender, MouseDeviceChangedEventArgs e)
         {
             mouseUpdateNotification = true;
@@ -438,13 +444,10 @@ namespace PCWidget.ViewModel
             mouseErrorMessageViewModel.ErrorContent = null;
             var tab = new MouseDeviceTab(e);
             AddDeviceTab(tab);
-            if (mouseCommunication.IsOTA(e))
-            {
-                ShowDeviceError(tab, mouseErrorMessageViewModel, StringResources.STR_FIRMWARE_UPDATE_STATUS_NOT_COMPLETED, StringResources.STR_FIRMWARE_UPDATE_NOTE_NOT_COMPLETED_MOUSE);
-                return;
-            }
+            bool isOta = mouseCommunication.IsOTA(e);
             try
             {
+                // The boot loader is opened too: the update reads its protocol and product ID.
                 mouseCommunication.OpenPort(e);
                 mouseCommunication.StartAllGetCommand();
             }
@@ -452,6 +455,14 @@ namespace PCWidget.ViewModel
             {
                 Logger.Current.Exception(ex);
                 ShowDeviceError(tab, mouseErrorMessageViewModel, StringResources.STR_ERROR_TITLE_USB_PORT, StringResources.STR_ERROR_USB_PORT);
+                return;
+            }
+            if (isOta)
+            {
+                firmwareUpdateNotCompletedViewModel.CurrentMode = e.CommunicationProtocol == COMMUNICATION_PROTOCOL.MOUSE_MOUSE_BOOTLOADER
+                    ? FirmwareUpdateNotCompletedViewModel.UPDATE_VIEW_MODE.MOUSE_MOUSE : FirmwareUpdateNotCompletedViewModel.UPDATE_VIEW_MODE.MOUSE_DONGLE;
+                updateNotCompletedTab = tab;
+                ShowDeviceError(tab, mouseErrorMessageViewModel, null, null);
             }
         }
 
@@ -489,13 +500,9 @@ namespace PCWidget.ViewModel
             keyboardErrorMessageViewModel.ErrorContent = null;
             var tab = new KeyboardDeviceTab(e);
             AddDeviceTab(tab);
-            if (e.CommunicationProtocol == COMMUNICATION_PROTOCOL.KEYBOARD_BOOTLOADER)
-            {
-                ShowDeviceError(tab, keyboardErrorMessageViewModel, StringResources.STR_FIRMWARE_UPDATE_STATUS_NOT_COMPLETED, StringResources.STR_FIRMWARE_UPDATE_NOTE_NOT_COMPLETED_KEYBOARD);
-                return;
-            }
             try
             {
+                // The boot loader is opened too: the update reads its product ID.
                 keyboardCommunication.OpenPort(e);
                 keyboardCommunication.StartAllGetCommand();
             }
@@ -503,6 +510,13 @@ namespace PCWidget.ViewModel
             {
                 Logger.Current.Exception(ex);
                 ShowDeviceError(tab, keyboardErrorMessageViewModel, StringResources.STR_ERROR_TITLE_USB_PORT, StringResources.STR_ERROR_USB_PORT);
+                return;
+            }
+            if (e.CommunicationProtocol == COMMUNICATION_PROTOCOL.KEYBOARD_BOOTLOADER)
+            {
+                firmwareUpdateNotCompletedViewModel.CurrentMode = FirmwareUpdateNotCompletedViewModel.UPDATE_VIEW_MODE.KEYBOARD;
+                updateNotCompletedTab = tab;
+                ShowDeviceError(tab, keyboardErrorMessageViewModel, null, null);
             }
         }
 

@@ -29,6 +29,13 @@ namespace PCWidget.ViewModel
         /// </summary>
         public void ShowMessageDialog(StandardMessageDialogMessageArgs message, params object[] args)
         {
+            // Device replies and the updaters call this from worker threads; windows open on the UI thread.
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+            {
+                dispatcher.Invoke(() => ShowMessageDialog(message, args));
+                return;
+            }
             var viewModel = new StandardMessageDialogViewModel(new object[] { message }.Concat(args).ToArray());
             viewModel.DialogPage = new StandardMessageDialog();
             var window = new StandardMessageDialogWindow

@@ -403,7 +403,7 @@ namespace PCWidget.ViewModel
         }
 
         /// <summary>
-        /// Reads the update status of the selected monitor and signals ready when it is in.
+        /// Sets the update target of the selected monitor, reads its update status and signals when it is in.
         /// </summary>
         public void PrepairMonitorUpdate(bool isMain, AutoResetEvent ar)
         {
@@ -413,7 +413,8 @@ namespace PCWidget.ViewModel
                 ar.Set();
                 return;
             }
-            monitorDeviceCommunication.GetFeature("SOFTWARE_UPDATE", monitor, (r, c) => ar.Set());
+            monitorDeviceCommunication.SetFeatureForce("SOFTWARE_UPDATE", monitor, isMain ? SOFTWARE_UPDATE_TARGET.MAIN_SOC : SOFTWARE_UPDATE_TARGET.MT9052,
+                (r1, c1) => monitorDeviceCommunication.GetFeature("SOFTWARE_UPDATE", monitor, (r, c) => ar.Set()));
         }
         #endregion
 

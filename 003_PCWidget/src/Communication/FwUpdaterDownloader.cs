@@ -934,7 +934,8 @@ namespace PCWidget.Communication
 
         /// <summary>
         /// For headset, mouse and keyboard the device tab is removed, since the device goes away
-        /// after flashing and is found again. Monitors only have their tabs shown again.
+        /// after flashing and is found again. Monitors only have their tabs shown again; after a
+        /// main update they stay hidden and the page shown before the update comes back.
         /// </summary>
         private void DisplayPreviousView(bool isMonitorMainCompleteEvent)
         {
@@ -972,6 +973,13 @@ namespace PCWidget.Communication
                 }
                 mainViewModel.IsFwUpdating = false;
                 mainViewModel.MenuIsEnabled = true;
+                if (isMonitorMainCompleteEvent && previousView != null)
+                {
+                    // Queued after the page choice that IsFwUpdating starts, which would show the
+                    // not-completed page for the monitor's hidden menus.
+                    var view = previousView;
+                    Application.Current?.Dispatcher?.InvokeAsync(() => mainViewModel.CurrentPage = view);
+                }
                 previousView = null;
             }
         }

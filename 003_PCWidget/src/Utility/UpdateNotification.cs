@@ -7,7 +7,7 @@ namespace PCWidget.Utility
     internal class UpdateNotification : ToastNotificationBase
     {
         /// <summary>
-        /// Types with no message here, such as NOTIFY_SOUNDSETTING and NOTIFY_QUESTIONARE, return
+        /// Types with no message here, such as NOTIFY_QUESTIONARE, return
         /// without showing anything.
         /// </summary>
         public void ShowNotification(NotificationType type, string? val = null)
@@ -29,6 +29,10 @@ namespace PCWidget.Utility
 
                 case NotificationType.NOTIFY_UPDATE_APP:
                     msg = StringResources.STR_NOTIFICATION_UPDATE_APP;
+                    break;
+
+                case NotificationType.NOTIFY_SOUNDSETTING:
+                    msg = StringResources.STR_NOTIFICATION_SOUND_SETTINGS;
                     break;
 
                 case NotificationType.NOTIFY_CHANGING_CASE_LOW_BATTERY:

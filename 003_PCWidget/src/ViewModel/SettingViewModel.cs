@@ -74,6 +74,7 @@ namespace PCWidget.ViewModel
                       if (StandardDialogResult == true)
                       {
                           UpdateButtonCallback = OnUpdateButtonCallback;
+                          PcWidgetUpdaterDownloader.Current.UpdateTask();
                       }
                   }));
             }

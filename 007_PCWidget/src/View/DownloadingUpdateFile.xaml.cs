@@ -11,6 +11,7 @@ namespace PCWidget.View
         public DownloadingUpdateFile()
         {
             InitializeComponent();
+            Communication.PcWidgetUpdaterDownloader.Current.DownloadingView = this;
         }
 
         /// <summary>
@@ -21,6 +22,8 @@ namespace PCWidget.View
             // Collapsed hides the control and frees its layout space, but the control stays
             // loaded.
             this.Visibility = Visibility.Collapsed;
+            // Shown as a dialog page: its window closes with it.
+            if (DataContext is ViewModel.DialogViewModelBase vm && !vm.CloseWindow) vm.CloseWindow = true;
         }
 
     }

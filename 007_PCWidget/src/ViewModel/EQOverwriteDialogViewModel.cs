@@ -31,6 +31,16 @@ namespace PCWidget.ViewModel
         public EQOverwriteDialogViewModel():base()
         {
             LOG.Info();
+            OKButtonCommand = new Utility.RelayCommand(_ => Close(true));
+            CancelButtonCommand = new Utility.RelayCommand(_ => Close(false));
+        }
+
+        // The check box answers Yes (show the prompt no more) or No.
+        private void Close(bool result)
+        {
+            Result = result;
+            CallbackParam = IsDialogCheckBoxChecked ? DialogCallbackParam.Yes : DialogCallbackParam.No;
+            CloseWindow = true;
         }
     }
 }

@@ -56,8 +56,7 @@ namespace PCWidget.Utility
                     return;
             }
 
-            // The builder belongs to this instance, so each call appends another text line and
-            // argument to those added before.
+            // The builder belongs to this instance, so callers take a new instance per toast.
             TcBuilder.AddText(msg);
             // The argument key is the enum name, and val may be null.
             TcBuilder.AddArgument(type.ToString(), val);

@@ -597,6 +597,7 @@ namespace PCWidget.ViewModel
             HeadsetDevice.NameForQuestionaire = hsInfo.ModelName.Replace("HDX-", "YY");
 
             CheckQuestionnaire();
+            settingViewModel.CheckShowProductResistDialog(hsInfo.ModelName, true, DEVICE_TYPE.HeadsetRX | DEVICE_TYPE.HeadsetTX);
 
             // The low battery toast is shown at most once per connection. HciDeviceChanged and the
             // disconnect handler re-arm it.

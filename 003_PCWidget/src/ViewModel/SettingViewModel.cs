@@ -257,9 +257,10 @@ namespace PCWidget.ViewModel
 
                     Task.Run(() =>
                     {
-                        // Waits on ProductResistWaiting, which OnPrivacyCallback sets. The
+                        // Waits on ProductResistWaiting, which OnPrivacyCallback sets, or the
+                        // server check when the privacy choice is already stored. The
                         // registration dialog therefore never appears before the privacy dialog
-                        // has closed, and never at all if that callback never runs.
+                        // has closed.
                         ProductResistWaiting.Wait();
 
                         Application.Current.Dispatcher.Invoke(() =>

@@ -73,8 +73,8 @@ namespace PCWidget.ViewModel
                       // must be modal for the Yes answer to be seen here.
                       if (StandardDialogResult == true)
                       {
-                          UpdateButtonCallback = OnUpdateButtonCallback;
                           PcWidgetUpdaterDownloader.Current.UpdateTask();
+                          UpdateButtonCallback = OnUpdateButtonCallback;
                       }
                   }));
             }

@@ -1480,8 +1480,7 @@ namespace PCWidget.ViewModel
         /// <summary>
         /// This guards edits to a single band. Under Custom, or while a preset is being applied,
         /// the value is stored directly. Under a fixed preset, changing a band turns the current
-        /// curve into Custom. When the prompt may be shown, this call only opens it and returns
-        /// false, so the user has to make the change again after answering.
+        /// curve into Custom. When the prompt may be shown, it opens modally and its answer decides.
         /// </summary>
         private bool SetEQ(ref int field, int value, [CallerMemberName] string propertyName = null)
         {
@@ -1502,8 +1501,7 @@ namespace PCWidget.ViewModel
                     {
                         toCustomDialogResult = true;
                     }
-                    // This is reached only when the prompt is switched off, because the branch
-                    // above always sets the flag to false.
+                    // Set by the prompt's answer, or true when the prompt is switched off.
                     if(toCustomDialogResult)
                     {
                         // The new value is stored before the snapshot is taken, so the Custom

@@ -140,9 +140,9 @@ namespace PCWidget.View
         {
             if( e.NewValue is Action<bool?, DialogCallbackParam, object> callback )
             {
-                // Opened once the current work is done, so a callback that arms the next dialog
-                // opens it after the current one has closed.
-                target.Dispatcher.BeginInvoke( new Action( () => OpenDialog( target, callback ) ) );
+                // Opened at once and modally, so the code that armed it reads the answer on its next
+                // line; a callback that arms the next dialog runs after the current one has closed.
+                OpenDialog( target, callback );
             }
         }
 

@@ -7,7 +7,7 @@ namespace PCWidget.Utility
     internal class UpdateNotification : ToastNotificationBase
     {
         /// <summary>
-        /// Types with no message here, such as NOTIFY_SOUNDSETTING and NOTIFY_QUESTIONARE, return
+        /// Types with no message here, such as NOTIFY_QUESTIONARE, return
         /// without showing anything.
         /// </summary>
         public void ShowNotification(NotificationType type, string? val = null)
@@ -31,6 +31,10 @@ namespace PCWidget.Utility
                     msg = StringResources.STR_NOTIFICATION_UPDATE_APP;
                     break;
 
+                case NotificationType.NOTIFY_SOUNDSETTING:
+                    msg = StringResources.STR_NOTIFICATION_SOUND_SETTINGS;
+                    break;
+
                 case NotificationType.NOTIFY_CHANGING_CASE_LOW_BATTERY:
                     msg = StringResources.STR_NOTIFICATION_CHARGING_CASE_LOW_BATTERY;
                     break;
@@ -52,8 +56,7 @@ namespace PCWidget.Utility
                     return;
             }
 
-            // The builder belongs to this instance, so each call appends another text line and
-            // argument to those added before.
+            // The builder belongs to this instance, so callers take a new instance per toast.
             TcBuilder.AddText(msg);
             // The argument key is the enum name, and val may be null.
             TcBuilder.AddArgument(type.ToString(), val);

@@ -1,3 +1,5 @@
+using PCWidget.Communication;
+using System.IO;
 using System.Windows.Controls;
 
 namespace PCWidget.View
@@ -10,6 +12,13 @@ namespace PCWidget.View
         public PrivacyPolicyFromSettingView()
         {
             InitializeComponent();
+
+            // The privacy policy downloaded from the server (the dialog opens only when it exists)
+            if (File.Exists(EciaServerProtocol.PpDescriptionPath))
+            {
+                using Stream stream = File.OpenRead(EciaServerProtocol.PpDescriptionPath);
+                TextField.Selection.Load(stream, System.Windows.DataFormats.Rtf);
+            }
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 namespace PCWidget.Tests.FwHid
@@ -10,25 +8,8 @@ namespace PCWidget.Tests.FwHid
     /// application data folder.
     /// </summary>
     [CollectionDefinition(Name, DisableParallelization = true)]
-    public class FwHidCollection : ICollectionFixture<FwHidCollection.AppDataFolder>
+    public class FwHidCollection : ICollectionFixture<TempAppDataFolder>
     {
         public const string Name = "FwHid";
-
-        public class AppDataFolder : IDisposable
-        {
-            private readonly string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            public readonly string Path = Directory.CreateTempSubdirectory("fwhid-appdata").FullName;
-
-            public AppDataFolder()
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path);
-            }
-
-            public void Dispose()
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
-                Directory.Delete(Path, true);
-            }
-        }
     }
 }

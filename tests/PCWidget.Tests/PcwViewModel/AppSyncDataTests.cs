@@ -21,9 +21,9 @@ namespace PCWidget.Tests.PcwViewModel
     public class AppSyncDataTests : IDisposable
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static;
-        private readonly PcwViewModelCollection.AppDataFolder appData;
+        private readonly TempAppDataFolder appData;
 
-        public AppSyncDataTests(PcwViewModelCollection.AppDataFolder appData)
+        public AppSyncDataTests(TempAppDataFolder appData)
         {
             this.appData = appData;
         }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 namespace PCWidget.Tests.PcwViewModel
@@ -10,25 +8,8 @@ namespace PCWidget.Tests.PcwViewModel
     /// folder.
     /// </summary>
     [CollectionDefinition(Name, DisableParallelization = true)]
-    public class PcwViewModelCollection : ICollectionFixture<PcwViewModelCollection.AppDataFolder>
+    public class PcwViewModelCollection : ICollectionFixture<TempAppDataFolder>
     {
         public const string Name = "PcwViewModel";
-
-        public class AppDataFolder : IDisposable
-        {
-            private readonly string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            public readonly string Path = Directory.CreateTempSubdirectory("pcwvm-appdata").FullName;
-
-            public AppDataFolder()
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path);
-            }
-
-            public void Dispose()
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
-                Directory.Delete(Path, true);
-            }
-        }
     }
 }

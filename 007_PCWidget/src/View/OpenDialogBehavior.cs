@@ -151,12 +151,6 @@ namespace PCWidget.View
         /// </summary>
         private static void OpenDialog( DependencyObject target, Action<bool?, DialogCallbackParam, object> callback )
         {
-            // Cleared or re-armed in the meantime.
-            if( !Equals( GetCallback( target ), callback ) )
-            {
-                return;
-            }
-
             var window = (Window)Activator.CreateInstance( GetWindowType( target ) );
             var exParam = GetExParam( target );
             var viewModelType = GetViewModelType( target );

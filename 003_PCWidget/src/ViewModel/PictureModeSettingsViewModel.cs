@@ -306,9 +306,8 @@ namespace PCWidget.ViewModel
             }
         }
         /// <summary>
-        /// Derived from CrossHairValue: on whenever the value is nonzero. The empty setter lets a
-        /// two-way binding exist without sending anything. The real change goes through
-        /// CrossHairValue.
+        /// Derived from CrossHairValue: on whenever the value is nonzero, and raised with it. Writes
+        /// are ignored, so the views bind it one-way. The real change goes through CrossHairValue.
         /// </summary>
         public bool CrossHairSwitch
         {
@@ -1174,10 +1173,12 @@ namespace PCWidget.ViewModel
                 case "CROSS_HAIR":
                     crossHairValue = (CROSS_HAIR)Enum.ToObject(typeof(CROSS_HAIR), SelectedMonitorDeviceParam[vcp].LowByte);
                     RaisePropertyChanged(nameof(CrossHairValue));
+                    RaisePropertyChanged(nameof(CrossHairSwitch));
                     break;
                 case "TIMER":
                     timerValue = (TIMER)Enum.ToObject(typeof(TIMER), SelectedMonitorDeviceParam[vcp].LowByte);
                     RaisePropertyChanged(nameof(TimerValue));
+                    RaisePropertyChanged(nameof(TimerSwitch));
                     break;
                 case "BRIGHTNESS":
                     brightness = SelectedMonitorDeviceParam[vcp].LowByte;

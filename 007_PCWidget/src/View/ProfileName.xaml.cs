@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using PCWidget.ViewModel;
 
 namespace PCWidget.View
 {
@@ -10,6 +11,18 @@ namespace PCWidget.View
         public ProfileName()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Both dialog view models check the typed name in their own OnTextChanged.
+        /// </summary>
+        private void OnTextChanged(object sender, TextChangedEventArgs e)
+        {
+            switch (DataContext)
+            {
+                case ProfileNameViewModel vm: vm.OnTextChanged(sender, e); break;
+                case KeyboardMouseProfileNameViewModel vm: vm.OnTextChanged(sender, e); break;
+            }
         }
     }
 }

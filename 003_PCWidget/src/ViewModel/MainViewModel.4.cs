@@ -74,9 +74,10 @@ namespace PCWidget.ViewModel
                         headsetSettingsViewModel.UpdateParamTableProperties();
                         break;
                     default:
-                        // The settings page reads its values from the shared parameters, so all of
-                        // its bindings are refreshed.
+                        // The settings and sound pages read their values from the shared
+                        // parameters, so all of their bindings are refreshed.
                         headsetSettingsViewModel.RaisePropertyChanged(string.Empty);
+                        soundQualitySettingsViewModel.RaisePropertyChanged(string.Empty);
                         break;
                 }
             });

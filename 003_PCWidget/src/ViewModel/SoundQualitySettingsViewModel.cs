@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
@@ -109,7 +110,29 @@ namespace PCWidget.ViewModel
         private bool isHRTFChanging;
 
         public string ID;
-        public AudioControl AudioControl { get => audioControl; set => audioControl = value; }
+        public AudioControl AudioControl
+        {
+            get => audioControl;
+            set
+            {
+                audioControl = value;
+                if (audioControl != null)
+                {
+                    // The mic volume box follows the control both ways, and the mic counts as
+                    // enabled while the control has one.
+                    MicVolume = audioControl.ToReactivePropertyAsSynchronized(x => x.MicVolume);
+                    MicDeviceEnabled = audioControl.ObserveProperty(x => x.HasMic).ToReadOnlyReactiveProperty();
+                    MicVisibility = MicDeviceEnabled.Select(x => x ? Visibility.Visible : Visibility.Collapsed).ToReadOnlyReactiveProperty();
+                    MicVolume.Pairwise().Subscribe(OnMicVolumePairChanged);
+                    // Before a control is set the mic counts as disabled, so the first pair starts
+                    // from false and the button image and the status icon show the control's state.
+                    MicDeviceEnabled.StartWith(false).Pairwise().Subscribe(OnMicDeviceEnabledChanged);
+                    RaisePropertyChanged(nameof(MicVolume));
+                    RaisePropertyChanged(nameof(MicDeviceEnabled));
+                    RaisePropertyChanged(nameof(MicVisibility));
+                }
+            }
+        }
 
         public SoundProfileCollection SoundProfiles { get; }
 

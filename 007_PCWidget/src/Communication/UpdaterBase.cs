@@ -294,6 +294,7 @@ namespace PCWidget.Communication
 			return "";
 		}
 
+		// 先頭のキー行 (__eaid, __daid, __digest) を改行ごと取り出す。本文はその直後から始まる
 		protected byte[] GetBodyByteFromBytes(byte[] source)
 		{
 			byte CR = (byte)'\r';
@@ -304,7 +305,7 @@ namespace PCWidget.Communication
 			for (int i = 0; i < source.Length; ++i) {
 				if (newLineStartFlag == false) {
 					mixedList.Add(source[i]);
-					if ((source[i] == LF) || (source[i] == CR)) {
+					if (source[i] == LF) {
 						newLineStartFlag = true;
 					}
 				}
@@ -314,9 +315,10 @@ namespace PCWidget.Communication
 					if (GetKeyValueFromString(Encoding.UTF8.GetString(source, i, (endIndex - i)), strEaidKey) == "" &&
 						GetKeyValueFromString(Encoding.UTF8.GetString(source, i, (endIndex - i)), strDaidKey) == "" &&
 						GetKeyValueFromString(Encoding.UTF8.GetString(source, i, (endIndex - i)), strDigestKey) == "") {
-						newLineStartFlag = false;
-						mixedList.Add(source[i]);
+						break;
 					}
+					newLineStartFlag = false;
+					mixedList.Add(source[i]);
 				}
 			}
 			return mixedList.ToArray();
@@ -457,8 +459,8 @@ namespace PCWidget.Communication
 			EAID_TYPE eaidType = EAID_TYPE.EAID_INVALID;
 			DAID_TYPE daidType = DAID_TYPE.DAID_INVALID;
 			{
-				string eaid = GetKeyValueFromString(head_str, strEaidKey);
-				string daid = GetKeyValueFromString(head_str, strDaidKey);
+				string eaid = GetKeyValueFromString(head_str, strEaidKey).Replace("\n", "").Replace("\r", "");
+				string daid = GetKeyValueFromString(head_str, strDaidKey).Replace("\n", "").Replace("\r", "");
 
 				// EAIDとDAIDの有効性チェック 認めないものが見つかる、または取得できなかったら終了
 				if (eaid == "") {

@@ -1,4 +1,10 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
 using PCWidget.Communication;
 using PCWidget.ViewModel;
 using Xunit;
@@ -67,6 +73,55 @@ namespace PCWidget.Tests.PcwStart
             {
                 Assert.EndsWith(expectedEnd, fileName);
             }
+        }
+
+        private class InformationFileUpdater : UpdaterBase
+        {
+            public Task<VERSION_COMPARE_RESULT> Check(string url, string fileName, string currentVersion) =>
+                _getUpdaterAvailable(url, fileName, currentVersion);
+        }
+
+        /// <summary>
+        /// The information file starts with the key lines, each the key followed at once by its
+        /// value (__eaidnone); the body after them is digest-checked and chooses the update. A
+        /// device older than the body's version gets the update and its URL, an equal one none,
+        /// and an unknown __eaid leaves no information at all.
+        /// </summary>
+        [Theory]
+        [InlineData("none", "\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE, "https://download.example/fw-1.2.0.zip")]
+        [InlineData("none", "\r\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE, "https://download.example/fw-1.2.0.zip")]
+        [InlineData("none", "\n", "1.2.0", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED, "https://download.example/fw-1.2.0.zip")]
+        [InlineData("xor", "\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED, "")]
+        public async Task InformationFileHeaderIsReadAndItsBodyChoosesTheUpdate(string eaid, string lineEnd, string currentVersion,
+            UpdaterBase.VERSION_COMPARE_RESULT expected, string expectedUrl)
+        {
+            string body = "[update]" + lineEnd + "<version>1.2.0</version>" + lineEnd +
+                "<updateurl>https://download.example/fw-1.2.0.zip</updateurl>" + lineEnd +
+                "<updatecondition>less</updatecondition>" + lineEnd;
+            string digest = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(body))).ToLowerInvariant();
+            byte[] file = Encoding.UTF8.GetBytes("__eaid" + eaid + lineEnd + "__daidmd5" + lineEnd + "__digest" + digest + lineEnd + body);
+
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            port.Stop();
+            using var server = new HttpListener();
+            server.Prefixes.Add(url);
+            server.Start();
+            var serve = Task.Run(async () =>
+            {
+                var context = await server.GetContextAsync();
+                context.Response.ContentLength64 = file.Length;
+                await context.Response.OutputStream.WriteAsync(file);
+                context.Response.Close();
+            });
+            string fileName = Path.Combine(Directory.CreateTempSubdirectory("pcwidget-info").FullName, "FwUpInfo");
+            var updater = new InformationFileUpdater();
+
+            Assert.Equal(expected, await updater.Check(url + "info.xml", fileName, currentVersion));
+            Assert.Equal(expectedUrl, updater.GetDownloadUrl(fileName));
+            await serve;
+            Directory.Delete(Path.GetDirectoryName(fileName), true);
         }
     }
 }

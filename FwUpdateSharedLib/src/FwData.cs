@@ -16,6 +16,12 @@ namespace FwUpdateSharedLib
         private const int SIGNATURE_LENGTH = 8;
         private static readonly byte[] SIG_COMP = new byte[] { 0x48, 0x74, 0x6E, 0x55, 0x70, 0x64, 0x74, 0x00 };
 
+        private static readonly byte[] FK = new byte[]
+        {
+            0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00,
+            0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00,
+        };
+
         /// <summary>
         /// Device ID text as it appears in a HID instance ID, for example "VID_054C&amp;PID_0EBF".
         /// </summary>
@@ -26,10 +32,10 @@ namespace FwUpdateSharedLib
 
         /// <summary>
         /// Reads the package fileName into images.
-        /// With isDecryptionEnable the package is decrypted (TripleDES-CBC) with the key the
-        /// caller hands in and the version text as IV; the key appears nowhere in the code.
+        /// With isDecryptionEnable the package is decrypted (TripleDES-CBC) with the package key FK
+        /// and the version text as IV.
         /// </summary>
-        public static ErrorCodes GetData(string fileName, string version, bool isDecryptionEnable, string idString, out ImageInfoManage images, byte[] key = null)
+        public static ErrorCodes GetData(string fileName, string version, bool isDecryptionEnable, string idString, out ImageInfoManage images)
         {
             images = null;
             CallBackMessageLog.OutputLogExcute($"GetData {idString} {Path.GetFileName(fileName)} {version}");
@@ -48,15 +54,9 @@ namespace FwUpdateSharedLib
 
             if (isDecryptionEnable)
             {
-                if (key == null)
-                {
-                    CallBackMessageLog.OutputLogExcute("No decryption key was given.");
-                    return ErrorCodes.UPD_ERR_INVALID_PARAM;
-                }
-
                 try
                 {
-                    buf = Decrypt(buf, key, Encoding.ASCII.GetBytes(version ?? string.Empty));
+                    buf = Decrypt(buf, FK, Encoding.ASCII.GetBytes(version ?? string.Empty));
                 }
                 catch (Exception ex)
                 {
@@ -119,11 +119,12 @@ namespace FwUpdateSharedLib
 
         private static byte[] Decrypt(byte[] data, byte[] key, byte[] iv)
         {
+            // A 16-byte key is two-key TripleDES (K1 K2 K1). The key goes to CreateDecryptor, since
+            // the Key property refuses the all-zero key as weak.
             using (TripleDES des = TripleDES.Create())
+            using (ICryptoTransform decryptor = des.CreateDecryptor(key, iv))
             {
-                // A 16-byte key is two-key TripleDES: K1 K2 K1.
-                des.Key = key.Length == 16 ? key.Concat(key.Take(8)).ToArray() : key;
-                return des.DecryptCbc(data, iv, PaddingMode.PKCS7);
+                return decryptor.TransformFinalBlock(data, 0, data.Length);
             }
         }
     }

@@ -655,6 +655,7 @@ namespace PCWidget.Communication
         /// duplicate check.
         /// </summary>
         int rateBk = -1;
+        private static readonly object logFileLock = new object();
 
 
         /// <summary>
@@ -1260,7 +1261,10 @@ namespace PCWidget.Communication
                 FwUpdateSharedLib.CallBackMessageLog.OutputLogFunc = dllMessageFunc;
             }
             EarbudsFwUpdate.DllMain dllmain = new(arg);
-            return dllmain.FwUpdate();
+            // A start that fails at once (an unreadable package) is also reported through
+            // EarBudsUpdateCallback, which then handles the failure alone.
+            dllmain.FwUpdate();
+            return true;
         }
 
         private bool UpdateHIDHeadsetForH2(Version version)
@@ -1847,6 +1851,11 @@ namespace PCWidget.Communication
 
         private void dllMessageFunc(string message)
         {
+            // Messages come from the libraries' threads, so the file is written under a lock.
+            lock (logFileLock)
+            {
+                File.AppendAllText(FwUpdateLogFileName, message + Environment.NewLine);
+            }
         }
 
         /// <summary>

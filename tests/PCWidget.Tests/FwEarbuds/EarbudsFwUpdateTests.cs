@@ -60,7 +60,7 @@ namespace PCWidget.Tests.FwEarbuds
             return new DllMain(new DllMainArgs
             {
                 FileName = Package(),
-                IsDecryptionEnable = false,
+                IsDecryptionEnable = true,
                 Version = "01.02.03",
                 VID = VID,
                 PID = PID,
@@ -153,14 +153,14 @@ namespace PCWidget.Tests.FwEarbuds
         }
 
         /// <summary>
-        /// Plain package (no encryption): the dongle image and the earbuds image.
+        /// Package of the dongle image and the earbuds image, encrypted as 003 has 004 read it.
         /// </summary>
         private string Package()
         {
             var package = new PackageFile()
                 .Add("AB1565_dgl", false, PackageFile.Revision(1, 1, 0), FotaBinHeader.Build("DONGLE", "1.1.0", "AB1565", AirohaFotaPackageType.DONGLE, DongleImage))
                 .Add("GTW_buds", true, PackageFile.Revision(PackageVersion.Major, PackageVersion.Minor, PackageVersion.Build), EarbudsImage);
-            return PackageFile.WriteZip(dir, package.Plain());
+            return PackageFile.WriteZip(dir, PackageFile.Encrypt(package.Plain(), PackageFile.Key, "01.02.03"));
         }
     }
 }

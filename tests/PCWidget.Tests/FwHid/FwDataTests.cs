@@ -10,7 +10,6 @@ namespace PCWidget.Tests.FwHid
     [Collection(FwHidCollection.Name)]
     public class FwDataTests : IDisposable
     {
-        private static readonly byte[] Key = Encoding.ASCII.GetBytes("0123456789ABCDEF");
         private readonly string dir = Directory.CreateTempSubdirectory("fwdata").FullName;
 
         public void Dispose() => Directory.Delete(dir, true);
@@ -25,9 +24,9 @@ namespace PCWidget.Tests.FwHid
         public void GetData_ReadsTheImagesOfAPackage(bool encrypted)
         {
             byte[] plain = TwoImages().Plain();
-            string file = PackageFile.WriteZip(dir, encrypted ? PackageFile.Encrypt(plain, Key, "01.02.03") : plain);
+            string file = PackageFile.WriteZip(dir, encrypted ? PackageFile.Encrypt(plain, PackageFile.Key, "01.02.03") : plain);
 
-            var err = FwData.GetData(file, "01.02.03", encrypted, FwData.GetIDString(0x054C, 0x0EBF), out ImageInfoManage images, Key);
+            var err = FwData.GetData(file, "01.02.03", encrypted, FwData.GetIDString(0x054C, 0x0EBF), out ImageInfoManage images);
 
             Assert.Equal(ErrorCodes.OK, err);
             Assert.Equal(2, images.Entries.Length);
@@ -68,7 +67,7 @@ namespace PCWidget.Tests.FwHid
                 File.WriteAllBytes(file, content);
             }
 
-            var err = FwData.GetData(file, "01.02.03", encrypted, FwData.GetIDString(0x054C, 0x0EBF), out ImageInfoManage images, Key);
+            var err = FwData.GetData(file, "01.02.03", encrypted, FwData.GetIDString(0x054C, 0x0EBF), out ImageInfoManage images);
 
             Assert.Equal(expected, err);
             Assert.Null(images);

@@ -14,6 +14,10 @@ namespace PCWidget.Tests.FwHid
     /// </summary>
     internal sealed class HeadsetDevice : IDisposable
     {
+        /// <summary>
+        /// The package version as 003 passes it (1.1.0).
+        /// </summary>
+        public const string Version = "01.01.00";
         public readonly FotaDevice Device;
         public readonly string Dir = Directory.CreateTempSubdirectory("fwhid").FullName;
         public static readonly byte[] DongleFw = { 0xD0, 0xD1, 0xD2, 0xD3, 0xD4, 0xD5, 0xD6, 0xD7, 0xD8, 0xD9, 0xDA, 0xDB, 0xDC, 0xDD, 0xDE, 0xDF, 0xE0, 0xE1, 0xE2, 0xE3, 0xE4 };
@@ -30,7 +34,7 @@ namespace PCWidget.Tests.FwHid
 
         /// <summary>
         /// Package with the dongle image and one headset image, or two for a dual-chip headset
-        /// (partner first, as its entry order may be).
+        /// (partner first, as its entry order may be), encrypted as 003 has the libraries read it.
         /// </summary>
         public string Package(bool dualChip = false)
         {
@@ -41,14 +45,14 @@ namespace PCWidget.Tests.FwHid
                 package.Add("AB1571_dual", true, PackageFile.Revision(1, 1, 0), FotaBinHeader.Build("HEADSET_PARTNER", "1.1.0", "AB1571", AirohaFotaPackageType.HEADSET, PartnerFw));
             }
             package.Add("AB1577am_du", true, PackageFile.Revision(1, 1, 0), FotaBinHeader.Build("HEADSET", "1.1.0", "AB1577", AirohaFotaPackageType.HEADSET, HeadsetFw));
-            return PackageFile.WriteZip(Dir, package.Plain());
+            return PackageFile.WriteZip(Dir, PackageFile.Encrypt(package.Plain(), PackageFile.Key, Version));
         }
 
         public string DamagedPackage()
         {
             byte[] plain = new PackageFile().Add("AB1565_dgl", false, 0, DongleFw).Plain();
             plain[0] ^= 0xFF;
-            return PackageFile.WriteZip(Dir, plain);
+            return PackageFile.WriteZip(Dir, PackageFile.Encrypt(plain, PackageFile.Key, Version));
         }
 
         /// <summary>

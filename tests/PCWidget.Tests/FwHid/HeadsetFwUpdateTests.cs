@@ -18,8 +18,8 @@ namespace PCWidget.Tests.FwHid
         private static HeadSet.DllMainArgs Args(string file, BlockingCollection<HeadSet.ProgressArgs> reports) => new()
         {
             FileName = file,
-            IsDecryptionEnable = false,
-            Version = "01.01.00",
+            IsDecryptionEnable = true,
+            Version = HeadsetDevice.Version,
             VID = 0x054C,
             PID = 0x0EBF,
             Progress = reports.Add,

@@ -23,8 +23,8 @@ namespace PCWidget.Tests.FwHid
         private static H2.DllMainArgs Args(string file, BlockingCollection<H2.ProgressArgs> reports) => new()
         {
             FileName = file,
-            IsDecryptionEnable = false,
-            Version = "01.01.00",
+            IsDecryptionEnable = true,
+            Version = HeadsetDevice.Version,
             VID = VID,
             PID = PID,
             Progress = reports.Add,

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -14,6 +13,11 @@ namespace PCWidget.Tests.FwHid
     internal class PackageFile
     {
         private static readonly byte[] SIG_COMP = { 0x48, 0x74, 0x6E, 0x55, 0x70, 0x64, 0x74, 0x00 };
+
+        /// <summary>
+        /// FwData's package key: 16 zero bytes.
+        /// </summary>
+        public static readonly byte[] Key = new byte[16];
 
         private readonly List<(string name, bool isRx, uint revision, byte[] data)> images = new();
 
@@ -53,8 +57,8 @@ namespace PCWidget.Tests.FwHid
         public static byte[] Encrypt(byte[] plain, byte[] key, string version)
         {
             using var des = TripleDES.Create();
-            des.Key = key.Concat(key.Take(8)).ToArray();
-            return des.EncryptCbc(plain, Encoding.ASCII.GetBytes(version), PaddingMode.PKCS7);
+            using var encryptor = des.CreateEncryptor(key, Encoding.ASCII.GetBytes(version));
+            return encryptor.TransformFinalBlock(plain, 0, plain.Length);
         }
 
         public static string WriteZip(string dir, byte[] content)

@@ -226,14 +226,14 @@ namespace PCWidget.Communication
 			}
 		}
 
-		// バージョン文字列 ("1.0.2.0" など) を数値の組として比べる。a が新しければ 1、同じなら 0、古ければ -1
+		// バージョン文字列 ("1.0.2.0", マウス・キーボードの "1.0.0.B" など) の各部を16進数として比べる (10進数の部分も大小の順は同じ)。a が新しければ 1、同じなら 0、古ければ -1
 		protected static int CompareVersion(string a, string b)
 		{
 			string[] pa = a.Trim().Split('.');
 			string[] pb = b.Trim().Split('.');
 			for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++) {
-				long va = i < pa.Length && long.TryParse(pa[i], out long x) ? x : 0;
-				long vb = i < pb.Length && long.TryParse(pb[i], out long y) ? y : 0;
+				long va = i < pa.Length && long.TryParse(pa[i], System.Globalization.NumberStyles.HexNumber, null, out long x) ? x : 0;
+				long vb = i < pb.Length && long.TryParse(pb[i], System.Globalization.NumberStyles.HexNumber, null, out long y) ? y : 0;
 				if (va != vb) {
 					return va > vb ? 1 : -1;
 				}

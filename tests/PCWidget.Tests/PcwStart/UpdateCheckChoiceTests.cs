@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
@@ -77,26 +78,20 @@ namespace PCWidget.Tests.PcwStart
 
         private class InformationFileUpdater : UpdaterBase
         {
-            public Task<VERSION_COMPARE_RESULT> Check(string url, string fileName, string currentVersion) =>
-                _getUpdaterAvailable(url, fileName, currentVersion);
+            public Task<VERSION_COMPARE_RESULT> Check(string url, string fileName, string currentVersion1,
+                string currentVersion2 = null, string currentVersion3 = null) =>
+                _getUpdaterAvailable(url, fileName, currentVersion1, currentVersion2, currentVersion3);
         }
 
         /// <summary>
-        /// The information file starts with the key lines, each the key followed at once by its
-        /// value (__eaidnone); the body after them is digest-checked and chooses the update. A
-        /// device older than the body's version gets the update and its URL, an equal one none,
-        /// and an unknown __eaid leaves no information at all.
+        /// Serves an information file in the README's header form, with one [update] of the given
+        /// version, once on a loopback port, and checks the versions against it.
         /// </summary>
-        [Theory]
-        [InlineData("none", "\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE, "https://download.example/fw-1.2.0.zip")]
-        [InlineData("none", "\r\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE, "https://download.example/fw-1.2.0.zip")]
-        [InlineData("none", "\n", "1.2.0", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED, "https://download.example/fw-1.2.0.zip")]
-        [InlineData("xor", "\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED, "")]
-        public async Task InformationFileHeaderIsReadAndItsBodyChoosesTheUpdate(string eaid, string lineEnd, string currentVersion,
-            UpdaterBase.VERSION_COMPARE_RESULT expected, string expectedUrl)
+        private static async Task<UpdaterBase.VERSION_COMPARE_RESULT> CheckAgainstServedFile(InformationFileUpdater updater,
+            string fileName, string eaid, string lineEnd, string bodyVersion, params string[] versions)
         {
-            string body = "[update]" + lineEnd + "<version>1.2.0</version>" + lineEnd +
-                "<updateurl>https://download.example/fw-1.2.0.zip</updateurl>" + lineEnd +
+            string body = "[update]" + lineEnd + $"<version>{bodyVersion}</version>" + lineEnd +
+                $"<updateurl>https://download.example/fw-{bodyVersion}.zip</updateurl>" + lineEnd +
                 "<updatecondition>less</updatecondition>" + lineEnd;
             string digest = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(body))).ToLowerInvariant();
             byte[] file = Encoding.UTF8.GetBytes("__eaid" + eaid + lineEnd + "__daidmd5" + lineEnd + "__digest" + digest + lineEnd + body);
@@ -115,12 +110,83 @@ namespace PCWidget.Tests.PcwStart
                 await context.Response.OutputStream.WriteAsync(file);
                 context.Response.Close();
             });
+            var result = await updater.Check(url + "info.xml", fileName, versions[0], versions.ElementAtOrDefault(1), versions.ElementAtOrDefault(2));
+            await serve;
+            return result;
+        }
+
+        /// <summary>
+        /// The information file starts with the key lines, each the key followed at once by its
+        /// value (__eaidnone); the body after them is digest-checked and chooses the update. A
+        /// device older than the body's version gets the update and its URL, an equal one none,
+        /// and an unknown __eaid leaves no information at all.
+        /// </summary>
+        [Theory]
+        [InlineData("none", "\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE, "https://download.example/fw-1.2.0.zip")]
+        [InlineData("none", "\r\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE, "https://download.example/fw-1.2.0.zip")]
+        [InlineData("none", "\n", "1.2.0", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED, "https://download.example/fw-1.2.0.zip")]
+        [InlineData("xor", "\n", "1.1.0", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED, "")]
+        public async Task InformationFileHeaderIsReadAndItsBodyChoosesTheUpdate(string eaid, string lineEnd, string currentVersion,
+            UpdaterBase.VERSION_COMPARE_RESULT expected, string expectedUrl)
+        {
             string fileName = Path.Combine(Directory.CreateTempSubdirectory("pcwidget-info").FullName, "FwUpInfo");
             var updater = new InformationFileUpdater();
 
-            Assert.Equal(expected, await updater.Check(url + "info.xml", fileName, currentVersion));
+            Assert.Equal(expected, await CheckAgainstServedFile(updater, fileName, eaid, lineEnd, "1.2.0", currentVersion));
             Assert.Equal(expectedUrl, updater.GetDownloadUrl(fileName));
-            await serve;
+            Directory.Delete(Path.GetDirectoryName(fileName), true);
+        }
+
+        /// <summary>
+        /// The device checks of MainViewModel (CheckHsFwCanUpdate, CheckMnFwCanUpdate,
+        /// CheckMouseFwCanUpdate) cannot run without WPF, so each case builds the versions those
+        /// checks pass to GetUpdaterAvailable and checks them against a body in the README's form.
+        /// Headset: transmitter, receiver, and the right receiver only while it is connected, from
+        /// the HCI firmware version and 2.4 GHz status payloads (version 01.002.003 = 01 02 30 00).
+        /// Monitor: high byte.low byte of its raw main/sub value. Mouse and dongle: the hex parts
+        /// MouseVersion/DongleVersion give; a wired mouse's dongle is not checked.
+        /// </summary>
+        [Theory]
+        [InlineData("HDX_2960", "0102300001023000", "01", "01.002.003", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
+        [InlineData("HDX_2960", "0102200001023000", "01", "01.002.003", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
+        [InlineData("GTW", "010230000102300001022000", "0101", "01.002.003", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
+        [InlineData("Monitor", "3007", null, "48.8", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
+        [InlineData("Monitor", "3008", null, "48.8", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
+        [InlineData("Monitor", "0105", null, "1.6", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
+        [InlineData("Monitor", "0106", null, "1.6", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
+        [InlineData("Mouse", "1.0.0.A", "MOUSE_DONGLE", "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
+        [InlineData("Mouse", "1.0.0.B", "MOUSE_DONGLE", "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
+        [InlineData("Dongle", "-.-.-.-", "MOUSE_MOUSE", "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
+        public async Task DeviceCheckVersionsAgainstTheBody(string device, string current, string status, string bodyVersion,
+            UpdaterBase.VERSION_COMPARE_RESULT expected)
+        {
+            string[] versions;
+            switch (device)
+            {
+                case "HDX_2960":
+                case "GTW":
+                    var headset = new HeadsetParam();
+                    var model = Enum.Parse<MODEL_ID>(device);
+                    headset.fwVersion.SetParam(Convert.FromHexString(current), model);
+                    headset._2GHzConnectStatus.SetParam(Convert.FromHexString(status), model);
+                    var fw = headset.fwVersion;
+                    versions = [fw.TxVersion, fw.RxVersion, headset._2GHzConnectStatus.connectionStatusRight == 1 ? fw.RxVersionRight : null];
+                    break;
+                case "Monitor":
+                    var value = new MonitorValueUnion(Convert.ToUInt16(current, 16));
+                    versions = [FormattableString.Invariant($"{value.HighByte}.{value.LowByte}")];
+                    break;
+                default:
+                    // The dongle is checked only while the mouse is connected through it.
+                    versions = device == "Mouse" || Enum.Parse<COMMUNICATION_PROTOCOL>(status) == COMMUNICATION_PROTOCOL.MOUSE_DONGLE ? [current] : null;
+                    break;
+            }
+            string fileName = Path.Combine(Directory.CreateTempSubdirectory("pcwidget-info").FullName, "FwUpInfo");
+
+            var result = versions == null ? UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED
+                : await CheckAgainstServedFile(new InformationFileUpdater(), fileName, "none", "\n", bodyVersion, versions);
+
+            Assert.Equal(expected, result);
             Directory.Delete(Path.GetDirectoryName(fileName), true);
         }
     }

@@ -144,7 +144,7 @@ namespace PCWidget.Tests.PcwStart
         /// Headset: transmitter, receiver, and the right receiver only while it is connected, from
         /// the HCI firmware version and 2.4 GHz status payloads (version 01.002.003 = 01 02 30 00).
         /// Monitor: high byte.low byte of its raw main/sub value. Mouse and dongle: the hex parts
-        /// MouseVersion/DongleVersion give; a wired mouse's dongle is not checked.
+        /// MouseVersion/DongleVersion give.
         /// </summary>
         [Theory]
         [InlineData("HDX_2960", "0102300001023000", "01", "01.002.003", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
@@ -154,9 +154,8 @@ namespace PCWidget.Tests.PcwStart
         [InlineData("Monitor", "3008", null, "48.8", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
         [InlineData("Monitor", "0105", null, "1.6", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
         [InlineData("Monitor", "0106", null, "1.6", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
-        [InlineData("Mouse", "1.0.0.A", "MOUSE_DONGLE", "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
-        [InlineData("Mouse", "1.0.0.B", "MOUSE_DONGLE", "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
-        [InlineData("Dongle", "-.-.-.-", "MOUSE_MOUSE", "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
+        [InlineData("Mouse", "1.0.0.A", null, "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NEWER_VERSION_AVAILABLE)]
+        [InlineData("Mouse", "1.0.0.B", null, "1.0.0.B", UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED)]
         public async Task DeviceCheckVersionsAgainstTheBody(string device, string current, string status, string bodyVersion,
             UpdaterBase.VERSION_COMPARE_RESULT expected)
         {
@@ -177,16 +176,12 @@ namespace PCWidget.Tests.PcwStart
                     versions = [FormattableString.Invariant($"{value.HighByte}.{value.LowByte}")];
                     break;
                 default:
-                    // The dongle is checked only while the mouse is connected through it.
-                    versions = device == "Mouse" || Enum.Parse<COMMUNICATION_PROTOCOL>(status) == COMMUNICATION_PROTOCOL.MOUSE_DONGLE ? [current] : null;
+                    versions = [current];
                     break;
             }
             string fileName = Path.Combine(Directory.CreateTempSubdirectory("pcwidget-info").FullName, "FwUpInfo");
 
-            var result = versions == null ? UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED
-                : await CheckAgainstServedFile(new InformationFileUpdater(), fileName, "none", "\n", bodyVersion, versions);
-
-            Assert.Equal(expected, result);
+            Assert.Equal(expected, await CheckAgainstServedFile(new InformationFileUpdater(), fileName, "none", "\n", bodyVersion, versions));
             Directory.Delete(Path.GetDirectoryName(fileName), true);
         }
     }

@@ -250,7 +250,7 @@ namespace PCWidget.Communication
         #endregion 
         #endregion
 
-        private static readonly bool IS_MESSAGE_TO_LOGFILE = true;
+        private const bool IS_MESSAGE_TO_LOGFILE = true;
 
         private string UpdateInformationFileUrl
         {

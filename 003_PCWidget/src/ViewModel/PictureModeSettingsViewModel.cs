@@ -1146,6 +1146,7 @@ namespace PCWidget.ViewModel
                     // monitor becomes an unnamed enum value rather than an error.
                     presetModeValue = (PRESET_MODES)Enum.ToObject(typeof(PRESET_MODES), SelectedMonitorDeviceParam[vcp].LowByte);
                     RaisePropertyChanged(nameof(PresetModeValue));
+                    RaisePropertyChanged(nameof(PresetModeValue2));
                     // Whether picture adjustment is enabled follows the preset, so it is
                     // recomputed on every preset read.
                     RaisePropertyChangedPictureAdjustmentIsEnabled(vcp);
@@ -1203,6 +1204,7 @@ namespace PCWidget.ViewModel
                 case "GAMMA":
                     gamma = (GAMMA)Enum.ToObject(typeof(GAMMA), SelectedMonitorDeviceParam[vcp].LowByte);
                     RaisePropertyChanged(nameof(Gamma));
+                    RaisePropertyChanged(nameof(Gamma2));
                     break;
                 case "ASPECT_RATIO":
                     aspectRatio = (ASPECT_RATIO)Enum.ToObject(typeof(ASPECT_RATIO), SelectedMonitorDeviceParam[vcp].LowByte);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace PCWidget.Tests
 {
@@ -11,6 +12,16 @@ namespace PCWidget.Tests
     {
         private readonly string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
         public readonly string Path = Directory.CreateTempSubdirectory("pcwidget-appdata").FullName;
+
+        /// <summary>
+        /// The whole run starts in its own temp folder, so no test writes into the user's folder
+        /// (the program's statics, such as the update log file names, take it once).
+        /// </summary>
+        [ModuleInitializer]
+        internal static void UseTempFolderForTheRun()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("pcwidget-run").FullName);
+        }
 
         public TempAppDataFolder()
         {

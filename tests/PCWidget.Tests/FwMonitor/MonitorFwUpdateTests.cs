@@ -59,6 +59,8 @@ namespace PCWidget.Tests.FwMonitor
         [Fact]
         public void FwUpdate_FlashesScalerThroughTool_AndCompletes()
         {
+            // The program's monitor updaters hand 001 the hook that writes its lines to the monitor log.
+            _ = PCWidget.Communication.FwUpdaterDownloader.MonitorSub;
             MakePackage(("Scaler_M9_0110.bin", "scaler image"));
 
             Assert.Equal(0, Run(package, Version));
@@ -70,6 +72,8 @@ namespace PCWidget.Tests.FwMonitor
             Assert.Equal(100, last.progress);
             Assert.StartsWith("Scaler_M9_0110.bin 12 bytes", File.ReadAllText(Path.Combine(tool, "HubFW", "Scaler.log")));
             Assert.False(File.Exists(Path.Combine(tool, "HubFW", "old.bin")));
+            Assert.Contains("Scaler Update Start", File.ReadAllText(Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Sony\INZONE Hub\MnSubUpLog.txt")));
         }
 
         [Fact]

@@ -205,6 +205,10 @@ namespace FwUpdate_Monitor
                             tBatFileName = SCALER_BAT_FL_NAME;
                             tBatPathString = SCALER_BAT_PATH_STRING;
                         }
+                        else
+                        {
+                            continue;
+                        }
                     }
                     else
                     {
@@ -212,18 +216,32 @@ namespace FwUpdate_Monitor
                         {
                             case 1:
                                 {
+                                    if (filenm.IndexOf(DllMain.HUB_FILE_SEARCH_STRING, StringComparison.OrdinalIgnoreCase) < 0)
+                                    {
+                                        continue;
+                                    }
                                     tBatFileName = HUB_BAT_FL_NAME;
                                     tBatPathString = HUB_BAT_PATH_STRING;
                                     break;
                                 }
                             case 2:
                                 {
+                                    if (filenm.IndexOf(DllMain.M9SCALER_FILE_SEARCH_STRING, StringComparison.OrdinalIgnoreCase) < 0 &&
+                                        filenm.IndexOf(DllMain.M3SCALER_FILE_SEARCH_STRING, StringComparison.OrdinalIgnoreCase) < 0)
+                                    {
+                                        continue;
+                                    }
                                     tBatFileName = SCALER_BAT_FL_NAME;
                                     tBatPathString = SCALER_BAT_PATH_STRING;
                                     break;
                                 }
                             case 3:
                                 {
+                                    if (filenm.IndexOf(DllMain.MT9052_FILE_SEARCH_STRING, StringComparison.OrdinalIgnoreCase) < 0 &&
+                                        filenm.IndexOf(DllMain.MT9052_FILE_SEARCH_STRING_OLD, StringComparison.OrdinalIgnoreCase) < 0)
+                                    {
+                                        continue;
+                                    }
                                     tBatFileName = MT9052_BAT_FL_NAME;
                                     tBatPathString = MT9052_BAT_PATH_STRING;
                                     break;

@@ -370,7 +370,13 @@ namespace HidFwUpdate_HeadSet
         {
             // The token is cancelled first so that a phase that has not started returns
             // USER_CANCEL. Each core then stops its transfer only if that transfer is running.
-            cancellation?.Cancel();
+            try
+            {
+                cancellation?.Cancel();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
             dongleUpdateObj?.Cancel();
             headsetUpdateObj?.Cancel();
         }
@@ -609,9 +615,13 @@ namespace HidFwUpdate_HeadSet
             LibControl.requestDFUInfo();
             CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, "requestDFUInfo end.");
 
-            // This wait has no timeout. It is released by a GET_LOCAL_DFU_INFO or
+            // This wait ends after waitingGetFwVersionTimeout. It is released by a GET_LOCAL_DFU_INFO or
             // GET_PARTNER_DFU_INFO success, or by any failure status.
-            waitingGetFwVersionEvent.Wait();
+            if (waitingGetFwVersionEvent.Wait(waitingGetFwVersionTimeout) == false)
+            {
+                CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, "wait DFU info timeout.");
+                return ErrorCodes.UPD_ERR_AIROHA_INFO_FAIL;
+            }
 
             // dfuStatus only leaves UNKNOWN through a terminal callback, so any other value here
             // means the info request ended in failure.
@@ -664,9 +674,8 @@ namespace HidFwUpdate_HeadSet
             {
                 CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, e.Message ?? "");
                 // A version that cannot be parsed, including a device version that was never
-                // received, is also returned as UPD_ERR_VERSION, so the update is skipped as if
-                // the device were current.
-                return ErrorCodes.UPD_ERR_VERSION;
+                // received, is returned as a failure, since the versions cannot be compared.
+                return ErrorCodes.UPD_ERR_OTHER_FAIL;
             }
 
             Thread.Sleep(1000);
@@ -882,8 +891,8 @@ namespace HidFwUpdate_HeadSet
                 case StatusCode.STATUS_FAIL:
                 case StatusCode.STATUS_DISCONNECT:
                     updateDfuStatus();
-                    // Failure statuses also release the version event, so the untimed wait for DFU
-                    // info cannot hang after a failure.
+                    // Failure statuses also release the version event, so the wait for DFU
+                    // info ends at once after a failure.
                     waitingGetFwVersionEvent.Set();
                     break;
                 case StatusCode.STATUS_NOTIFY:

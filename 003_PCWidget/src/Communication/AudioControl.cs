@@ -105,7 +105,7 @@ namespace PCWidget.Communication
         /// </summary>
         public int GetMute()
         {
-            System.Char[] nMute = new System.Char[1];
+            byte[] nMute = new byte[1];
             IntPtr pbMute;
             pbMute = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(System.Char)));
             int nRet = AsmGetMute(pbMute);
@@ -303,6 +303,13 @@ namespace PCWidget.Communication
                     StopMicTest();
                     micTestAutoOffTimer = null;
                 }
+                if (captureVolume != null)
+                {
+                    captureVolume.OnVolumeNotification -= AudioEndpointVolume_OnVolumeNotification;
+                    captureVolume = null;
+                }
+                capture?.Dispose();
+                capture = null;
                 MicGuid = null;
                 if (!string.IsNullOrEmpty(micId))
                 {

@@ -826,9 +826,9 @@ namespace PCWidget.Communication
             }
             else
             {
-                // A disconnected side gets an empty info entry, so later reads of DataAvailability
-                // on it do not hit null.
-                impressInfoDictionary[side] = new(0, 0);
+                // A disconnected side without an info entry gets an empty one, so later reads of
+                // DataAvailability on it do not hit null.
+                impressInfoDictionary[side] ??= new(0, 0);
                 isDisconnected[side] = true;
             }
 
@@ -842,7 +842,7 @@ namespace PCWidget.Communication
             }
             else
             {
-                impressInfoDictionary[side] = new(0, 0);
+                impressInfoDictionary[side] ??= new(0, 0);
                 isDisconnected[side] = true;
             }
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO.Compression;
 using System.Security.Cryptography;
 
@@ -258,7 +259,7 @@ namespace PCWidget.Communication
 
                 if (db_regularization.HasValue)
                 {
-                    arg += $" -dbreg {db_regularization.Value}";
+                    arg += FormattableString.Invariant($" -dbreg {db_regularization.Value}");
                 }
 
                 return this.ProcessStart(libBaExePath, arg);
@@ -460,9 +461,9 @@ namespace PCWidget.Communication
                 // column 2 for standard. One bad or shifted record leaves the count short, so the
                 // whole table is rejected with null.
                 if (items.Length == 3 &&
-                    decimal.TryParse(items[0], out var freq) &&
+                    decimal.TryParse(items[0], NumberStyles.Number, CultureInfo.InvariantCulture, out var freq) &&
                     freq.Equals(frequencyData[i]) &&
-                    decimal.TryParse(items[personalized ? 1 : 2], out var gain))
+                    decimal.TryParse(items[personalized ? 1 : 2], NumberStyles.Number, CultureInfo.InvariantCulture, out var gain))
                 {
                     retList.Add(gain);
                 }
@@ -488,10 +489,11 @@ namespace PCWidget.Communication
 
             using (var p = Process.Start(pi))
             {
-                // Standard error is read to the end before standard output. A child that fills the
-                // stdout pipe first could block both processes.
+                // Standard output is read asynchronously while standard error is read to the end,
+                // so neither pipe can fill up and block both processes.
+                var standardOutputTask = p.StandardOutput.ReadToEndAsync();
                 string standardError = p.StandardError.ReadToEnd();
-                string standardOutput = p.StandardOutput.ReadToEnd();
+                string standardOutput = standardOutputTask.Result;
                 string allMassage = standardError + standardOutput;
 
                 p.WaitForExit();
@@ -515,11 +517,11 @@ namespace PCWidget.Communication
                         // Takes the first '='-separated part that parses as a float. For
                         // "peak_limiting=-18.5" this is -18.5.
                         var val = line.Split("=", StringSplitOptions.None)
-                                      .Where(s => float.TryParse(s, out var _))
+                                      .Where(s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var _))
                                       .FirstOrDefault();
                         if (!string.IsNullOrEmpty(val))
                         {
-                            var tmp = float.Parse(val);
+                            var tmp = float.Parse(val, NumberStyles.Float, CultureInfo.InvariantCulture);
 
                             // Returns null when the configured value equals the default of -20. No
                             // -dbreg argument is then passed, so the helper tool uses its own
@@ -647,9 +649,14 @@ namespace PCWidget.Communication
                     byte[] decryptedData = new byte[plainBytes.Length];
                     using (var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
                     {
-                        // Only one Read call is made into a buffer the size of the ciphertext. The
-                        // bytes it does not fill stay zero and are removed below.
-                        cryptoStream.Read(decryptedData, 0, decryptedData.Length);
+                        // Read calls are repeated into a buffer the size of the ciphertext until the
+                        // stream ends. The bytes they do not fill stay zero and are removed below.
+                        int offset = 0;
+                        int read;
+                        while ((read = cryptoStream.Read(decryptedData, offset, decryptedData.Length - offset)) > 0)
+                        {
+                            offset += read;
+                        }
                     }
 
                     var list = decryptedData.ToList();

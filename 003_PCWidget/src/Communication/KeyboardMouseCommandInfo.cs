@@ -28,7 +28,7 @@ namespace PCWidget.Communication
 
         /// <summary>
         /// Returns 0 when no reply shares the packet's high byte; otherwise the low byte of the
-        /// last stored key plus one, e.g. last low byte 2 gives 3.
+        /// last stored key with that high byte plus one, e.g. last low byte 2 gives 3.
         /// </summary>
         public int GetNextReceivePacketNo(KeyboardMousePacketValue packet)
         {
@@ -39,7 +39,7 @@ namespace PCWidget.Communication
             }
 
             // 受信パケットの最後の値ばNoを返す
-            return ReceivePackets.Last().Key.LowByte + 1;
+            return ReceivePackets.Last(r => r.Key.HighByte == packet.HighByte).Key.LowByte + 1;
         }
     }
 

@@ -250,7 +250,7 @@ namespace PCWidget.Communication
         /// <summary>
         /// KeySetting Get設定値 構造体
         /// </summary>
-        [StructLayout(LayoutKind.Explicit, CharSet = CharSet.Ansi)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
         public struct KeySettingInfoElementValue
         {
             /// <summary>
@@ -269,19 +269,19 @@ namespace PCWidget.Communication
             // 0x04 : Special key
             // 0xFF : Fefault function
             [System.Text.Json.Serialization.JsonConverter(typeof(Communication.JsonByteEnumConverter<PCWidget.Communication.USER_KEY_TYPE>))]
-            [FieldOffset(0x00)] public USER_KEY_TYPE KeyType;
+            public USER_KEY_TYPE KeyType;
 
             // Key code1
-            [FieldOffset(0x01)] public byte KeyCode1;
+            public byte KeyCode1;
 
             // Key code2
-            [FieldOffset(0x02)] public byte KeyCode2;
+            public byte KeyCode2;
 
             // Key code3
-            [FieldOffset(0x03)] public byte KeyCode3;
+            public byte KeyCode3;
 
             // 予備
-            [FieldOffset(0x04)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             [System.Text.Json.Serialization.JsonConverter(typeof(Communication.JsonByteArrayHexConverter))]
             public byte[] reserved = new byte[8];
         }

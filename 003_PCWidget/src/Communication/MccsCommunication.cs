@@ -45,11 +45,13 @@ namespace PCWidget.Communication
         {
             Initialize();
 
+            var dispatcherReady = new ManualResetEventSlim(false);
             new Thread(() =>
             {
-                // The dispatcher is captured only once this thread has started, so it can still be
-                // null if a callback is dispatched right after construction.
+                // The dispatcher is captured once this thread has started; the constructor waits
+                // for it so callbacks never see a null dispatcher.
                 callbackThreadDispatcher = Dispatcher.CurrentDispatcher;
+                dispatcherReady.Set();
                 Application.Current.Dispatcher.ShutdownStarted += (o, e) =>
                 {
                     // Shuts the callback thread down together with the application's UI
@@ -59,6 +61,7 @@ namespace PCWidget.Communication
                 Dispatcher.Run();
             })
             { Name = "MccsCommunicationCallbackThread", IsBackground = true }.Start();
+            dispatcherReady.Wait();
         }
 
         private void Initialize()

@@ -41,8 +41,11 @@ namespace PCWidget.Communication
                         out maximum);
                     // The result is truncated to 16 bits. Convert.ToUInt16 throws
                     // OverflowException if the monitor reports a value above 65535.
-                    command.Value = new MonitorValueUnion(Convert.ToUInt16(current));
-                    MonitorDeviceConfig.AnalizeMCCSCommand(command);
+                    if (ret)
+                    {
+                        command.Value = new MonitorValueUnion(Convert.ToUInt16(current));
+                        MonitorDeviceConfig.AnalizeMCCSCommand(command);
+                    }
                     break;
 
                 case MccsCommandType.SET:

@@ -58,8 +58,8 @@ namespace PCWidget.Communication
         protected int SendRetryNum { get; set; }
 
         /// <summary>
-        /// ReceiveIndex is where the next byte goes in ReceiveData, and ReceiveSize is how many
-        /// more bytes the current step needs; derived classes reset both in OnReceiveSizeCompleted.
+        /// ReceiveIndex is where the next byte goes in ReceiveData, and ReceiveSize is where the
+        /// current step ends; derived classes reset both in OnReceiveSizeCompleted.
         /// </summary>
         protected int ReceiveIndex { get; set; } = 0;
         protected List<byte> ReceiveData { get; } = new List<byte>(RECEIVE_DATA_MAX);
@@ -308,7 +308,6 @@ namespace PCWidget.Communication
             // Only the leftover partial read is applied here; completed steps must already have
             // reset the counters in OnReceiveSizeCompleted.
             ReceiveIndex += currentSize;
-            ReceiveSize -= currentSize;
         }
 
         protected virtual void OnRecieveTimeout(object sender, EventArgs e)

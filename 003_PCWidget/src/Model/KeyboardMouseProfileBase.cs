@@ -61,6 +61,13 @@ namespace PCWidget.Model
                 case System.Collections.Specialized.INotifyCollectionChanged col:
                     {
                         SetCollectionValueChangedHandler(col, propertyName);
+                        if (col is System.Collections.IEnumerable existing)
+                        {
+                            foreach (object item in existing)
+                            {
+                                SetProfileValueImpl(item, propertyName);
+                            }
+                        }
                         break;
                     }
                 // Dictionaries are walked once at assignment; entries added later are not tracked,

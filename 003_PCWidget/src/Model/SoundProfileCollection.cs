@@ -93,7 +93,8 @@ public class SoundProfileCollection : ObservableCollection<SoundProfile>
     /// <summary>
     /// Replaces the contents with the file's profiles. Returns false when the file cannot be read
     /// or parsed, or when it is missing although one was written before. A first run with no file
-    /// returns true. Afterwards the list is never empty and has been saved back.
+    /// returns true. Afterwards the list is never empty and has been saved back, unless an existing
+    /// file failed to load.
     /// </summary>
     public bool Load()
     {
@@ -141,9 +142,11 @@ public class SoundProfileCollection : ObservableCollection<SoundProfile>
         {
             Add(new SoundProfile());
         }
-        // Runs even after a failed load, so an unreadable file is overwritten with the current
-        // contents.
-        Save();
+        // Skipped when an existing file failed to load, so its contents are kept.
+        if (result || !File.Exists(filePath))
+        {
+            Save();
+        }
         return result;
     }
 

@@ -17,9 +17,9 @@ public static class ColorModelUtility
 
         for (int loop = 0; loop < 360; loop++)
         {   
-            // Passing s and v as 1 on the 0-100 scale gives 1% saturation and value, so every
-            // entry is near black, not a full-strength hue.
-            color[loop] = RGBFromHSV((double)loop, 1, 1);
+            // Passing s and v at their maximum on the 0-100 scale gives a full-strength hue for
+            // every entry.
+            color[loop] = RGBFromHSV((double)loop, ColorSelectConstant.SATURATION_MAXIMUM_VALUE, ColorSelectConstant.VALUE_MAXIMUM_VALUE);
         }
 
         return color;

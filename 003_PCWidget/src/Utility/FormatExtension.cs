@@ -27,7 +27,7 @@ namespace PCWidget.Utility
 				if (values.Length == 0)
 					throw new ArgumentException("values must have at least one element", "parameter");
 
-				string format = values[0].ToString();
+				string format = values[0] == null ? string.Empty : values[0].ToString();
 				try
 				{
 					// Fixed-arity overloads avoid building an arguments array for up to three

@@ -96,9 +96,8 @@ public class KeybindKeyListEnableConverter: IMultiValueConverter
 
     private static bool IsStandardKey(KeyboardMouseSilkObject? slotContent)
     {
-        // An empty slot has a null SilkEnum and so counts as a standard key here, which blocks
-        // standard keys whenever another slot is empty.
-        if (slotContent?.SilkEnum is KEYCODE_MODIFY or FUNCTION_KEY)
+        // An empty slot has a null SilkEnum and does not count as a standard key.
+        if (slotContent?.SilkEnum is null or KEYCODE_MODIFY or FUNCTION_KEY)
         {
             return false;
         }

@@ -231,6 +231,7 @@ namespace PCWidget.View
                         // Tick count is fixed when the adorner is created; later changes to range
                         // or frequency are not passed on.
                         _actuationSliderTrackIncreaseAdorner = new ActuationSliderTrackAdorner(IncreaseRepeatButton, this.SliderTrack, this.IsDirectionReversed, tickCount, ONE_TICK_PIXEL_SIZE);
+                        OnChangedTargetSliderValueChanged(this, new DependencyPropertyChangedEventArgs(TargetSliderValueProperty, this.TargetSliderValue, this.TargetSliderValue));
                     }
                 }
                 else
@@ -351,9 +352,9 @@ namespace PCWidget.View
                 // Values are scaled by 10 and truncated to integers; e.g. value 2.5 with frequency
                 // 0.5 gives 25 / 5 = 5, minus 1 gives 4 ticks.
                 var targetSliderValue = (int)((double)e.NewValue * 10);
-                // A TickFrequency below 0.1 truncates to 0 and the division below then throws.
+                // A TickFrequency below 0.1 truncates to 0, so the unscaled values are divided instead.
                 var targetSliderTickFrequency = (int)(instance.TickFrequency * 10);
-                int tickOver = targetSliderValue / targetSliderTickFrequency;
+                int tickOver = targetSliderTickFrequency > 0 ? targetSliderValue / targetSliderTickFrequency : (instance.TickFrequency > 0 ? (int)((double)e.NewValue / instance.TickFrequency) : 0);
                 tickOver -= 1;
                 // Clamped so that values inside the first tick give 0 rather than a negative
                 // count.

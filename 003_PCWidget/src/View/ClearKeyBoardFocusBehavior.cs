@@ -104,7 +104,7 @@ public class ClearKeyBoardFocusActions
 
     private void Loaded(object sender, RoutedEventArgs e)
     {
-        // The window is looked up only once and kept, so later loads reuse the stored reference.
+        // The window is looked up on load and kept until Unloaded clears the stored reference.
         if (window == null)
         {
             if (dependencyObject is FrameworkElement element)
@@ -129,14 +129,15 @@ public class ClearKeyBoardFocusActions
     }
 
     /// <summary>
-    /// Unloaded drops the window handler but keeps the window field, so a reload skips the setup
-    /// block and does not rehook MouseDown.
+    /// Unloaded drops the window handler and clears the window field, so a reload runs the setup
+    /// block and rehooks MouseDown.
     /// </summary>
     private void Unloaded(object sender, RoutedEventArgs e)
     {
         if (window != null)
         {
             window.MouseDown -= Window_MouseDown;
+            window = null;
         }
 
         if (dependencyObject is FrameworkElement element)

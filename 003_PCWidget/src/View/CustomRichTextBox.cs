@@ -14,11 +14,11 @@ namespace PCWidget.View
         private FontFamily fontFamily = new FontFamily(new System.Uri("pack://application:,,,/"), "./Resources/sst_font_pack/#SST Std Medium#SST Std");
         public CustomRichTextBox()
         {
-            // Cultures other than English use the main window's font. This can be null when there
-            // is no application or main window.
+            // Cultures other than English use the main window's font, or the control's own when
+            // there is no application or main window.
             if (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName != "en")
             {
-                fontFamily = Application.Current?.MainWindow?.FontFamily;
+                fontFamily = Application.Current?.MainWindow?.FontFamily ?? FontFamily;
             }
             SelectionChanged += CustomRichTextBox_SelectionChanged;
         }

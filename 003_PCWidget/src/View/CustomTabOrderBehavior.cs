@@ -185,10 +185,11 @@ public class CustomTabOrderBehavior : Behavior<FrameworkElement>
                 }
             }
 
-            if (ValidationCondition == ValidationParams.All)
+            if (ValidationCondition == ValidationParams.All &&
+                container.IsAncestorOf(prevItem) && container.IsAncestorOf(nextItem))
             {
                 // TransformToAncestor throws when the item is not a descendant of the container,
-                // so both items must sit under the same list box.
+                // so the offsets are only compared when both items sit under the same list box.
                 Point pts = prevItem.TransformToAncestor(container).Transform(new(0, 0));
                 Point pte2 = nextItem.TransformToAncestor(container).Transform(new(0, 0));
 
@@ -501,7 +502,8 @@ public class CustomTabOrderBehavior : Behavior<FrameworkElement>
         {
             // 调整垂直共用边键的顺序体验
             if (nextFocusableElement.DataContext is not MouseButtonViewModel &&
-                direction is FocusNavigationDirection.Left or FocusNavigationDirection.Right)
+                direction is FocusNavigationDirection.Left or FocusNavigationDirection.Right &&
+                listBox.IsAncestorOf(nextFocusableElement))
             {
                 Point pp = item.TransformToAncestor(listBox).Transform(new(0, 0));
                 Point pn = nextFocusableElement.TransformToAncestor(listBox).Transform(new(0, 0));

@@ -39,7 +39,7 @@ namespace PCWidget.View
         /// </summary>
         private static void OnChangedIsVisibleFlag(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DummyToTargetTextboxBehaviour view)
+            if (d is DummyToTargetTextboxBehaviour view && view.AssociatedObject != null)
             {
                 bool isVisible = (bool)e.NewValue;
                 if (isVisible)
@@ -60,6 +60,11 @@ namespace PCWidget.View
         protected override void OnAttached()
         {
             base.OnAttached();
+
+            if (!IsVisibleFlag)
+            {
+                AssociatedObject.Visibility = Visibility.Hidden;
+            }
 
             if (TargetTextBox != null)
             {

@@ -22,7 +22,7 @@ namespace PCWidget.View
         /// 倍率プロパティ
         /// </summary>
         public static readonly DependencyProperty BarScaleProperty =
-            DependencyProperty.Register("BarScale", typeof(double), typeof(HSBColorBar), new PropertyMetadata(null));
+            DependencyProperty.Register("BarScale", typeof(double), typeof(HSBColorBar));
 
         /// <summary>
         /// 拡大プロパティ

@@ -52,7 +52,7 @@ namespace PCWidget.View
         /// </summary>
         protected override void OnDetaching()
         {
-            source.RemoveHook(WndProc);
+            source?.RemoveHook(WndProc);
             AssociatedObject.PreviewMouseWheel -= OnPreviewMouseWheel;
             AssociatedObject.MouseEnter -= AssociatedObject_MouseEnter;
             AssociatedObject.MouseLeave -= AssociatedObject_MouseLeave;

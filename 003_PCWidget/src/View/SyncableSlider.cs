@@ -140,9 +140,8 @@ namespace PCWidget.View
                 case nameof(IsStringValueSync):
                     // Enabling or disabling string sync changes whether the force command may run.
                     s.ForcedStringValueSincCommand.RaiseCanExecuteChanged();
-                    // Parsed with the current culture, unlike the invariant parsing used for typed
-                    // text.
-                    if (e.NewValue is bool b1 && b1 && double.TryParse(s.StringValue, out var parsedStrValue))
+                    // Parsed with the invariant culture, like the parsing used for typed text.
+                    if (e.NewValue is bool b1 && b1 && double.TryParse(s.StringValue, CultureInfo.InvariantCulture, out var parsedStrValue))
                     {
                         var val = s.GetInRangeValue(parsedStrValue);
                         if (!s.AreAlmostEqual(val, s.Value))

@@ -277,14 +277,14 @@ namespace PCWidget.View
                 //MaxValueをテキストに代入する処理を行っている。
                 if (double.TryParse(input, out var dblVal))
                 {
-                    // This check only clamps the text: reaching MaxValue writes it in directly,
-                    // yet result does not change, so the typed key may still go in after the
-                    // clamp.
+                    // Reaching MaxValue writes it into the text directly, and the typed key is
+                    // then refused so it does not go in after the clamp.
                     if (dblVal >= this.MaxValue)
                     {
                         // Writing Text here triggers TextChanged while validation is still
                         // running.
                         this.AssociatedObject.Text = this.MaxValue.ToString();
+                        result = false;
                     }
                 }
             }

@@ -55,6 +55,7 @@ namespace PCWidget.ViewModel
                 if (LoadYamlFile(yamlPath) != 0) // 読み込み失敗ならば
                 {
                     // YAMLファイルの中身が異常値だったらファイルを再生成する
+                    parameters.SetInitialData(yamlType);
                     MakeYamlFile(yamlPath);
                 }
             }

@@ -533,7 +533,7 @@ namespace PCWidget.ViewModel
             this.UIBarScale = BAR_SCALE_INITIALIZE_VALUE;
             // Reset after the scale setter so the object starts inactive.
             this._colorPickerActiveState = COLOR_PICKER_ACTIVE_STATE.Initialize;
-            this._storedSettingData = COLOR_PICKER_SETTING_DATA.None;
+            this._storedSettingData = COLOR_PICKER_SETTING_DATA.BarScale;
 
             ColorPickerPaletteOBC = ColorPickerPaletteFactory.CreateColorPickerPaletteOBC();
         }

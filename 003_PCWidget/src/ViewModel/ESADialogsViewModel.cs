@@ -103,8 +103,9 @@ namespace PCWidget.ViewModel
                                 // This takes the first series whose IsChecked is true. Every
                                 // series starts checked, so the first series in the collection
                                 // wins unless the user has unchecked it.
-                                var c = ESAEarPieceSeriesCollection.FirstOrDefault(earpiece => earpiece.IsChecked);
+                                var c = ESAEarPieceSeriesCollection?.FirstOrDefault(earpiece => earpiece.IsChecked);
 
+                                if (c != null)
                                 switch (Method)
                                 {
                                     case ESA_MEASURING_METHOD.Absolute:

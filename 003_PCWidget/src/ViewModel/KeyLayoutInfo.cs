@@ -44,9 +44,9 @@ namespace PCWidget.ViewModel
             // The full type name is stored because KeyCode alone loses which enum the code came
             // from.
             ValueTypeName = keycode.GetType().FullName;
-            // Convert.ToByte throws OverflowException above 255, so only one byte reaches KeyCode
-            // even though it is a ushort.
-            KeyCode = Convert.ToByte(keycode);
+            // Convert.ToUInt16 keeps codes above 255, which one byte could not hold, so KeyCode
+            // is a ushort.
+            KeyCode = Convert.ToUInt16(keycode);
             KeySize = keySize;
             AssignKeySize = assignKeySize;
             KeyLabelOrientation = labelOrientation;

@@ -248,9 +248,9 @@ namespace PCWidget.ViewModel
         /// </summary>
         public void AllUnSelectKeyItem()
         {
-            this.KeyItem1.IsSelected = false;
-            this.KeyItem2.IsSelected = false;
-            this.KeyItem3.IsSelected = false;
+            if (this.KeyItem1 != null) this.KeyItem1.IsSelected = false;
+            if (this.KeyItem2 != null) this.KeyItem2.IsSelected = false;
+            if (this.KeyItem3 != null) this.KeyItem3.IsSelected = false;
         }
 
         /// <summary>
@@ -547,9 +547,13 @@ namespace PCWidget.ViewModel
         /// <returns>コピーされた値</returns>
         internal static AssignedKeySettingItem DeepCopyWithImage(this AssignedKeySettingItem obj)
         {
-            obj.DefaultItem = obj.DefaultItem.DeepCopyWithImage();
-            obj.AssignItem = obj.AssignItem.DeepCopyWithImage();
-            return obj;
+            return new AssignedKeySettingItem
+            {
+                DefaultItem = obj.DefaultItem.DeepCopyWithImage(),
+                AssignBeforeChangeItem = obj.AssignBeforeChangeItem?.DeepCopyWithImage(),
+                AssignDeviceItem = obj.AssignDeviceItem?.DeepCopyWithImage(),
+                AssignItem = obj.AssignItem.DeepCopyWithImage(),
+            };
         }
 
         /// <summary>
@@ -626,9 +630,13 @@ namespace PCWidget.ViewModel
         {
             foreach (AssignedKeySettingItem item in obj)
             {
-                item.AssignItem.DeepCopyWithImage();
-                item.AssignBeforeChangeItem.DeepCopyWithImage();
-                yield return item;
+                yield return new AssignedKeySettingItem
+                {
+                    DefaultItem = item.DefaultItem,
+                    AssignItem = item.AssignItem.DeepCopyWithImage(),
+                    AssignBeforeChangeItem = item.AssignBeforeChangeItem.DeepCopyWithImage(),
+                    AssignDeviceItem = item.AssignDeviceItem?.DeepCopyWithImage(),
+                };
             }
         }
 
@@ -670,7 +678,7 @@ namespace PCWidget.ViewModel
             // BitmapImageオブジェクトを再現した状態でのコピー
             foreach (var pair in keyLabels.Select((v, i) => new { v, i }))
             {
-                KeyLabelInfo label = pair.v;
+                KeyLabelInfo label = pair.v.DeepCopy();
                 CopyImage(label, pair.v);
                 copyTo.KeyLayoutInfo.KeyLabels.Add(label);
             }

@@ -58,7 +58,7 @@ namespace PCWidget.ViewModel
                 case Slots.Slot1:
                     // A slot with no key enum gets SLOT_INITIALIZED, so the new object always
                     // carries a value in the target language.
-                    keyCode1Content = new KeyboardMouseSilkObject(
+                    keyCode1Content = source.KeyCode1Content == null ? null : new KeyboardMouseSilkObject(
                         (Enum)(source.KeyCode1Content.SilkEnum ?? FUNCTION_KEY.SLOT_INITIALIZED),
                         source.KeyCode1Content.SilkType, language: lang);
 
@@ -69,7 +69,7 @@ namespace PCWidget.ViewModel
                 case Slots.Slot2:
                     keyCode1Content = source.KeyCode1Content;
 
-                    keyCode2Content = new KeyboardMouseSilkObject(
+                    keyCode2Content = source.KeyCode2Content == null ? null : new KeyboardMouseSilkObject(
                         (Enum)(source.KeyCode2Content.SilkEnum ?? FUNCTION_KEY.SLOT_INITIALIZED),
                         source.KeyCode2Content.SilkType, language: lang);
 
@@ -80,7 +80,7 @@ namespace PCWidget.ViewModel
                     keyCode1Content = source.KeyCode1Content;
                     keyCode2Content = source.KeyCode2Content;
 
-                    keyCode3Content = new KeyboardMouseSilkObject(
+                    keyCode3Content = source.KeyCode3Content == null ? null : new KeyboardMouseSilkObject(
                         (Enum)(source.KeyCode3Content.SilkEnum ?? FUNCTION_KEY.SLOT_INITIALIZED),
                         source.KeyCode3Content.SilkType, language: lang);
                     break;

@@ -143,13 +143,13 @@ namespace PCWidget.ViewModel
                     switch (value)
                     {
                         case Slots.Slot1:
-                            SelectedKeyEnum = CurrentValueContent.KeyCode1Content.SilkEnum;
+                            SelectedKeyEnum = CurrentValueContent.KeyCode1Content?.SilkEnum;
                             break;
                         case Slots.Slot2:
-                            SelectedKeyEnum = CurrentValueContent.KeyCode2Content.SilkEnum;
+                            SelectedKeyEnum = CurrentValueContent.KeyCode2Content?.SilkEnum;
                             break;
                         case Slots.Slot3:
-                            SelectedKeyEnum = CurrentValueContent.KeyCode3Content.SilkEnum;
+                            SelectedKeyEnum = CurrentValueContent.KeyCode3Content?.SilkEnum;
                             break;
                     }
                 }
@@ -228,13 +228,13 @@ namespace PCWidget.ViewModel
                     switch (SelectedSlot)
                     {
                         case Slots.Slot1:
-                            CurrentValueContent.KeyCode1Content.SilkEnum = value;
+                            if (CurrentValueContent.KeyCode1Content is not null) CurrentValueContent.KeyCode1Content.SilkEnum = value;
                             break;
                         case Slots.Slot2:
-                            CurrentValueContent.KeyCode2Content.SilkEnum = value;
+                            if (CurrentValueContent.KeyCode2Content is not null) CurrentValueContent.KeyCode2Content.SilkEnum = value;
                             break;
                         case Slots.Slot3:
-                            CurrentValueContent.KeyCode3Content.SilkEnum = value;
+                            if (CurrentValueContent.KeyCode3Content is not null) CurrentValueContent.KeyCode3Content.SilkEnum = value;
                             break;
                     }
                 }

@@ -307,16 +307,15 @@ namespace PCWidget.ViewModel
         }
 
         /// <summary>
-        /// Applies a device notification; the field is written directly so the SelectedLightEffect
-        /// setter does not replace CurrentValueContent; the current element is updated in place
-        /// instead.
+        /// Applies a device notification; the notified effect's element is updated in place and
+        /// then selected, so CurrentValueContent follows the notified effect.
         /// </summary>
         public void OnRecievedNotifyCommand(Communication.KeyboardParam.AllLightingEffectInformationElement element)
         {
             isNotify = true;
-            selectedLightEffect = (Communication.LIGHT_EFFECT)element.Location;
-            RaisePropertyChanged(nameof(SelectedLightEffect));
-            CurrentValueContent.SetParamOnNotifyCommand(element[selectedLightEffect]);
+            Communication.LIGHT_EFFECT notifiedEffect = (Communication.LIGHT_EFFECT)element.Location;
+            AllEffects[notifiedEffect].SetParamOnNotifyCommand(element[notifiedEffect]);
+            SelectedLightEffect = notifiedEffect;
             isNotify = false;
         }
 

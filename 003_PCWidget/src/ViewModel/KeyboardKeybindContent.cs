@@ -419,9 +419,10 @@ namespace PCWidget.ViewModel
                     // The first click starts a device read when data is missing, and the dialog
                     // opens later through ShowMacroEditDialog. The isGettingParam flag keeps a
                     // second click from starting another read while the first is in progress.
-                    // Instead, that second click opens the dialog with whatever is held now.
+                    // Instead, that second click is ignored until the read has answered.
                     return editingMacroCommand ?? (editingMacroCommand = new RelayCommand(_ =>
                     {
+                        if (isGettingParam) return;
                         if (IsGetParam && !isGettingParam)
                         {
                             isGettingParam = true;

@@ -79,12 +79,18 @@ public abstract class KeyboardMouseButtonsViewModel<T, U, V, W> : ViewModelBase
     {
         foreach (var buttonQueue in buttonQueueDictionary)
         {
-            while (buttonQueue.Value.TryDequeue(out var button))
+            for (var i = buttonQueue.Value.Count; i > 0; --i)
             {
                 // Buttons held back by lazy loading are added at Loaded priority, so they reach
-                // the screen in batches after layout. Each queue is drained as it goes, so a
-                // second call adds nothing new.
-                Application.Current.Dispatcher.InvokeAsync(() => buttonQueue.Key.Add(button), DispatcherPriority.Loaded);
+                // the screen in batches after layout. Each button is taken from its queue only
+                // when its add runs, so a second call adds nothing new.
+                Application.Current.Dispatcher.InvokeAsync(() =>
+                {
+                    if (buttonQueue.Value.TryDequeue(out var button))
+                    {
+                        buttonQueue.Key.Add(button);
+                    }
+                }, DispatcherPriority.Loaded);
             }
         }
     }
@@ -139,6 +145,11 @@ public abstract class KeyboardMouseButtonsViewModel<T, U, V, W> : ViewModelBase
     {
         // Counts accepted buttons only, so it is the index of the next slot in dest.
         var count = 0;
+
+        if (buttonQueueDictionary.TryGetValue(dest, out var pendingButtons))
+        {
+            pendingButtons.Clear();
+        }
 
         var total = curs.Sum(dictionary => dictionary.Count);
         // Trims dest to the total entry count before refilling. Entries rejected by

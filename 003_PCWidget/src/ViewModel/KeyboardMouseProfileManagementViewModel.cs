@@ -675,9 +675,10 @@ namespace PCWidget.ViewModel
                                 default:
                                     {
                                         // A mouse profile that has already been read is exported
-                                        // at once, with no device traffic. filePath stays set
+                                        // at once, with no device traffic. filePath is cleared
                                         // afterwards.
                                         this.Export(sfd.FileName, this.SelectedProfile.Profile);
+                                        this.filePath = null;
                                         break;
                                     }
                             }
@@ -822,10 +823,8 @@ namespace PCWidget.ViewModel
                 case KeyboardCommunication keyboardCommunication:
                     keyboardCommunication.HidGetProfileCompleted -= this.HidGetProfileCompleted;
                     keyboardCommunication.HidDataReceived += this.HidDataReceived;
-                    // HidError is removed here, so errors during the next macro-key reads reach no
-                    // handler and the UI stays locked if one happens.
-                    keyboardCommunication.HidError -= this.HidError;
-
+                    // HidError stays subscribed, so errors during the macro-key reads end the
+                    // chain and unlock the UI.
                     this.StartGetMacroKeyData(KEYBOARD_COMMAND.GET_MACRO_KEY_DATA_MACRO_KEY_01, new(){HighByte = (byte)this.SelectedProfile.Profile});
 
                     break;

@@ -351,6 +351,7 @@ namespace PCWidget.ViewModel
             foreach (var profile in profiles)
             {
                 AddSavedProfile(profile);
+                profile.ProfileValueChanged += ProfileValueChanged;
             }
 
             // データ受信等のカスタムイベント

@@ -7,6 +7,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 
 namespace PCWidget.ViewModel
@@ -230,7 +231,11 @@ namespace PCWidget.ViewModel
                             ChangePropertyValue(command.VcpCodeEnumString);
                             if (args.IsImporting == false)
                             {
-                                showMessageSubject.OnNext(new ErrorMessageDialogArgs(this, GetGrayOutMassage(command.VcpCodeEnumString, command.Value.LowByte), [MessageBoxButton.OK, MessageBoxImage.Error]));
+                                Task.Run(() =>
+                                {
+                                    var grayOutMessage = GetGrayOutMassage(command.VcpCodeEnumString, command.Value.LowByte);
+                                    Application.Current.Dispatcher.InvokeAsync(() => showMessageSubject.OnNext(new ErrorMessageDialogArgs(this, grayOutMessage, [MessageBoxButton.OK, MessageBoxImage.Error])));
+                                });
                             }
                             break;
                         case MccsCommandResult.CommunicationError:
@@ -246,7 +251,8 @@ namespace PCWidget.ViewModel
                             break;
                     }
                     // The caller's callback runs after the property refresh and any message have
-                    // been queued, whatever the result.
+                    // been queued, whatever the result; a gray-out message follows once its text
+                    // is known.
                     args.Callback?.Invoke(result, command);
                 }
             });
@@ -298,8 +304,8 @@ namespace PCWidget.ViewModel
                     {
                         if (MonitorDeviceConfig.IsGrayoutPictureAdjustmentWithNotGamePreset(SelectedMonitorDevice?.Model))
                         {
-                            // This blocks until the monitor answers the preset query; with no
-                            // reply, WaitOne never returns and the UI thread hangs.
+                            // This blocks the calling worker thread until the monitor answers
+                            // the preset query; the UI thread is not held while waiting.
                             using (var autoResetEvent = new AutoResetEvent(false))
                             {
                                 monitorDeviceCommunication.GetFeature("PRESET_MODES", SelectedMonitorDevice, (r, c) =>

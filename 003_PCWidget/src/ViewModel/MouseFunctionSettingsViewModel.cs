@@ -594,7 +594,7 @@ namespace PCWidget.ViewModel
         public RelayCommand ConvertDPIValueCommand
         => new RelayCommand(param =>
         {
-            double convertSource = DPIValue;
+            double convertSource = Convert.ToDouble(ConvertSliderValue(DPIValue));
             // A multi-value argument carries the slider value at index 1. Without a double there,
             // or for another argument type, the current DPI is converted again.
             if (param is object[] objects)

@@ -876,6 +876,7 @@ namespace PCWidget.ViewModel
                         EndEnumeration(eventPacket);
                     }
                     break;
+                case EVENT_ID.DSEE_ULTIMATE_MODE:
                 case EVENT_ID.ASSIGNABLE_SETTINGS_PARAM:
                     EndEnumeration(eventPacket);
                     break;

@@ -844,6 +844,9 @@ namespace PCWidget.ViewModel
                                                                                       {
                                                                                           if (r == MccsCommandResult.Success)
                                                                                           {
+                                                                                              // Released before GetPictureAdjustment takes its own lock, so the UI
+                                                                                              // stays locked until the values have been read back.
+                                                                                              mainViewModel.TaskUiEnableAsync(nameof(PictureAdjustmentResetCommand));
                                                                                               GetPictureAdjustment(c.TargetDevice);
                                                                                           }
                                                                                           else
@@ -1347,12 +1350,9 @@ namespace PCWidget.ViewModel
         {
             // Cleared first so a model or HDR change never leaves another list's items behind.
             PresetItems.Clear();
-            for (var i = 0; i < 2; i++)
+            foreach (var item in GetPresetItem(SelectedMonitorDevice.Model, SelectedMonitorDevice.IsHDR))
             {
-                foreach (var item in GetPresetItem(SelectedMonitorDevice.Model, SelectedMonitorDevice.IsHDR))
-                {
-                    PresetItems.Add(item);
-                }
+                PresetItems.Add(item);
             }
         }
 

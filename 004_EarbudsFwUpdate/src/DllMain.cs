@@ -219,6 +219,9 @@ namespace EarbudsFwUpdate
                 // Ports must be closed before the dongle updater opens the device.
                 CloseContinueWith(() =>
                 {
+                    if (isCanceled)
+                        return;
+
                     this.isTxUpdating = true;
 
                     int updateRet = this.dongleUpdateDllObj.FwUpdate(this.dongleUpdateDllArgs);
@@ -249,7 +252,8 @@ namespace EarbudsFwUpdate
                             // Internal M8xのバージョン確認(HCI)
                             error = this.hciCommunication.GetFwVersionAfterUpdate(rxInfo);
                         }
-                        else if (error == ErrorCodes.HEADSET_FWVER_NG)
+
+                        if (error == ErrorCodes.HEADSET_FWVER_NG)
                         {
                             // 上記関数でもHEADSET_FWVER_NGの場合、ソフトを終了させないためにOKに変更する
                             error = ErrorCodes.OK;

@@ -54,14 +54,14 @@ namespace EarbudsFwUpdate
                 }
             }
 
-            // Pairing is checked before the model is read, so isRXConnected uses whatever model
-            // value is already stored.
-            ErrorCodes error = SendHciGetCommand(EVENT_ID._2GHZ_CONNECT_STATUS, this._2GHzConnectStatusEvent);
+            // The model is read before pairing is checked, so isRXConnected uses the current
+            // model value.
+            ErrorCodes error = SendHciGetCommand(EVENT_ID.MODEL_INFO, this.modelInfoEvent);
+            if (error != ErrorCodes.OK) return error;
+
+            error = SendHciGetCommand(EVENT_ID._2GHZ_CONNECT_STATUS, this._2GHzConnectStatusEvent);
             if (error != ErrorCodes.OK) return error;
             if (!isRXConnected) return ErrorCodes.NO_PAIRING;
-
-            error = SendHciGetCommand(EVENT_ID.MODEL_INFO, this.modelInfoEvent);
-            if (error != ErrorCodes.OK) return error;
 
             return SendHciGetCommand(EVENT_ID.FW_VERSION, this.fwVersionEvent);
         }

@@ -240,6 +240,8 @@ namespace EarbudsFwUpdate
                                 // 4 bytes with length 8 gives a total of 12 bytes.
                                 _receiveSize += _receiveData[_receiveSize - 1];
                                 _receivePhase = RECEIVE_PHASE.WAIT_LAST_DATA;
+                                // A length of zero means the header alone is the whole packet.
+                                if (_receiveData.Count == _receiveSize) goto case RECEIVE_PHASE.WAIT_LAST_DATA;
                                 break;
                             case RECEIVE_PHASE.WAIT_LAST_DATA:
                                 HidLogger.OutputLog(false, false, _receiveData.ToArray(), ErrorCodes.NoError);

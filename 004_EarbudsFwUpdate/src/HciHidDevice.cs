@@ -109,6 +109,8 @@ namespace EarbudsFwUpdate
                     {
                         // On cancel, result stays false, so ReceiveThread leaves its loop.
                         Win32API.CancelIo(handle);
+                        // Waits until the cancelled read has finished with the OVERLAPPED and event.
+                        Win32API.GetOverlappedResult(handle, ref overlapped, ref bytesRead, true);
                     }
                 }
 

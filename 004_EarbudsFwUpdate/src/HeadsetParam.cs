@@ -321,11 +321,6 @@ namespace EarbudsFwUpdate
                 UInt16 txMinorH = (UInt16)((UInt16)(param[6] & 0x0F) << 8);
                 UInt16 txBuildH = (UInt16)((UInt16)(param[6] & 0xF0) >> 4);
 
-                // Always reads the right-side bytes 8 to 11, so param must be at least 12 bytes
-                // whatever the model.
-                UInt16 rxMinorHRight = (UInt16)((UInt16)(param[10] & 0x0F) << 8);
-                UInt16 rxBuildHRight = (UInt16)((UInt16)(param[10] & 0xF0) >> 4);
-
                 this.rxMajorVersion = param[0];
                 this.rxMinorVersion = (UInt16)(rxMinorH | param[1]);
                 this.rxBuildVersion = (UInt16)((param[3] << 4) | rxBuildH);
@@ -334,9 +329,16 @@ namespace EarbudsFwUpdate
                 this.txMinorVersion = (UInt16)(txMinorH | param[5]);
                 this.txBuildVersion = (UInt16)((param[7] << 4) | txBuildH);
 
-                this.rxMajorVersionRight = param[8];
-                this.rxMinorVersionRight = (UInt16)(rxMinorHRight | param[9]);
-                this.rxBuildVersionRight = (UInt16)((param[11] << 4) | rxBuildHRight);
+                // The right-side bytes 8 to 11 are read only when param holds them (12 bytes).
+                if (param.Length >= 12)
+                {
+                    UInt16 rxMinorHRight = (UInt16)((UInt16)(param[10] & 0x0F) << 8);
+                    UInt16 rxBuildHRight = (UInt16)((UInt16)(param[10] & 0xF0) >> 4);
+
+                    this.rxMajorVersionRight = param[8];
+                    this.rxMinorVersionRight = (UInt16)(rxMinorHRight | param[9]);
+                    this.rxBuildVersionRight = (UInt16)((param[11] << 4) | rxBuildHRight);
+                }
             }
 
             /// <summary>

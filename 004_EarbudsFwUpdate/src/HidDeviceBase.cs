@@ -450,6 +450,7 @@ namespace EarbudsFwUpdate
                         // Both a Close and a timeout cancel the pending I/O and end in
                         // TimeoutException.
                         Win32API.CancelIo(handle);
+                        Win32API.GetOverlappedResult(handle, ref overlaped, out numberOfBytesWritten, true);
                         throw new TimeoutException();
                     }
                 }

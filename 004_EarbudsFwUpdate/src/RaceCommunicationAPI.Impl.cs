@@ -347,10 +347,10 @@ namespace EarbudsFwUpdate
                         case COMMAND_ID.FROM_BUDS_REQUEST_FW_PACKAGE_SEND_START:
                             if (e.Target == TARGET.Sub)
                             {
-                                // The Sub earbud resumes from the block number it reported in its
-                                // last status check. The shared blockNumber is therefore
-                                // overwritten before the CRC for the Sub side is computed.
-                                blockNumber = subUpdateStatus!.Blocknumber;
+                                // A package send start for the Sub earbud always begins a fresh
+                                // transfer. The shared blockNumber therefore restarts at block 1
+                                // before the CRC for the Sub side is computed.
+                                blockNumber = 1;
                             }
                             SetBlockInfo(blockNumber, CRCCalcurate.CRC16CCITT(rxChunks![chunkIndex]));
                             break;

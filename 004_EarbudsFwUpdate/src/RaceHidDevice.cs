@@ -82,9 +82,9 @@ namespace EarbudsFwUpdate
                 throw new ArgumentException();
             }
 
-            // The first byte of the buffer names the target device and is repeated in every report
+            // The first byte at offset names the target device and is repeated in every report
             // instead of being sent as payload.
-            byte targetDevice = buffer[0];
+            byte targetDevice = buffer[offset];
             offset++;
             count--;
 

@@ -331,7 +331,14 @@ public class DllMain
     public void ProcessCancel()
     {
         // Cancels both the token checked between steps and each core's running operation.
-        cancellation?.Cancel();
+        try
+        {
+            cancellation?.Cancel();
+        }
+        catch (ObjectDisposedException)
+        {
+            // The update task has already finished and released the token source.
+        }
         dongleUpdateObj?.Cancel();
         headsetUpdateObj?.Cancel();
     }

@@ -11,6 +11,8 @@ namespace PCWidget.Communication
         /// </summary>
         public event EventHandler<HrtfHttpServerResponseReceivedEventArgs> OnNewResponse;
 
+        private HttpListener listener;
+
         /// <summary>
         /// サーバー起動
         /// </summary>
@@ -24,15 +26,25 @@ namespace PCWidget.Communication
                 HttpListener httpl = new HttpListener();
                 httpl.Prefixes.Add(HrtfApplication.HTTP_ADDRESS);
                 httpl.Start();
+                this.listener = httpl;
 
                 HrtfHttpServerResponseReceivedEventArgs args;
                 while (true)
                 {
                     // Each loop pass builds new event arguments, which wait for the next request
                     // on the listener.
-                    args = new HrtfHttpServerResponseReceivedEventArgs(HrtfApplication.HTTP_ADDRESS, httpl);
+                    HttpListenerContext context;
+                    try
+                    {
+                        args = new HrtfHttpServerResponseReceivedEventArgs(HrtfApplication.HTTP_ADDRESS, httpl);
 
-                    HttpListenerContext context = args.Context;
+                        context = args.Context;
+                    }
+                    catch (Exception) when (!httpl.IsListening)
+                    {
+                        // Close was called while waiting for a request.
+                        return;
+                    }
 
                     // A logout callback ends the loop with IsSuccess left false, which
                     // WaitingForRedirect reports as Failed1.
@@ -64,9 +76,11 @@ namespace PCWidget.Communication
         /// </summary>
         public void Close()
         {
-            // Close only detaches the handlers. The loop is not stopped here, so the listener
-            // keeps running until it gets a matching request.
+            // Close detaches the handlers and closes the listener, which ends the loop.
             this.OnNewResponse = null;
+            var l = this.listener;
+            this.listener = null;
+            l?.Close();
         }
     }
 }

@@ -45,7 +45,7 @@ namespace PCWidget.Model
             }
         }
 
-        public static string TimeZone => TimeZoneInfo.Local.BaseUtcOffset.ToString(@"hh\:mm");
+        public static string TimeZone => (TimeZoneInfo.Local.BaseUtcOffset < TimeSpan.Zero ? "-" : string.Empty) + TimeZoneInfo.Local.BaseUtcOffset.ToString(@"hh\:mm");
         public static string UserDefaultGeoName { get; } = new RegionInfo(CultureInfo.GetCultureInfo(CultureInfo.CurrentCulture.Name).LCID).EnglishName;
         public static string ThreeLetterISORegionName { get; } = new RegionInfo(CultureInfo.GetCultureInfo(CultureInfo.CurrentCulture.Name).LCID).ThreeLetterISORegionName;
         public static string TwoLetterISORegionName { get; } = new RegionInfo(CultureInfo.GetCultureInfo(CultureInfo.CurrentCulture.Name).LCID).TwoLetterISORegionName;

@@ -18,6 +18,8 @@ namespace PCWidget.View
     /// </summary>
     public static class HRTFWebView2Behavior
     {
+        private static readonly ConditionalWeakTable<Microsoft.Web.WebView2.Wpf.WebView2, object> InitializedViews =
+            new ConditionalWeakTable<Microsoft.Web.WebView2.Wpf.WebView2, object>();
         /// <summary>
         /// WebView2での認証処理後のリダイレクトをキャプチャするためのプロパティ
         /// </summary>
@@ -32,6 +34,12 @@ namespace PCWidget.View
                     {
                         // WebView2でリダイレクトを触りにいけるキャッシュを作る
                         Microsoft.Web.WebView2.Wpf.WebView2 wv = (Microsoft.Web.WebView2.Wpf.WebView2)d;
+                        // The view is set up once; later callback values are read when the redirect arrives.
+                        if ( InitializedViews.TryGetValue( wv, out _ ) )
+                        {
+                            return;
+                        }
+                        InitializedViews.Add( wv, new object() );
                         // A dedicated user data folder under the app temp directory keeps this
                         // sign-in's browsing data apart from other WebView2 instances.
                         var temp = await Microsoft.Web.WebView2.Core.CoreWebView2Environment.CreateAsync(

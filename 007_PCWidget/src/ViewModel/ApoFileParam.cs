@@ -583,7 +583,7 @@ namespace PCWidget.ViewModel
                               "#version=\'" + parameters.Version + "\'" + Environment.NewLine +
                               "#device=\'" + parameters.Device + "\'" + Environment.NewLine +
                               "#Interamp=" + parameters.Interamplifier + Environment.NewLine +
-                              "active=" + (parameters.Active ? "true" : "false") + Environment.NewLine +
+                              "active: " + (parameters.Active ? "true" : "false") + Environment.NewLine +
                               "sysfx_disable: " + (parameters.Sysfx_disable ? "true" : "false") + Environment.NewLine;
                               
             // An empty Fx writes no fx section; otherwise the effect name is written with ".dll"

@@ -17,6 +17,8 @@ namespace PCWidget.ViewModel
   {
     //---------devguid.h--------
     private static readonly Guid GUID_DEVCLASS_MONITOR = new Guid(0x4d36e96e, 0xe325, 0x11ce, 0xbf, 0xc1, 0x08, 0x00, 0x2b, 0xe1, 0x03, 0x18);
+    //---------ntddvdeo.h--------
+    private static readonly Guid GUID_DEVINTERFACE_MONITOR = new Guid(0xe6f07b5f, 0xee97, 0x4a90, 0xb0, 0x76, 0x33, 0xf5, 0x7b, 0xf4, 0xea, 0xa7);
     // Device-class GUID for HID (Human Interface Device) class.
     private static readonly Guid GUID_DEVINTERFACE_HID = new Guid(0x4D1E55B2, 0xF16F, 0x11CF, 0x88, 0xCB, 0x00, 0x11, 0x11, 0x00, 0x00, 0x30);
 
@@ -110,7 +112,7 @@ namespace PCWidget.ViewModel
       Marshal.PtrToStructure(lParam, data);
 
       // デバイス種別の判定
-      if (GUID_DEVCLASS_MONITOR == data.ClassGuid)
+      if (GUID_DEVINTERFACE_MONITOR == data.ClassGuid)
       {
           result = true;
       }

@@ -32,10 +32,10 @@ namespace PCWidget.ViewModel
             System.Collections.Generic.IReadOnlyList<byte> data)
             : base(data)
         {
-            // The input must hold at least six bytes, because fields are read from indices 4 and
-            // 5.
-            EventCode = data[4];
-            Dummy = data[5];
+            // The input must hold at least three bytes, because fields are read from indices 1 and
+            // 2.
+            EventCode = data[1];
+            Dummy = data[2];
         }
         #endregion
 

@@ -331,7 +331,7 @@ namespace PCWidget.ViewModel
 
                     // --- for path that have space ---
                     appPath = Regex.Escape(AppResource.GetApplicationPath());
-                    updaterPath = Regex.Escape(AppResource.GetUpdaterPath());
+                    updaterPath = AppResource.GetUpdaterPath();
 
                     // --- BugFix for supportURL START ---
                     switch (App.Instance.SoftwareUpdateCheck.CheckUrl)

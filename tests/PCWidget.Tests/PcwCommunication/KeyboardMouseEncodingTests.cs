@@ -43,5 +43,17 @@ namespace PCWidget.Tests.PcwCommunication
             Assert.Equal(new byte[] { 0x1F, 0x00 }, received.Data);
             Assert.Throws<IndexOutOfRangeException>(() => new KeyboardMousePacket(new byte[3]));
         }
+
+        [Fact]
+        public void NextReplyNumberFollowsTheRepliesWithTheSameHighByte()
+        {
+            var info = new KeyboardMouseCommandInfo(null);
+            info.ReceivePackets.Add(new KeyboardMousePacketValue { HighByte = 1, LowByte = 0 }, new byte[] { 0x01 });
+            info.ReceivePackets.Add(new KeyboardMousePacketValue { HighByte = 1, LowByte = 1 }, new byte[] { 0x02 });
+            info.ReceivePackets.Add(new KeyboardMousePacketValue { HighByte = 2, LowByte = 0 }, new byte[] { 0x03 });
+
+            Assert.Equal(2, info.GetNextReceivePacketNo(new KeyboardMousePacketValue { HighByte = 1, LowByte = 2 }));
+            Assert.Equal(1, info.GetNextReceivePacketNo(new KeyboardMousePacketValue { HighByte = 2, LowByte = 1 }));
+        }
     }
 }

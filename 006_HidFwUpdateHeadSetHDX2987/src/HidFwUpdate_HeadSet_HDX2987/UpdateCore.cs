@@ -189,10 +189,14 @@ namespace HidFwUpdate_HeadSet_HDX2987
             CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, "requestDFUInfo start.");
             LibControl.requestDFUInfo();
             CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, "requestDFUInfo end.");
-            // Waits with no timeout. It returns only after ResultCallback sets the event on
+            // Waits up to waitingGetFwVersionTimeout for ResultCallback to set the event on
             // GET_HS_INFO/GET_DONGLE_INFO success or on a TIMEOUT, CANCEL, FAIL or DISCONNECT
             // status.
-            waitingGetFwVersionEvent.Wait();
+            if (!waitingGetFwVersionEvent.Wait(waitingGetFwVersionTimeout))
+            {
+                CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, "wait DFU info timeout.");
+                return ErrorCodes.DFU_INFO_FAIL;
+            }
 
             // requestDFUInfo失敗的情況
             if (dfuStatus != StatusCode.STATUS_UNKNOWN)
@@ -496,7 +500,7 @@ namespace HidFwUpdate_HeadSet_HDX2987
                 case StatusCode.STATUS_FAIL:
                 case StatusCode.STATUS_DISCONNECT:
                     UpdateDfuStatus();
-                    // Releases the unbounded wait in Update when requestDFUInfo fails.
+                    // Ends the wait in Update at once when requestDFUInfo fails.
                     waitingGetFwVersionEvent.Set();
                     break;
                 case StatusCode.STATUS_NOTIFY:

@@ -290,8 +290,9 @@ namespace HidFwUpdate_HeadSet_HDX2987
             catch (Exception ex)
             {
                 CallBackMessageLog.OutputLogExcute(LogTypes.FwUpdateDllLog, ex.Message ?? "");
-                // A version string that Version cannot parse also refuses the update.
-                return ErrorCodes.DEVICE_FW_IS_NEWEST;
+                // A version string that Version cannot parse is a failure, since the versions
+                // cannot be compared.
+                return ErrorCodes.DongleUpdateJobError;
             }
 
             Thread.Sleep(1000);

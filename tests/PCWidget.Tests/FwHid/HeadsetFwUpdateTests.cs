@@ -48,6 +48,20 @@ namespace PCWidget.Tests.FwHid
         }
 
         [Fact]
+        public void FwUpdate_HeadsetVersionUnreadable_EndsWithErrorAndLeavesTheFirmware()
+        {
+            using var headset = new HeadsetDevice(0x054C, 0x0EBF, 1, headsetVersion: "");
+            var reports = new BlockingCollection<HeadSet.ProgressArgs>();
+
+            Assert.Equal(0, new HeadSet.DllMain().FwUpdate(Args(headset.Package(), reports)));
+
+            var last = HeadsetDevice.WaitForEnd(reports, IsEnd).Last();
+            Assert.Equal(HeadSet.CallbackParam.UpdateError, last.Msg);
+            Assert.Equal((int)ErrorCodes.UPD_ERR_OTHER_FAIL, last.ErrorCode);
+            Assert.Null(headset.Device.Chips[1].Firmware);
+        }
+
+        [Fact]
         public void ProcessCancel_DuringTransfer_EndsCanceledAndLeavesTheFirmware()
         {
             using var headset = new HeadsetDevice(0x054C, 0x0EBF, 1);

@@ -68,6 +68,20 @@ namespace PCWidget.Tests.FwHid
         }
 
         [Fact]
+        public void FwUpdate_HeadsetVersionUnreadable_EndsWithErrorAndLeavesTheFirmware()
+        {
+            using var headset = new HeadsetDevice(VID, PID, HEADSET_TARGET, headsetVersion: "");
+            var reports = new BlockingCollection<H2.ProgressArgs>();
+
+            Assert.Equal(0, new H2.DllMain().FwUpdate(Args(headset.Package(), reports)));
+
+            var last = HeadsetDevice.WaitForEnd(reports, IsEnd).Last();
+            Assert.Equal(H2.CallbackParam.UpdateError, last.Msg);
+            Assert.Equal((int)ErrorCodes.DongleUpdateJobError, last.ErrorCode);
+            Assert.Null(headset.Device.Chips[HEADSET_TARGET].Firmware);
+        }
+
+        [Fact]
         public void ProcessCancel_DuringTransfer_EndsCanceledAndLeavesTheFirmware()
         {
             using var headset = new HeadsetDevice(VID, PID, HEADSET_TARGET);

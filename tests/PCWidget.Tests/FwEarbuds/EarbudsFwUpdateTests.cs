@@ -55,11 +55,11 @@ namespace PCWidget.Tests.FwEarbuds
             return earbuds;
         }
 
-        private DllMain NewDllMain(Earbuds earbuds, Action<ProgressArgs> callback = null)
+        private DllMain NewDllMain(Earbuds earbuds, Action<ProgressArgs> callback = null, Version earbudsVersion = null)
         {
             return new DllMain(new DllMainArgs
             {
-                FileName = Package(),
+                FileName = Package(earbudsVersion ?? PackageVersion),
                 IsDecryptionEnable = true,
                 Version = "01.02.03",
                 VID = VID,
@@ -152,15 +152,42 @@ namespace PCWidget.Tests.FwEarbuds
             Assert.Equal(PackageVersion, earbuds.RightFirmware);
         }
 
+        [Fact]
+        public void NewerPackageAfterCancelDuringSubTransferSendsSubFromFirstBlock()
+        {
+            var earbuds = PlugIn(new Version(1, 0, 0));
+            DllMain dllMain = null;
+            bool cancel = true;
+            dllMain = NewDllMain(earbuds, report =>
+            {
+                // Main's transfer is done at 37; the first Sub block takes the figure past 40.
+                if (cancel && report.Msg == CallbackParam.Procesing && report.Progress > 40)
+                {
+                    cancel = false;
+                    dllMain.Cancel();
+                }
+                reports.Add(report);
+            });
+
+            Assert.True(dllMain.FwUpdate());
+            Assert.Equal(CallbackParam.UserCancelConfirm, WaitForEnd()[^1].Msg);
+
+            var newer = new Version(1, 2, 4);
+            Assert.True(NewDllMain(earbuds, earbudsVersion: newer).FwUpdate());
+            Assert.Equal(CallbackParam.CompleteConfirm, WaitForEnd()[^1].Msg);
+            Assert.Equal(newer, earbuds.LeftFirmware);
+            Assert.Equal(newer, earbuds.RightFirmware);
+        }
+
         /// <summary>
         /// Package of the dongle image and the earbuds image, encrypted as 003 has 004 read it.
         /// </summary>
-        private string Package()
+        private string Package(Version earbudsVersion)
         {
             var package = new PackageFile()
                 .Add("AB1565_dgl", false, PackageFile.Revision(1, 1, 0), FotaBinHeader.Build("DONGLE", "1.1.0", "AB1565", AirohaFotaPackageType.DONGLE, DongleImage))
-                .Add("GTW_buds", true, PackageFile.Revision(PackageVersion.Major, PackageVersion.Minor, PackageVersion.Build), EarbudsImage);
-            return PackageFile.WriteZip(dir, PackageFile.Encrypt(package.Plain(), PackageFile.Key, "01.02.03"));
+                .Add("GTW_buds", true, PackageFile.Revision(earbudsVersion.Major, earbudsVersion.Minor, earbudsVersion.Build), EarbudsImage);
+            return PackageFile.WriteZip(Directory.CreateDirectory(Path.Combine(dir, earbudsVersion.ToString())).FullName, PackageFile.Encrypt(package.Plain(), PackageFile.Key, "01.02.03"));
         }
     }
 }

@@ -107,7 +107,7 @@ namespace EarbudsFwUpdate
                         nativeOutputBuffer.Write(0, OUT_REPORT_ID);
                         nativeOutputBuffer.Write(1, Convert.ToByte(transferSize));
                         nativeOutputBuffer.Write(2, targetDevice);
-                        nativeOutputBuffer.WriteArray(3, buffer, offset, transferSize);
+                        nativeOutputBuffer.WriteArray(HID_REPORT_MIN_SIZE, buffer, offset, transferSize);
                         // zero padding
                         nativeOutputBuffer.ZeroMemory(HID_REPORT_MIN_SIZE + transferSize, caps.Caps.OutputReportByteLength - HID_REPORT_MIN_SIZE - transferSize);
 

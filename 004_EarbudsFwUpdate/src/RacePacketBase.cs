@@ -76,7 +76,7 @@ namespace EarbudsFwUpdate
         {
             // Bytes 6-7 are kept raw and byte 8 is the mode; ToArray writes them back in the same
             // order.
-            Data = data.Skip(6).Take(2).ToArray();
+            Data = data.Skip(RACE_TX_DATA_INDEX).Take(2).ToArray();
             Mode = (MODE)data.Skip(8).Take(1).ToArray()[0];
         }
 

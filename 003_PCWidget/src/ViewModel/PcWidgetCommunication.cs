@@ -776,9 +776,9 @@ namespace PCWidget.ViewModel
                     {
                         // A GTW checks its destination mode before reading firmware, because in
                         // Bluetooth mode enumeration stops with BLUE_TOOTH_MODE.
-                        EVENT_ID nextEvf2ID = modelId == MODEL_ID.GTW ?
+                        EVENT_ID nextEventId = modelId == MODEL_ID.GTW ?
                             EVENT_ID.CONNECTION_DESTINATION_MODE : EVENT_ID.FW_VERSION;
-                        SendEnumerationCommand(nextEvf2ID);
+                        SendEnumerationCommand(nextEventId);
                     }
                     break;
                 case EVENT_ID.FW_VERSION:

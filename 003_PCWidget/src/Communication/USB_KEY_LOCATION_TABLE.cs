@@ -107,7 +107,7 @@ public enum USB_KEY_LOCATION_TABLE : byte
     RESERVED_6 = 0X59,
     RESERVED_7 = 0X5A,
 
-    // Locations that no key of this keyboard has: palette entries (MainLayout.4.cs, MainLayout.7.cs)
+    // Locations that no key of this keyboard has: palette entries (MainLayout.MouseShortcuts.cs, MainLayout.IrregularKeys.cs)
     // and list items (INZONE_HUB_CONTROL_*) that are no physical key, the light mode key, and
     // UNDEFINED for a key not yet chosen.
     INZONE_HUB_CONTROL_1 = 0X5B,

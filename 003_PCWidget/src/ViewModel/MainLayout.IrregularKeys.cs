@@ -3,7 +3,6 @@ using PCWidget.Communication;
 using PCWidget.Utility;
 using PCWidget.View;
 using System.Windows.Controls;
-using UtilityExtensions = PCWidget.Utility.Extensions;
 
 namespace PCWidget.ViewModel
 {

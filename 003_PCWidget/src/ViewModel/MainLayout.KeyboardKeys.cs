@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using PCWidget.Communication;
 using PCWidget.View;
-using InputLanguageInfo = System.Windows.Input.InputLanguageManager;
 
 namespace PCWidget.ViewModel
 {

@@ -2,7 +2,6 @@ using PCWidget.Communication;
 using PCWidget.Model;
 using PCWidget.Utility;
 using System;
-using c = System.Collections.Generic;
 using System.Net.Http.Headers;
 using Windows.UI.Popups;
 using System.Windows;
@@ -87,7 +86,7 @@ namespace PCWidget.View
         /// Each layout returns its own static table. Keys missing from the table, or with an empty
         /// Rect, are hidden by MeasureOverride.
         /// </summary>
-        protected abstract c.Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable();
+        protected abstract Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable();
         protected enum MINIKEY_SWITCH_SCALE_WIDTH_TYPE {
             Standard = 28,
             Standard_JP_Small = 27,
@@ -239,8 +238,8 @@ namespace PCWidget.View
                 locationTable.AddOrUpdate(i, rect);
             }
         }
-        protected override c.Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable() => locationTable;
-        static readonly c.Dictionary<USB_KEY_LOCATION_TABLE, Rect> locationTable = new c.Dictionary<USB_KEY_LOCATION_TABLE, Rect>();
+        protected override Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable() => locationTable;
+        static readonly Dictionary<USB_KEY_LOCATION_TABLE, Rect> locationTable = new Dictionary<USB_KEY_LOCATION_TABLE, Rect>();
         private static Rect GetRect(USB_KEY_LOCATION_TABLE location)
         {
             double width = location switch
@@ -338,8 +337,8 @@ namespace PCWidget.View
                 locationTable.AddOrUpdate(i, rect);
             }
         }
-        protected override c.Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable() => locationTable;
-        static readonly c.Dictionary<USB_KEY_LOCATION_TABLE, Rect> locationTable = new c.Dictionary<USB_KEY_LOCATION_TABLE, Rect>();
+        protected override Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable() => locationTable;
+        static readonly Dictionary<USB_KEY_LOCATION_TABLE, Rect> locationTable = new Dictionary<USB_KEY_LOCATION_TABLE, Rect>();
         private static Rect GetRect(USB_KEY_LOCATION_TABLE location)
         {
             double width = location switch
@@ -485,8 +484,8 @@ namespace PCWidget.View
                 locationTable.AddOrUpdate(i, rect);
             }
         }
-        protected override c.Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable() => locationTable;
-        static readonly c.Dictionary<USB_KEY_LOCATION_TABLE, Rect> locationTable = new c.Dictionary<USB_KEY_LOCATION_TABLE, Rect>();
+        protected override Dictionary<USB_KEY_LOCATION_TABLE, Rect> GetLocationTable() => locationTable;
+        static readonly Dictionary<USB_KEY_LOCATION_TABLE, Rect> locationTable = new Dictionary<USB_KEY_LOCATION_TABLE, Rect>();
         private static Rect GetRect(USB_KEY_LOCATION_TABLE location)
         {
             double width = location switch

@@ -34,7 +34,7 @@ namespace PCWidget.ViewModel
             {
                 // マイナス
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.MINUS, 1,
+                    Communication.STANDARD_KEY.MINUS, 1,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("-")
                     },
@@ -44,7 +44,7 @@ namespace PCWidget.ViewModel
                 ),
                 // スラッシュ
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.SLASH, 2,
+                    Communication.STANDARD_KEY.SLASH, 2,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("/")
                     },
@@ -54,7 +54,7 @@ namespace PCWidget.ViewModel
                 ),
                 // バックスラッシュ
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.BACK_SLASH, 3,
+                    Communication.STANDARD_KEY.BACK_SLASH, 3,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("\\")
                     },
@@ -64,7 +64,7 @@ namespace PCWidget.ViewModel
                 ),
                 // コンマ
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.COMMA, 4,
+                    Communication.STANDARD_KEY.COMMA, 4,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo(",")
                     },
@@ -74,7 +74,7 @@ namespace PCWidget.ViewModel
                 ),
                 // ピリオド
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.PERIOD, 5,
+                    Communication.STANDARD_KEY.PERIOD, 5,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo(".")
                     },
@@ -84,7 +84,7 @@ namespace PCWidget.ViewModel
                 ),
                 // セミコロン
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.SEMICOLON, 6,
+                    Communication.STANDARD_KEY.SEMICOLON, 6,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo(";")
                     },
@@ -94,7 +94,7 @@ namespace PCWidget.ViewModel
                 ),
                 // 左ブラケット
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.BRACKET_LEFT, 7,
+                    Communication.STANDARD_KEY.BRACKET_LEFT, 7,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("[")
                     },
@@ -104,7 +104,7 @@ namespace PCWidget.ViewModel
                 ),
                 // 右ブラケット
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.BRACKET_RIGHT, 8,
+                    Communication.STANDARD_KEY.BRACKET_RIGHT, 8,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("]")
                     },
@@ -114,7 +114,7 @@ namespace PCWidget.ViewModel
                 ),
                 // クォート
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.QUOTE, 9,
+                    Communication.STANDARD_KEY.QUOTE, 9,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("'")
                     },
@@ -124,7 +124,7 @@ namespace PCWidget.ViewModel
                 ),
                 // バッククォート
                 new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.REVERSE_SINGLE_QUOTE, 10,
+                    Communication.STANDARD_KEY.REVERSE_SINGLE_QUOTE, 10,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("`")
                     },
@@ -151,7 +151,7 @@ namespace PCWidget.ViewModel
 
             //F1
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F1, 1,
+                    Communication.STANDARD_KEY.F1, 1,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F1")
                     },
@@ -163,7 +163,7 @@ namespace PCWidget.ViewModel
 
             //F2
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F2, 2,
+                    Communication.STANDARD_KEY.F2, 2,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F2")
                     },
@@ -175,7 +175,7 @@ namespace PCWidget.ViewModel
 
             //F3
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F3, 3,
+                    Communication.STANDARD_KEY.F3, 3,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F3")
                     },
@@ -187,7 +187,7 @@ namespace PCWidget.ViewModel
 
             //F4
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F4, 4,
+                    Communication.STANDARD_KEY.F4, 4,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F4")
                     },
@@ -199,7 +199,7 @@ namespace PCWidget.ViewModel
 
             //F5
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F5, 5,
+                    Communication.STANDARD_KEY.F5, 5,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F5")
                     },
@@ -211,7 +211,7 @@ namespace PCWidget.ViewModel
 
             //F6
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F6, 6,
+                    Communication.STANDARD_KEY.F6, 6,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F6")
                     },
@@ -223,7 +223,7 @@ namespace PCWidget.ViewModel
 
             //F7
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F7, 7,
+                    Communication.STANDARD_KEY.F7, 7,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F7")
                     },
@@ -235,7 +235,7 @@ namespace PCWidget.ViewModel
 
             //F8
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F8, 8,
+                    Communication.STANDARD_KEY.F8, 8,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F8")
                     },
@@ -247,7 +247,7 @@ namespace PCWidget.ViewModel
 
             //F9
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F9, 9,
+                    Communication.STANDARD_KEY.F9, 9,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F9")
                     },
@@ -259,7 +259,7 @@ namespace PCWidget.ViewModel
 
             //F10
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F10, 10,
+                    Communication.STANDARD_KEY.F10, 10,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F10")
                     },
@@ -271,7 +271,7 @@ namespace PCWidget.ViewModel
 
             //F11
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F11, 11,
+                    Communication.STANDARD_KEY.F11, 11,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F11")
                     },
@@ -283,7 +283,7 @@ namespace PCWidget.ViewModel
 
             //F12
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F12, 12,
+                    Communication.STANDARD_KEY.F12, 12,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F12")
                     },
@@ -295,7 +295,7 @@ namespace PCWidget.ViewModel
 
             //F13
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F13, 13,
+                    Communication.STANDARD_KEY.F13, 13,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F13")
                     },
@@ -307,7 +307,7 @@ namespace PCWidget.ViewModel
 
             //F14
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F14, 14,
+                    Communication.STANDARD_KEY.F14, 14,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F14")
                     },
@@ -319,7 +319,7 @@ namespace PCWidget.ViewModel
 
             //F15
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F15, 15,
+                    Communication.STANDARD_KEY.F15, 15,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F15")
                     },
@@ -331,7 +331,7 @@ namespace PCWidget.ViewModel
 
             //F16
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F16, 16,
+                    Communication.STANDARD_KEY.F16, 16,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F16")
                     },
@@ -343,7 +343,7 @@ namespace PCWidget.ViewModel
 
             //F17
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F17, 17,
+                    Communication.STANDARD_KEY.F17, 17,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F17")
                     },
@@ -355,7 +355,7 @@ namespace PCWidget.ViewModel
 
             //F18
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F18, 18,
+                    Communication.STANDARD_KEY.F18, 18,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F18")
                     },
@@ -367,7 +367,7 @@ namespace PCWidget.ViewModel
 
             //F19
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F19, 19,
+                    Communication.STANDARD_KEY.F19, 19,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F19")
                     },
@@ -379,7 +379,7 @@ namespace PCWidget.ViewModel
 
             //F20
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F20, 20,
+                    Communication.STANDARD_KEY.F20, 20,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F20")
                     },
@@ -391,7 +391,7 @@ namespace PCWidget.ViewModel
 
             //F21
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F21, 21,
+                    Communication.STANDARD_KEY.F21, 21,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F21")
                     },
@@ -403,7 +403,7 @@ namespace PCWidget.ViewModel
 
             //F22
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F22, 22,
+                    Communication.STANDARD_KEY.F22, 22,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F22")
                     },
@@ -415,7 +415,7 @@ namespace PCWidget.ViewModel
 
             //F23
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F23, 23,
+                    Communication.STANDARD_KEY.F23, 23,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F23")
                     },
@@ -427,7 +427,7 @@ namespace PCWidget.ViewModel
 
             //F24
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (STANDARD_KEY)Communication.STANDARD_KEY.F24, 24,
+                    Communication.STANDARD_KEY.F24, 24,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("F24")
                     },
@@ -439,7 +439,7 @@ namespace PCWidget.ViewModel
 
             //Tab for Profile Cycle.
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (SPECIAL_KEY)Communication.SPECIAL_KEY.PROFILE_CYCLE, 25,
+                    Communication.SPECIAL_KEY.PROFILE_CYCLE, 25,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("Fn+\r\nTab")
                     },
@@ -450,7 +450,7 @@ namespace PCWidget.ViewModel
             );
             //Backlight Brightness Up
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (SPECIAL_KEY)Communication.SPECIAL_KEY.BACKLIGHT_BRIGHTNESS_UP, 26,
+                    Communication.SPECIAL_KEY.BACKLIGHT_BRIGHTNESS_UP, 26,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("Fn+"),
                         new KeyLabelInfo(null, "KEYSILK_KEY_UP",false, -2.0d)
@@ -462,7 +462,7 @@ namespace PCWidget.ViewModel
             );
             //Backlight Brightness Down
             kbLayouts.Add(new KeyboardLayoutInfo(
-                    (SPECIAL_KEY)Communication.SPECIAL_KEY.BACKLIGHT_BRIGHTNESS_DOWN, 27,
+                    Communication.SPECIAL_KEY.BACKLIGHT_BRIGHTNESS_DOWN, 27,
                     new List<KeyLabelInfo> {
                         new KeyLabelInfo("Fn+"),
                         new KeyLabelInfo(null, "KEYSILK_KEY_DOWN",false, -2.0d)

@@ -25,7 +25,7 @@ namespace PCWidget.ViewModel
         {
             return new KeyboardLayouts<KeyboardLayoutInfo, Enum>(userKeyType, KEY_LIST_FUNCTION_TYPE.STANDARD){
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.BACKSPACE, 
+            new KeyboardLayoutInfo(STANDARD_KEY.BACKSPACE, 
                                     1,
                                     [new KeyLabelInfo("←")], 
                                     KEYSIZE.KEY_E28, 
@@ -37,7 +37,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.DEL, 
+            new KeyboardLayoutInfo(STANDARD_KEY.DEL, 
                                     2, 
                                     [new KeyLabelInfo("Del")],
                                        KEYSIZE.KEY_E28,
@@ -49,7 +49,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.INSERT, 
+            new KeyboardLayoutInfo(STANDARD_KEY.INSERT, 
                                     3,
                                     [new KeyLabelInfo("Ins")],
                                        KEYSIZE.KEY_E28, 
@@ -61,7 +61,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.HOME, 
+            new KeyboardLayoutInfo(STANDARD_KEY.HOME, 
                                     4,
                                     [new KeyLabelInfo("HM")],
                                                       KEYSIZE.KEY_E28, 
@@ -73,7 +73,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.END, 
+            new KeyboardLayoutInfo(STANDARD_KEY.END, 
                                     5,
                                     [new KeyLabelInfo("End")],
                                        KEYSIZE.KEY_E28, 
@@ -85,7 +85,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.PGUP, 
+            new KeyboardLayoutInfo(STANDARD_KEY.PGUP, 
                                     6,
                                     [new KeyLabelInfo("Pg\r\nUp")],
                                        KEYSIZE.KEY_E28, 
@@ -97,7 +97,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.PGDN, 
+            new KeyboardLayoutInfo(STANDARD_KEY.PGDN, 
                                     7,
                                     [new KeyLabelInfo("Pg\r\nDn")], 
                                        KEYSIZE.KEY_E28,
@@ -109,7 +109,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.PRINT,     
+            new KeyboardLayoutInfo(STANDARD_KEY.PRINT,     
                                     8, 
                                     [new KeyLabelInfo("Prt\r\nSc")],
                                                      KEYSIZE.KEY_E28, 
@@ -121,7 +121,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.PAUSE,     
+            new KeyboardLayoutInfo(STANDARD_KEY.PAUSE,     
                                     9, 
                                     [new KeyLabelInfo("Pause")],
                                                       KEYSIZE.KEY_E40, 
@@ -133,7 +133,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.TAB, 
+            new KeyboardLayoutInfo(STANDARD_KEY.TAB, 
                                     10, 
                                     [new KeyLabelInfo("Tab")], 
                                        KEYSIZE.KEY_E28,
@@ -145,7 +145,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.CAP, 
+            new KeyboardLayoutInfo(STANDARD_KEY.CAP, 
                                     11,
                                     [new KeyLabelInfo("Caps\r\nLock")], 
                                        KEYSIZE.KEY_E36,
@@ -157,7 +157,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)KEYCODE_MODIFY.L_SHIFT, 
+            new KeyboardLayoutInfo(KEYCODE_MODIFY.L_SHIFT, 
                                     12,
                                     [new KeyLabelInfo("L\r\nShift")], 
                                        KEYSIZE.KEY_E36, 
@@ -169,7 +169,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.MK,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)KEYCODE_MODIFY.R_SHIFT, 
+            new KeyboardLayoutInfo(KEYCODE_MODIFY.R_SHIFT, 
                                     13,
                                     [new KeyLabelInfo("R\r\nShift")], 
                                        KEYSIZE.KEY_E36, 
@@ -181,7 +181,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.MK,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)KEYCODE_MODIFY.L_CTRL, 
+            new KeyboardLayoutInfo(KEYCODE_MODIFY.L_CTRL, 
                                     14,
                                     [new KeyLabelInfo("L\r\nCtrl")], 
                                                      KEYSIZE.KEY_E32, 
@@ -193,7 +193,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.MK,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)KEYCODE_MODIFY.R_CTRL, 
+            new KeyboardLayoutInfo(KEYCODE_MODIFY.R_CTRL, 
                                     15,
                                     [new KeyLabelInfo("R\r\nCtrl")], 
                                                       KEYSIZE.KEY_E32, 
@@ -205,7 +205,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.MK,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)KEYCODE_MODIFY.L_ALT, 
+            new KeyboardLayoutInfo(KEYCODE_MODIFY.L_ALT, 
                                     16,
                                     [new KeyLabelInfo("L\r\nAlt")], 
                                                      KEYSIZE.KEY_E32, 
@@ -217,7 +217,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.MK,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)KEYCODE_MODIFY.R_ALT, 
+            new KeyboardLayoutInfo(KEYCODE_MODIFY.R_ALT, 
                                     17,
                                     [new KeyLabelInfo("R\r\nAlt")], 
                                                     KEYSIZE.KEY_E32, 
@@ -229,7 +229,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.MK,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)KEYCODE_MODIFY.L_WIN, 
+            new KeyboardLayoutInfo(KEYCODE_MODIFY.L_WIN, 
                                     18,
                                     [new KeyLabelInfo("Win")],
                                                      KEYSIZE.KEY_E32, 
@@ -241,7 +241,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.MK,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.NUM_LOCK, 
+            new KeyboardLayoutInfo(STANDARD_KEY.NUM_LOCK, 
                                     19,
                                     [new KeyLabelInfo("Num\r\nLock")], 
                                        KEYSIZE.KEY_E36, 
@@ -253,7 +253,7 @@ namespace PCWidget.ViewModel
                                     KEY_LIST_FUNCTION_TYPE.INHERITANCE,
                                     Orientation.Horizontal),
 
-            new KeyboardLayoutInfo((Enum)STANDARD_KEY.ENTER, 
+            new KeyboardLayoutInfo(STANDARD_KEY.ENTER, 
                                     20,
                                     [new KeyLabelInfo("Enter")], 
                                        KEYSIZE.KEY_E40,

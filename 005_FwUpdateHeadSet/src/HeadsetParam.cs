@@ -141,13 +141,13 @@ namespace FwUpdate_HeadSet
                 ushort value2 = (ushort)((ushort)(param[2] & 0xf0) >> (4));  //3byteめの上位4bit
                 ushort value3 = (ushort)((ushort)(param[6] & 0x0f) << (8)); //7byteめの下位4bit
                 ushort value4 = (ushort)((ushort)(param[6] & 0xf0) >> (4));  //7byteめの上位4bit
-                rxMajorVersion = (byte)(param[0]);             //1byteめ
+                rxMajorVersion = param[0];             //1byteめ
                 rxMinorVersion = (ushort)(value1 | param[1]); //2,3byte目
                 // The fourth byte holds the upper 8 of the build number's 12 bits, so it is
                 // shifted left by 4 to sit above the nibble in value2.
                 rxBuildVersion = (ushort)((param[3] << 4) | value2); //3,4byte目
                 //txVersion
-                txMajorVersion = (byte)(param[4]);             //5byteめ
+                txMajorVersion = param[4];             //5byteめ
                 txMinorVersion = (ushort)(value3 | param[5]);  //6,7byte目
                 txBuildVersion = (ushort)((param[7] << 4) | value4); //7,8byte目
             }

@@ -808,7 +808,7 @@ namespace PCWidget.Communication
             // text before STR_VERSION is applied.
             if (IsSupportedVcpCode("MT9052_VERSION", monitorDevice.Model))
             {
-                subVersion = (MonitorValueUnion)monitorDevice.Params["MT9052_VERSION"];
+                subVersion = monitorDevice.Params["MT9052_VERSION"];
             }
             // The high byte is printed as is and the low byte is padded to two digits. For
             // example, high 1 and low 5 give "105".

@@ -755,7 +755,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
             // A step is added only when it changes the key's state. Auto-repeat key-downs match
             // the previous make and are dropped. A key with no earlier step counts as released, so
             // releasing a key that was held before recording started adds nothing.
-            MACRO_KEY_STATUS actionKeyStatus = param.Actions.LastOrDefault(x => x.MacroKeyType == macroKeyType && x.KeyCode == (byte)keyCode)?.KeyStatus ?? MACRO_KEY_STATUS.KEY_BREAK;
+            MACRO_KEY_STATUS actionKeyStatus = param.Actions.LastOrDefault(x => x.MacroKeyType == macroKeyType && x.KeyCode == keyCode)?.KeyStatus ?? MACRO_KEY_STATUS.KEY_BREAK;
             if (actionKeyStatus == keyStatus)
             {
                 return;

@@ -620,7 +620,7 @@ namespace PCWidget.ViewModel
                     byte previousMicMuteValue = headsetParam.part2.micVolume.micMute;
                     if (o is bool b)
                     {
-                        headsetParam.part2.micVolume.micMute = (byte)(b ? MUTE : UNMUTE);
+                        headsetParam.part2.micVolume.micMute = b ? MUTE : UNMUTE;
                     }
                     else
                     {
@@ -1277,7 +1277,7 @@ namespace PCWidget.ViewModel
                 // Impressサウンド_上書き 「いいえ」
                 result = !(callbackParam == DialogCallbackParam.DeviceDisconnected ||
                     callbackParam == DialogCallbackParam.ConnectionDestinationModeBT);
-                await esaCommunication.EnterESASequence((bool?)result, ESACommunication.GetAbsoluteMeasureEarpiece((EARPIECE_SERIES)headsetParam.wearingStatusDetectorCapability.earpieces.First().earpieceSeries));
+                await esaCommunication.EnterESASequence(result, ESACommunication.GetAbsoluteMeasureEarpiece((EARPIECE_SERIES)headsetParam.wearingStatusDetectorCapability.earpieces.First().earpieceSeries));
             } else
             {
                 // Impressサウンド_上書き 「はい」

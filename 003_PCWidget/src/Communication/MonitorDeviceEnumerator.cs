@@ -504,10 +504,10 @@ namespace PCWidget.Communication
                         var length = monitorInfo.IndexOf(')', startIndex) - startIndex;
                         if (0 <= length)
                         {
-                            mon = new MonitorDeviceChangedArgs(hMonitor, index, (CAPABILITY_STRING_MODEL)0xFF, false, monitorInfo[startIndex..(startIndex + length)]);
+                            mon = new MonitorDeviceChangedArgs(hMonitor, index, CAPABILITY_STRING_MODEL.IGNORE, false, monitorInfo[startIndex..(startIndex + length)]);
                         }
                     }
-                    mon ??= new MonitorDeviceChangedArgs(hMonitor, index, (CAPABILITY_STRING_MODEL)0xFF, false, null);
+                    mon ??= new MonitorDeviceChangedArgs(hMonitor, index, CAPABILITY_STRING_MODEL.IGNORE, false, null);
                 }
                 if (mon != null)
                 {

@@ -227,14 +227,14 @@ namespace PCWidget.ViewModel
                             // A command header is type(1) + opcode(2) + length(1), so the next
                             // read of 4 ends on the length byte at index 3.
                             ReceiveIndex = ReceiveSize;
-                            ReceiveSize = 4;
+                            ReceiveSize = PC_HEADER_LENGTH;
                             _receivePhase = RECEIVE_PHASE.WAIT_PARAM_LENGTH;
                             return;
                         case HCI_PACKET_TYPE.EVENT:
                             ReceiveIndex = ReceiveSize;
                             // An event header is type(1) + event code(1) + length(1), so a read
                             // size of 3 ends on the length byte at index 2.
-                            ReceiveSize = 3;
+                            ReceiveSize = HEADSET_HEADER_LENGTH;
                             _receivePhase = RECEIVE_PHASE.WAIT_PARAM_LENGTH;
                             return;
                         default:

@@ -8,8 +8,8 @@ namespace PCWidget.Tests.PcwViewModel
     /// <summary>
     /// The received HCI parameters read into HeadsetParam as PcWidgetCommunication does
     /// (Param.SetParam(payload, model)) and settings written back as it sends them
-    /// (Param.GetParam(model)). Layouts: the AllFunctionSettings parts as in the first commit's
-    /// 007 HeadsetParam, the firmware version as in its 004 HeadsetParam.
+    /// (Param.GetParam(model)). Layouts: the AllFunctionSettings parts as in 007's
+    /// HeadsetParam.cs, the firmware version as in 004's HeadsetParam.cs.
     /// </summary>
     public class HeadsetParamTests
     {

@@ -24,10 +24,10 @@ namespace PCWidget.Utility
                 return Visibility.Collapsed;
 
             if (
-                (value[0] is KeybindDeviceType currentKeyboard) &&
-                (value[1] is KeybindDeviceType showKeba)
+                (value[0] is KeybindDeviceType devices) &&
+                (value[1] is KeybindDeviceType showDevice)
             )
-                return CanKeyVisible(currentKeyboard, showKeba);
+                return CanKeyVisible(devices, showDevice);
 
             return Visibility.Collapsed;
         }

@@ -21,11 +21,6 @@ namespace PCWidget.Utility
         private static readonly uint SPI_SETFOREGROUNDLOCKTIMEOUT = 8193;
         private static readonly uint SPI_GETFOREGROUNDLOCKTIMEOUT = 8192;
         private static readonly uint SPIF_SENDCHANGE = 2;
-
-        // Passes pvParam by value, as SPI_SETFOREGROUNDLOCKTIMEOUT expects the timeout itself.
-        [DllImport("user32.dll", EntryPoint = "SystemParametersInfoA", SetLastError = true)]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool SystemParametersInfoByValue(uint uiAction, uint uiParam, IntPtr pvParam, uint fWinIni);
         private static readonly JsonSerializerOptions deepCopyOptions = new()
         {
             AllowTrailingCommas = true,
@@ -67,7 +62,7 @@ namespace PCWidget.Utility
                     Logger.Current.Win32Error("SystemParametersInfo failed", Marshal.GetLastWin32Error());
                 }
 
-                if(!SystemParametersInfoByValue(SPI_SETFOREGROUNDLOCKTIMEOUT, 0, new IntPtr((long)pvAttr), SPIF_SENDCHANGE))
+                if(!Win32API.SystemParametersInfoA(SPI_SETFOREGROUNDLOCKTIMEOUT, 0, new IntPtr((long)pvAttr), SPIF_SENDCHANGE))
                 {
                     Logger.Current.Win32Error("SystemParametersInfo failed", Marshal.GetLastWin32Error());
                 }
@@ -78,7 +73,7 @@ namespace PCWidget.Utility
                 }
 
                 // ForegroundLockTimeout の設定を戻す
-                if (!SystemParametersInfoByValue(SPI_SETFOREGROUNDLOCKTIMEOUT, 0, new IntPtr((long)zero), SPIF_SENDCHANGE))
+                if (!Win32API.SystemParametersInfoA(SPI_SETFOREGROUNDLOCKTIMEOUT, 0, new IntPtr((long)zero), SPIF_SENDCHANGE))
                 {
                     Logger.Current.Win32Error("SystemParametersInfo failed", Marshal.GetLastWin32Error());
                 }

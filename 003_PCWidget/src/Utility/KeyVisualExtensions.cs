@@ -16,11 +16,11 @@ namespace PCWidget.Utility
         /// <returns>KeyVisualの表示状態のビットフラグ</returns>
         public static KeyVisualStatus ConvertKeyVisualStatus(this KeyItem source)
         {
-            // The bit order differs from KeyVisualChangeConverter: here selected is 4 and editing
-            // is 2, and bit 1 is always zero.
+            // The same bit order as KeyVisualChangeConverter: editing is 4 and selected is 2, and
+            // the hover bit, 1, is always zero.
             byte flags = (byte)((Convert.ToByte(source.IsChanged)) << 3 |
-                                Convert.ToByte(source.IsSelected) << 2 |
-                                (Convert.ToByte(source.IsEditing)) << 1 |
+                                (Convert.ToByte(source.IsEditing)) << 2 |
+                                Convert.ToByte(source.IsSelected) << 1 |
                                 (0));
             return (KeyVisualStatus)Enum.ToObject(typeof(KeyVisualStatus), flags);
         }

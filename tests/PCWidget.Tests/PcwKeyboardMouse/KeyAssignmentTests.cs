@@ -1,7 +1,9 @@
 using System;
 using System.Text.Json;
 using PCWidget.Communication;
+using PCWidget.Utility;
 using PCWidget.View;
+using PCWidget.ViewModel;
 using Xunit;
 
 namespace PCWidget.Tests.PcwKeyboardMouse;
@@ -62,5 +64,13 @@ public class KeyAssignmentTests
             Assert.Equal($"\"{name}\"", json);
             Assert.Equal(Enum.Parse<USB_KEY_LOCATION_TABLE>(name), JsonSerializer.Deserialize<USB_KEY_LOCATION_TABLE>(json));
         }
+    }
+
+    // A key's visual status uses the same bits as KeyVisualChangeConverter: selected 2, editing 4.
+    [Fact]
+    public void SelectedAndEditingKeysGetTheirOwnVisualStatus()
+    {
+        Assert.Equal(KeyVisualStatus.DefaultSelectedRest, new KeyItem { IsSelected = true }.ConvertKeyVisualStatus());
+        Assert.Equal(KeyVisualStatus.DefaultEditingRest, new KeyItem { IsEditing = true }.ConvertKeyVisualStatus());
     }
 }

@@ -38,10 +38,8 @@ namespace PCWidget.Utility
                     // fine here because both operands are plain bools.
                     if (isSelectedMode | isBeingSelectedMode)
                     {
-                        // The hover image appears only when the pointer is over the button and
-                        // forcePendingMode is also true. Without forcePendingMode every branch
-                        // returns a Rest image, whatever the pointer does.
-                        if (!(isMouseOver & forcePendingMode))
+                        // The hover image appears whenever the pointer is over the button.
+                        if (!isMouseOver)
                         {
                             return imageContents.ChangedSelectedRest;
                         }
@@ -52,7 +50,7 @@ namespace PCWidget.Utility
                     }
                     else
                     {
-                        if (!(isMouseOver & forcePendingMode))
+                        if (!isMouseOver)
                         {
                             return imageContents.ChangedRest;
                         }
@@ -66,7 +64,7 @@ namespace PCWidget.Utility
                 {
                     if (isSelectedMode | isBeingSelectedMode)
                     {
-                        if (!(isMouseOver & forcePendingMode))
+                        if (!isMouseOver)
                         {
                             return imageContents.ChangedUnsaveSelectedRest;
                         }
@@ -77,7 +75,7 @@ namespace PCWidget.Utility
                     }
                     else
                     {
-                        if (!(isMouseOver & forcePendingMode))
+                        if (!isMouseOver)
                         {
                             return imageContents.ChangedUnsaveRest;
                         }
@@ -94,7 +92,7 @@ namespace PCWidget.Utility
                 {
                     if (isSelectedMode | isBeingSelectedMode)
                     {
-                        if (!(isMouseOver & forcePendingMode))
+                        if (!isMouseOver)
                         {
                             return imageContents.DefaultSelectedRest;
                         }
@@ -105,7 +103,7 @@ namespace PCWidget.Utility
                     }
                     else
                     {
-                        if (!(isMouseOver & forcePendingMode))
+                        if (!isMouseOver)
                         {
                             return imageContents.DefaultRest;
                         }
@@ -119,7 +117,7 @@ namespace PCWidget.Utility
                 {
                     if (isSelectedMode | isBeingSelectedMode)
                     {
-                        if (!(isMouseOver & forcePendingMode))
+                        if (!isMouseOver)
                         {
                             return imageContents.DefaultUnsaveSelectedRest;
                         }
@@ -130,7 +128,7 @@ namespace PCWidget.Utility
                     }
                     else
                     {
-                        if (!(isMouseOver & forcePendingMode))
+                        if (!isMouseOver)
                         {
                             return imageContents.DefaultUnsaveRest;
                         }

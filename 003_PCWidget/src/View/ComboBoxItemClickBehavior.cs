@@ -49,15 +49,11 @@ namespace PCWidget.View
                 // CommboBoxItemのClickイベントがどちらか不明なためListView.ItemContainerStyleは期待した動作をしない。
                 // 新しいClickイベント登録前にClickイベントを削除
                 comboBoxItem.PreviewMouseLeftButtonUp -= OnPreviewMouseLeftButtonUp;
-                // The same handler is also on button down, so a full click runs the command up to
-                // twice, once on press and once on release.
-                comboBoxItem.PreviewMouseLeftButtonDown -= OnPreviewMouseLeftButtonUp;
 
                 // 新しい値がnullでない場合、つまりバインドやコマンドが設定された場合にはイベントのハンドラーを登録
                 if (e.NewValue is not null)
                 {
                     comboBoxItem.PreviewMouseLeftButtonUp += OnPreviewMouseLeftButtonUp;
-                    comboBoxItem.PreviewMouseLeftButtonDown += OnPreviewMouseLeftButtonUp;
                 }
             }
         }

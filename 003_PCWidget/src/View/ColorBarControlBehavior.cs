@@ -88,10 +88,14 @@ namespace PCWidget.View
                         AssociatedObject.PreviewKeyDown += Thumb_PreviewKeyDown;
                     }
                     // Finish notifications come from three sources: mouse release on the canvas,
-                    // arrow-key release and the end of a thumb drag.
-                    if (PointMovingCompleteCommand is not null)
+                    // arrow-key release and the end of a thumb drag. The canvas release also frees
+                    // the mouse capture taken on press or move, so it is wired for either command.
+                    if (PointUpdateCommand is not null || PointMovingCompleteCommand is not null)
                     {
                         otherColorBarParentCanvas.MouseLeftButtonUp += Canvas_PreviewMouseLeftButtonUp;
+                    }
+                    if (PointMovingCompleteCommand is not null)
+                    {
                         AssociatedObject.KeyUp += Thumb_KeyUp;
                         AssociatedObject.DragCompleted += Thumb_ThumbDragCompleted;
                     }
@@ -131,9 +135,12 @@ namespace PCWidget.View
                         // CursorのPreviewKeyDownイベントを破棄
                         AssociatedObject.PreviewKeyDown -= Thumb_PreviewKeyDown;
                     }
-                    if (PointMovingCompleteCommand is not null)
+                    if (PointUpdateCommand is not null || PointMovingCompleteCommand is not null)
                     {
                         otherColorBarParentCanvas.MouseLeftButtonUp -= Canvas_PreviewMouseLeftButtonUp;
+                    }
+                    if (PointMovingCompleteCommand is not null)
+                    {
                         AssociatedObject.KeyUp -= Thumb_KeyUp;
                         AssociatedObject.DragCompleted -= Thumb_ThumbDragCompleted;
                     }
@@ -354,11 +361,11 @@ namespace PCWidget.View
                 {
                     var mousePositon = e.GetPosition(parentCanvas);
                     movingCompleteCommand.Execute(GetUpdatePoint(parentCanvas, mousePositon.X, mousePositon.Y));
-                    if (parentCanvas.IsMouseCaptured)
-                    {
-                        parentCanvas.ReleaseMouseCapture();
-                    }
                     e.Handled = true;
+                }
+                if (parentCanvas.IsMouseCaptured)
+                {
+                    parentCanvas.ReleaseMouseCapture();
                 }
             }
             return;

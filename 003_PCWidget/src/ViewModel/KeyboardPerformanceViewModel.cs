@@ -32,12 +32,13 @@ namespace PCWidget.ViewModel
         }
 
         /// <summary>
-        /// The panel is refreshed before SetButton rebuilds the buttons, so it reflects the
-        /// selection as it was before the rebuild.
+        /// SetButton refreshes the buttons first, so the panel shows the selected keys' values in
+        /// the new profile.
         /// </summary>
         public override void OnCurrentProfileChanged()
         {
             base.OnCurrentProfileChanged();
+            SetButton();
 
             var bottomAreaContents = BottomAreaContents as KeyboardPerformanceContent;
 
@@ -48,7 +49,6 @@ namespace PCWidget.ViewModel
                     SelectedButtons.Select(button => new KeyboardPerformanceCurrentValueContent((button.Status as KeyboardPerformanceButtonStatusManagement)))
                 );
             }
-            SetButton();
         }
 
         public override void OnSavedProfile()

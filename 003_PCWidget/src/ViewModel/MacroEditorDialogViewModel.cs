@@ -82,7 +82,7 @@ public class MacroEditorDialogViewModel : DialogViewModelBase
         { new(0x34, 0), STANDARD_KEY.PERIOD },
         { new(0x35, 0), STANDARD_KEY.SLASH },
         { new(0x35, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.NUM_SLASH },
-        { new(0x36, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.R_SHIFT },
+        { new(0x36, 0), STANDARD_KEY.R_SHIFT },
         { new(0x37, 0), STANDARD_KEY.NUM_ASTERISK },
         { new(0x37, KBDLLHOOK.LLKHF_EXTENDED), STANDARD_KEY.PRINT },
         { new(0x38, 0), STANDARD_KEY.L_ALT },

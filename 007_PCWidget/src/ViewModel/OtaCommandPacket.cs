@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace PCWidget.ViewModel
 {
     /// <summary>
-    /// OTA command made of an opcode byte followed directly by the payload, with no type byte and
-    /// no checksum.
+    /// OTA command made of a 16-bit opcode (low byte first) followed directly by the payload, with
+    /// no type byte and no checksum.
     /// </summary>
     class OtaCommandPacket : HciPacketBase
     {
@@ -17,21 +17,21 @@ namespace PCWidget.ViewModel
         public OtaCommandPacket(IReadOnlyList<byte> data)
             : base(data)
         {
-            OpCode = (OP_CODE)data[0];
+            OpCode = (OP_CODE)(ushort)(data[0] | (data[1] << 8));
         }
 
         public override byte[] ToArray()
         {
             int commandDataLength = CommandData?.Length ?? 0;
-            // The buffer is 1 opcode byte plus the payload, so an empty payload yields a single
-            // byte.
-            byte[] buf = new byte[1 + commandDataLength];
+            // The buffer is 2 opcode bytes plus the payload, so an empty payload yields two bytes.
+            byte[] buf = new byte[2 + commandDataLength];
 
             const int opCodeIndex = 0;
 
             buf[opCodeIndex] = (byte)OpCode;    // Op code
+            buf[opCodeIndex + 1] = (byte)((ushort)OpCode >> 8);
 
-            CommandData?.CopyTo(buf, opCodeIndex + 1);
+            CommandData?.CopyTo(buf, opCodeIndex + 2);
 
             return buf;
         }

@@ -39,12 +39,12 @@ namespace PCWidget.ViewModel
             System.Collections.Generic.IReadOnlyList<byte> data)
             : base(data)
         {
-            // The input needs at least four bytes. Parsing starts at index 0, whereas ToArray puts
+            // The input needs at least five bytes. Parsing starts at index 0, whereas ToArray puts
             // a type byte in front.
             EventCode = data[0];
             NumHciCommandPackets = data[1];
-            OpCode = (OP_CODE)data[2];
-            HciStatus = data[3];
+            OpCode = (OP_CODE)(ushort)(data[2] | (data[3] << 8));
+            HciStatus = data[4];
         }
         #endregion
 

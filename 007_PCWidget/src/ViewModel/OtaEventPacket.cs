@@ -52,14 +52,14 @@ namespace PCWidget.ViewModel
         public override byte[] ToArray()
         {
             int commandDataLength = CommandData?.Length ?? 0;
-            // The header is 5 bytes (type, event code, count, opcode and status), so the payload
-            // starts at index 5.
-            byte[] buf = new byte[1 + 1 + 1 + 1 + 1 + commandDataLength];
+            // The header is 6 bytes (type, event code, count, 2 opcode bytes and status), so the
+            // payload starts at index 6.
+            byte[] buf = new byte[1 + 1 + 1 + 2 + 1 + commandDataLength];
 
             const int eventCodeIndex = 1;
             const int numHciCommandPacketsIndex = 2;
             const int opCodeIndex = 3;
-            const int hciStatusIndex = 4;
+            const int hciStatusIndex = 5;
 
             // パケットタイプ
             buf[0] = (byte)HciMessageType.Event;
@@ -68,6 +68,7 @@ namespace PCWidget.ViewModel
             buf[eventCodeIndex] = EventCode;
             buf[numHciCommandPacketsIndex] = NumHciCommandPackets;
             buf[opCodeIndex] = (byte)OpCode;
+            buf[opCodeIndex + 1] = (byte)((ushort)OpCode >> 8);
             buf[hciStatusIndex] = HciStatus;
 
             CommandData?.CopyTo(buf, hciStatusIndex + 1);

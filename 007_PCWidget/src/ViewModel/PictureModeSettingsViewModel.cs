@@ -228,11 +228,12 @@ namespace PCWidget.ViewModel
         #endregion
         #endregion Properties
         /// <summary>
-        /// IsUHD and IsNotUHD both return true, so they do not form a pair of opposites.
+        /// IsNotUHD is always the opposite of IsUHD, so UHD-only and non-UHD-only elements never
+        /// show together.
         /// </summary>
         public bool IsUHD => true;
 
-        public bool IsNotUHD => true;
+        public bool IsNotUHD => !IsUHD;
 
         #region Method
 

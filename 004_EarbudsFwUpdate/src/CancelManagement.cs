@@ -25,7 +25,7 @@ namespace EarbudsFwUpdate
         }
 
         /// <summary>
-        /// Both dictionaries start with a false entry for DONGLE and HEADSET, so indexing either
+        /// Both dictionaries start with a false entry for Main and Sub, so indexing either
         /// target never misses.
         /// </summary>
         public readonly ConcurrentDictionary<TARGET, bool> Canceled;

@@ -20,7 +20,7 @@ namespace PCWidget.ViewModel
         private bool _autoPowerOffSwitch = false;
         private bool _autoPowerOffSettingIsEnabled = true;
         private int _autoPowerOffSettingIndex = 0;
-        private MODE_BT_SOUND _btSound = MODE_BT_SOUND.NOT_PLAY;
+        private MODE_BT_SOUND _btSound = MODE_BT_SOUND.SoundQuality;
         private MODE_BT_STARTUP _btStartup = MODE_BT_STARTUP.ANDROID;
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace PCWidget.ViewModel
         private bool _autoPowerOffSettingIsEnabled = true;
         private int _autoPowerOffSettingIndex = 0;
         private MODE_BT_SOUND _btSound = MODE_BT_SOUND.SoundQuality;
-        private MODE_BT_STARTUP _btStartup = MODE_BT_STARTUP.ANDROID;
+        private MODE_BT_STARTUP _btStartup = MODE_BT_STARTUP.Off;
 
         /// <summary>
         /// Enable flags for the NC, ambient and off choices, each raised through SetProperty.

@@ -39,12 +39,12 @@ namespace PCWidget.ViewModel
             System.Collections.Generic.IReadOnlyList<byte> data)
             : base(data)
         {
-            // The input needs at least four bytes. Parsing starts at index 0, whereas ToArray puts
+            // The input needs at least five bytes. Parsing starts at index 0, whereas ToArray puts
             // a type byte in front.
             EventCode = data[0];
             NumHciCommandPackets = data[1];
-            OpCode = (OP_CODE)data[2];
-            HciStatus = data[3];
+            OpCode = (OP_CODE)(ushort)(data[2] | (data[3] << 8));
+            HciStatus = data[4];
         }
         #endregion
 
@@ -52,14 +52,14 @@ namespace PCWidget.ViewModel
         public override byte[] ToArray()
         {
             int commandDataLength = CommandData?.Length ?? 0;
-            // The header is 5 bytes (type, event code, count, opcode and status), so the payload
-            // starts at index 5.
-            byte[] buf = new byte[1 + 1 + 1 + 1 + 1 + commandDataLength];
+            // The header is 6 bytes (type, event code, count, 2 opcode bytes and status), so the
+            // payload starts at index 6.
+            byte[] buf = new byte[1 + 1 + 1 + 2 + 1 + commandDataLength];
 
             const int eventCodeIndex = 1;
             const int numHciCommandPacketsIndex = 2;
             const int opCodeIndex = 3;
-            const int hciStatusIndex = 4;
+            const int hciStatusIndex = 5;
 
             // パケットタイプ
             buf[0] = (byte)HciMessageType.Event;
@@ -68,6 +68,7 @@ namespace PCWidget.ViewModel
             buf[eventCodeIndex] = EventCode;
             buf[numHciCommandPacketsIndex] = NumHciCommandPackets;
             buf[opCodeIndex] = (byte)OpCode;
+            buf[opCodeIndex + 1] = (byte)((ushort)OpCode >> 8);
             buf[hciStatusIndex] = HciStatus;
 
             CommandData?.CopyTo(buf, hciStatusIndex + 1);

@@ -76,6 +76,8 @@ namespace PCWidget.Communication
 			IsCanceled = false;
 			// ダウンロード前のキャンセルを試行
 			if (cancelTokenSource.IsCancellationRequested) {
+				cancelTokenSource.Dispose();
+				cancelTokenSource = new CancellationTokenSource();
 				return DOWNLOAD_STATUS_TYPE.DOWNLOAD_CANCELED;
 			}
 

@@ -103,8 +103,7 @@ namespace PCWidget.Utility
                 {
                     if (isSelectedMode | isBeingSelectedMode)
                     {
-                        // Unlike MouseButtonImageConverter, hover here does not need
-                        // forcePendingMode.
+                        // As in MouseButtonImageConverter, hover here depends only on the pointer.
                         if (!isMouseOver)
                         {
                             return imageContents.ChangedSelectedRest;

@@ -138,6 +138,22 @@ namespace PCWidget.Tests.PcwStart
         }
 
         /// <summary>
+        /// A cancel made while no download runs ends the next download only; the one after it runs.
+        /// </summary>
+        [Fact]
+        public async Task CancelBeforeADownloadEndsThatDownloadOnly()
+        {
+            string fileName = Path.Combine(Directory.CreateTempSubdirectory("pcwidget-info").FullName, "FwUpInfo");
+            var updater = new InformationFileUpdater();
+            updater.CancelUpdating();
+
+            Assert.Equal(UpdaterBase.VERSION_COMPARE_RESULT.NO_UPDATE_REQUIRED, await updater.Check("http://127.0.0.1:9/info.xml", fileName, "1.1.0"));
+            // The next check asks the (closed) port again instead of ending as cancelled.
+            await Assert.ThrowsAsync<System.Net.Http.HttpRequestException>(() => updater.Check("http://127.0.0.1:9/info.xml", fileName, "1.1.0"));
+            Directory.Delete(Path.GetDirectoryName(fileName), true);
+        }
+
+        /// <summary>
         /// The device checks of MainViewModel (CheckHsFwCanUpdate, CheckMnFwCanUpdate,
         /// CheckMouseFwCanUpdate) cannot run without WPF, so each case builds the versions those
         /// checks pass to GetUpdaterAvailable and checks them against a body in the README's form.

@@ -23,7 +23,7 @@ namespace PCWidget.Utility
                 || !(values[3] is bool isSelectedMode)
                 || !(values[4] is bool isBeingSelectedMode)
                 || !(values[5] is MouseButtonImageContents imageContents)
-                || !(values[6] is bool forcePendingMode))
+                || !(values[6] is bool))
             {
                 return null;
             }
